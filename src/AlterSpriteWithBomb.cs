@@ -1,0 +1,16 @@
+using UnityEngine;
+using Bridavia;
+/// <summary>
+/// Swaps to the altered sprite once endingToAlter has been unlocked. This happens only in Awake.
+/// </summary>
+public class AlterSpriteWithBomb : MonoBehaviour {
+    public SpriteRenderer spriteRenderer;
+    public EndingTypes endingToAlter;
+    public Sprite alteredSprite;
+
+    private void Awake() {
+        if ( Bridavia.Core.Get<IProgressionService>().IsEndingUnlocked(endingToAlter) ) {
+            spriteRenderer.sprite = alteredSprite;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Bridavia;
+using TMPro;
+using UnityEngine;
+
+public class EmoteSpriteAssetCatcher : MonoBehaviour
+{
+    [SerializeField] private TMP_SpriteAsset emoteSpriteAssetBase;
+
+    private void Awake()
+    {
+        TwitchService twitch = Core.Get<TwitchService>();
+        // Hands the base sprite asset to the service on Awake so it is set before other Start
+        // calls use it.
+        twitch.SpriteAsset = emoteSpriteAssetBase;
+    }
+}

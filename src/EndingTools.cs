@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; nothing here runs.
+/// </summary>
+public class EndingTools {
+}

@@ -1,0 +1,7 @@
+public interface IFirstScreenQueuablePanel
+{
+    /// <summary>
+    /// Takes no arguments, unlike IActivable.Activate, which takes a GameObject and a condition.
+    /// </summary>
+    void Activate();
+}

@@ -1,0 +1,42 @@
+using Sirenix.OdinInspector;
+using System;
+using TwitchChatter;
+using UnityEngine;
+
+public class LinearCalulatedTimeReadingChatDataWithEmotes : LinearCalulatedTimeReadingChatData
+{
+    /// <summary>
+    /// Always uses the default minimum time and factor, and Undefined importance.
+    /// </summary>
+    public LinearCalulatedTimeReadingChatDataWithEmotes(GameObject requester, string message = "") : base(requester, message) { }
+
+    /// <summary>
+    /// Returns true so callers may call GetMessage, which here returns msg instead of throwing.
+    /// </summary>
+    public override bool IsTwitchMessage()
+    {
+        return true;
+    }
+
+    TwitchChatMessage msg;
+
+    public override TwitchChatMessage GetMessage()
+    {
+        return msg;
+    }
+
+    public override string ToString()
+    {
+        return base.ToString();
+    }
+
+    public override bool Equals(object obj)
+    {
+        return base.Equals(obj);
+    }
+
+    public override int GetHashCode()
+    {
+        return base.GetHashCode();
+    }
+}

@@ -1,0 +1,2 @@
+using System;
+using any = System.Object;

@@ -1,0 +1,20 @@
+using UnityEngine;
+using Bridavia;
+
+public class UltimateDoorTile : MonoBehaviour
+{
+    public GameObject  unlockedMarker;
+
+    #region UnityCallbacks
+
+    private void Start()
+    {
+        // Sibling order maps to ending values, so the first child checks ending 1, the second
+        // checks ending 2, and so on.
+        var index           = (EndingTypes)(transform.GetSiblingIndex() + 1);
+        var ending_unlocked = Core.Get<IProgressionService>().IsEndingUnlocked(index);
+        unlockedMarker.SetActive(ending_unlocked);
+    }
+
+    #endregion
+}
