@@ -36,7 +36,7 @@ namespace UnityEngine
         internal static void Log(string message, string stack, LogType type)
         {
             var w = type == LogType.Log ? Console.Out : Console.Error;
-            w.WriteLine(type == LogType.Log ? message : type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
+            w.WriteLine(type == LogType.Log ? message : type == LogType.Exception ? message + "\n" + stack : type + ": " + message);
             logMessageReceived?.Invoke(message, stack ?? "", type);
         }
     }

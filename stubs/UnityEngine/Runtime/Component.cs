@@ -93,7 +93,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var o = (ScriptableObject)Activator.CreateInstance(type, true);
-            Serialization.InitDefaults(o);
+            Serializer.InitDefaults(o);
             return o;
         }
     }

@@ -80,6 +80,7 @@ namespace UnityEngine
             PlayerPrefs.ClearCache();
             Resources.ClearCache();
             QuitRequested = false;
+            Application.OpenedURLs.Clear();
         }
 
         static void ForEachLive(string method)
@@ -174,8 +175,9 @@ namespace UnityEngine
 
         static void ProcessDestroys()
         {
-            foreach (var (o, due) in pendingDestroy.ToArray())
-                if (due <= Time.time) { pendingDestroy.Remove((o, due)); DestroyNow(o); }
+            var now = pendingDestroy.Where(d => d.due <= Time.time).ToList();
+            pendingDestroy.RemoveAll(d => d.due <= Time.time);
+            foreach (var d in now) DestroyNow(d.obj);
         }
 
         /// <summary>Destroys at once: OnDisable, OnDestroy, detach; the object then reads as null.</summary>
@@ -196,7 +198,7 @@ namespace UnityEngine
                     g.m_Destroyed = true;
                 }
                 Kill(go);
-                go.transform.m_Parent?.m_Children.Remove(go.transform);
+                go.transform.m_Parent?.m_Children.RemoveAll(t => ReferenceEquals(t, go.transform));
                 invokes.RemoveAll(i => i.owner.m_Destroyed);
             }
             else if (o is Transform) Debug.LogError("Can't destroy Transform component. Destroy the GameObject instead.");
@@ -209,7 +211,7 @@ namespace UnityEngine
                     if (mb.m_Awakened) CallMagic(mb, "OnDestroy");
                     invokes.RemoveAll(i => i.owner == mb);
                 }
-                c.m_GameObject?.m_Components.Remove(c);
+                c.m_GameObject?.m_Components.RemoveAll(x => ReferenceEquals(x, c));
                 c.m_Destroyed = true;
             }
             else o.m_Destroyed = true;
@@ -240,7 +242,7 @@ namespace UnityEngine
             }
             var root = Build(src);
             root.name = src.name + "(Clone)";
-            foreach (var (s, d) in pairs) Serialization.CopyFields(s, d, map);
+            foreach (var (s, d) in pairs) Serializer.CopyFields(s, d, map);
             var rt = root.transform;
             if (pos == null && worldStays) { pos = src.transform.position; rot = src.transform.rotation; }
             if (parent != null) { rt.m_Parent = parent; parent.m_Children.Add(rt); }

@@ -53,7 +53,7 @@ namespace UnityEngine
                 foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             var c = AddInternal(type);
-            Serialization.InitDefaults(c);
+            Serializer.InitDefaults(c);
             if (c is MonoBehaviour mb && !m_IsAsset)
             {
                 Engine.behaviours.Add(mb);

@@ -74,7 +74,7 @@ namespace UnityEngine
                 var t = FindType((string)c["type"]);
                 if (t == null) { Debug.LogWarning($"Unknown component type {c["type"]} in prefab {go.name}"); continue; }
                 var comp = go.GetComponent(t) is Component e && e.GetType() == t ? e : go.AddComponent(t);
-                if (c["fields"] is JObject f) Serialization.Populate(comp, f);
+                if (c["fields"] is JObject f) Serializer.Populate(comp, f);
                 if (comp is Behaviour b && c["enabled"] != null) b.m_Enabled = (bool)c["enabled"];
             }
             foreach (JObject ch in j["children"] as JArray ?? new JArray()) Prefab(ch, go.transform);

@@ -73,7 +73,7 @@ namespace UnityEngine
             var go = m_GameObject;
             var was = go.activeInHierarchy;
             if (p == null) go.m_Scene = root.m_GameObject.m_Scene;
-            m_Parent?.m_Children.Remove(this);
+            m_Parent?.m_Children.RemoveAll(t => ReferenceEquals(t, this));
             m_Parent = p;
             p?.m_Children.Add(this);
             if (worldPositionStays)
@@ -89,7 +89,7 @@ namespace UnityEngine
         {
             if (m_Parent == null) return;
             var l = m_Parent.m_Children;
-            l.Remove(this);
+            l.RemoveAll(t => ReferenceEquals(t, this));
             l.Insert(Mathf.Clamp(index, 0, l.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);

@@ -12,7 +12,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    internal static class Serialization
+    internal static class Serializer
     {
         static readonly Dictionary<(Type, bool), FieldInfo[]> cache = new Dictionary<(Type, bool), FieldInfo[]>();
         static readonly Assembly engine = typeof(Object).Assembly;
