@@ -53,7 +53,8 @@ namespace UnityEngine
                 }
                 foreach (var c in coroutines.ToArray()) c.Tick();
                 coroutines.RemoveAll(c => c.m_Done || c.m_Stopped);
-                try { Ticked?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
+                foreach (Action a in Ticked?.GetInvocationList() ?? new Delegate[0])
+                    try { a(); } catch (Exception e) { Debug.LogException(e); }
                 ForEachLive("LateUpdate");
                 ProcessDestroys();
                 SceneManager.EndOfFrame();
