@@ -85,8 +85,8 @@ namespace UnityEngine
         {
             if (name == null) return null;
             if (types.TryGetValue(name, out var t)) return t;
-            var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-                .Where(x => typeof(Component).IsAssignableFrom(x) && !x.IsAbstract).ToList();
+            var all = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Stubs") || a == typeof(Object).Assembly)
+                .SelectMany(a => a.GetTypes()).Where(x => typeof(Component).IsAssignableFrom(x) && !x.IsAbstract).ToList();
             return types[name] = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name);
         }
     }

@@ -119,8 +119,15 @@ namespace UnityEngine
         class AssetConverter : JsonConverter
         {
             public override bool CanConvert(Type t) => typeof(Object).IsAssignableFrom(t);
-            public override object ReadJson(JsonReader r, Type t, object existing, JsonSerializer s) =>
-                r.TokenType == JsonToken.String ? Resources.Load((string)r.Value, t) : null;
+            public override object ReadJson(JsonReader r, Type t, object existing, JsonSerializer s)
+            {
+                if (r.TokenType == JsonToken.String) return Resources.Load((string)r.Value, t);
+                if (r.TokenType != JsonToken.StartObject || !typeof(ScriptableObject).IsAssignableFrom(t)) { r.Skip(); return null; }
+                var o = New(t);
+                InitDefaults(o);
+                s.Populate(r, o);
+                return o;
+            }
             public override void WriteJson(JsonWriter w, object v, JsonSerializer s) => w.WriteValue((v as Object)?.name);
         }
 
