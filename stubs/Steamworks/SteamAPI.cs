@@ -1,0 +1,161 @@
+// Stand-in for Steamworks.NET (namespace Steamworks): an in-memory Steam client. Every call completes when it is made: a CallResult answers as soon as Set is called; posted Callbacks (stats received, achievement stored, download done, persona change) wait for SteamAPI.RunCallbacks, which SteamManager runs every frame. The client runs as app 0, the game id its stats callbacks carry.
+using System;
+using System.Collections.Generic;
+
+namespace Steamworks
+{
+    public static class SteamAPI
+    {
+        static bool initialized;
+        static ulong lastCall;
+        static readonly Dictionary<ulong, object> results = new Dictionary<ulong, object>();
+        static readonly Queue<Action> posted = new Queue<Action>();
+
+        /// <summary>Always succeeds; the first time (after a Shutdown) it posts UserStatsReceived_t.</summary>
+        public static bool Init()
+        {
+            if (!initialized)
+            {
+                initialized = true;
+                Post(new UserStatsReceived_t { m_nGameID = SteamUtils.AppId, m_eResult = EResult.k_EResultOK });
+            }
+            return true;
+        }
+
+        /// <summary>Delivers the callbacks posted so far to every registered Callback of their type.</summary>
+        public static void RunCallbacks()
+        {
+            for (int n = posted.Count; n > 0 && posted.Count > 0; n--)
+                posted.Dequeue()();
+        }
+
+        /// <summary>Forgets everything stored (Workshop items, subscriptions, installs, achievements, pending calls and callbacks); registered Callbacks stay. Tests start clean with it.</summary>
+        public static void Shutdown()
+        {
+            initialized = false;
+            results.Clear();
+            posted.Clear();
+            SteamUGC.Clear();
+            SteamUserStats.Clear();
+            SteamFriends.Clear();
+        }
+
+        internal static SteamAPICall_t Answer(object result)
+        {
+            results[++lastCall] = result;
+            return new SteamAPICall_t(lastCall);
+        }
+
+        internal static bool Take(SteamAPICall_t call, out object result) => results.Remove(call.m_SteamAPICall, out result);
+
+        internal static void Post<T>(T data) => posted.Enqueue(() => Callback<T>.Dispatch(data));
+    }
+
+    public sealed class Callback<T>
+    {
+        public delegate void DispatchDelegate(T param);
+        static readonly List<Callback<T>> registered = new List<Callback<T>>();
+        DispatchDelegate func;
+
+        public static Callback<T> Create(DispatchDelegate func)
+        {
+            var callback = new Callback<T> { func = func };
+            registered.Add(callback);
+            return callback;
+        }
+
+        internal static void Dispatch(T data)
+        {
+            foreach (var callback in registered.ToArray())
+                callback.func(data);
+        }
+    }
+
+    public sealed class CallResult<T>
+    {
+        public delegate void APIDispatchDelegate(T param, bool bIOFailure);
+        APIDispatchDelegate func;
+
+        public static CallResult<T> Create(APIDispatchDelegate func = null) => new CallResult<T> { func = func };
+
+        /// <summary>Answers at once with the call's stored result; an unknown call answers with an IO failure.</summary>
+        public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
+        {
+            if (func != null)
+                this.func = func;
+            bool known = SteamAPI.Take(hAPICall, out object result) && result is T;
+            this.func?.Invoke(known ? (T)result : default, !known);
+        }
+    }
+
+    public static class SteamUtils
+    {
+        internal const uint AppId = 0;
+        public static AppId_t GetAppID() => new AppId_t(AppId);
+    }
+
+    public static class SteamUser
+    {
+        internal static readonly CSteamID Local = new CSteamID(76561198000000001UL);
+        public static CSteamID GetSteamID() => Local;
+    }
+
+    public static class SteamFriends
+    {
+        static readonly Dictionary<ulong, string> names = new Dictionary<ulong, string>();
+
+        /// <summary>"[unknown]" for a user this client has not met.</summary>
+        public static string GetFriendPersonaName(CSteamID steamIDFriend) => names.TryGetValue(steamIDFriend.m_SteamID, out var name) ? name : "[unknown]";
+
+        /// <summary>False when the name is already known; otherwise posts PersonaStateChange_t.</summary>
+        public static bool RequestUserInformation(CSteamID steamIDUser, bool bRequireNameOnly)
+        {
+            if (names.ContainsKey(steamIDUser.m_SteamID))
+                return false;
+            SteamAPI.Post(new PersonaStateChange_t { m_ulSteamID = steamIDUser.m_SteamID });
+            return true;
+        }
+
+        internal static void Meet(ulong steamId, string name) => names[steamId] = name;
+
+        internal static void Clear()
+        {
+            names.Clear();
+            Meet(SteamUser.Local.m_SteamID, "Player");
+        }
+
+        static SteamFriends() => Clear();
+    }
+
+    public static class SteamUserStats
+    {
+        static readonly HashSet<string> achieved = new HashSet<string>(), stored = new HashSet<string>();
+
+        public static bool SetAchievement(string pchName)
+        {
+            achieved.Add(pchName);
+            return true;
+        }
+
+        public static bool GetAchievement(string pchName, out bool pbAchieved)
+        {
+            pbAchieved = achieved.Contains(pchName);
+            return true;
+        }
+
+        /// <summary>Posts UserAchievementStored_t for each achievement set since the last store.</summary>
+        public static bool StoreStats()
+        {
+            foreach (var name in achieved)
+                if (stored.Add(name))
+                    SteamAPI.Post(new UserAchievementStored_t { m_nGameID = SteamUtils.AppId, m_rgchAchievementName = name });
+            return true;
+        }
+
+        internal static void Clear()
+        {
+            achieved.Clear();
+            stored.Clear();
+        }
+    }
+}
