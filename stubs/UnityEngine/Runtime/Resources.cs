@@ -74,7 +74,7 @@ namespace UnityEngine
                 var t = FindType((string)c["type"]);
                 if (t == null) { Debug.LogWarning($"Unknown component type {c["type"]} in prefab {go.name}"); continue; }
                 var comp = go.GetComponent(t) is Component e && e.GetType() == t ? e : go.AddComponent(t);
-                if (c["fields"] is JObject f) Serialization.Populate(comp, f);
+                if (c["fields"] is JObject f) Serializer.Populate(comp, f);
                 if (comp is Behaviour b && c["enabled"] != null) b.m_Enabled = (bool)c["enabled"];
             }
             foreach (JObject ch in j["children"] as JArray ?? new JArray()) Prefab(ch, go.transform);
@@ -85,8 +85,8 @@ namespace UnityEngine
         {
             if (name == null) return null;
             if (types.TryGetValue(name, out var t)) return t;
-            var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-                .Where(x => typeof(Component).IsAssignableFrom(x) && !x.IsAbstract).ToList();
+            var all = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Stubs") || a == typeof(Object).Assembly)
+                .SelectMany(a => a.GetTypes()).Where(x => typeof(Component).IsAssignableFrom(x) && !x.IsAbstract).ToList();
             return types[name] = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name);
         }
     }
