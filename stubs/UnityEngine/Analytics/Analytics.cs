@@ -1,0 +1,18 @@
+// Stand-in for Unity Analytics (UnityEngine.Analytics): logs each custom event through Debug.Log.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, InvalidData }
+
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            var data = eventData == null ? "" : string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value));
+            Debug.Log("[Analytics] " + customEventName + " {" + data + "}");
+            return AnalyticsResult.Ok;
+        }
+    }
+}
