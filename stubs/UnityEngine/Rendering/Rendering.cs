@@ -57,7 +57,7 @@ namespace UnityEngine
         public Mesh mesh { get; set; } = new Mesh();
     }
 
-    /// <summary>An orthographic camera over a 1920x1080 screen.</summary>
+    /// <summary>An orthographic camera over the Screen.</summary>
     public class Camera : Behaviour
     {
         public static Camera main
@@ -70,8 +70,8 @@ namespace UnityEngine
         }
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public int pixelWidth => Mathf.RoundToInt(1920 * rect.width);
-        public int pixelHeight => Mathf.RoundToInt(1080 * rect.height);
+        public int pixelWidth => Mathf.RoundToInt(Screen.width * rect.width);
+        public int pixelHeight => Mathf.RoundToInt(Screen.height * rect.height);
         public float aspect => pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight;
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
