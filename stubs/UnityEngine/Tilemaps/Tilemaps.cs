@@ -30,7 +30,7 @@ namespace UnityEngine.Tilemaps
 
     public class Tilemap : GridLayout
     {
-        readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
+        Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
         public TileBase GetTile(Vector3Int position) => tiles.TryGetValue(position, out var t) ? t : null;
         /// <summary>A null tile removes the cell's tile.</summary>
         public void SetTile(Vector3Int position, TileBase tile)

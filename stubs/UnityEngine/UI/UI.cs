@@ -65,6 +65,8 @@ namespace UnityEngine.UI
 
         public Image image { get; set; }
 
+        protected override void Awake() { if (image == null) image = GetComponent<Image>(); }
+
         protected SelectionState currentSelectionState =>
             !IsInteractable() ? SelectionState.Disabled : isPointerDown ? SelectionState.Pressed :
             hasSelection ? SelectionState.Selected : isPointerInside ? SelectionState.Highlighted : SelectionState.Normal;
