@@ -65,3 +65,31 @@ public struct ProgressionData
     public bool hasAllEndings;
     public string heroName;
 }
+
+/// <summary>
+/// The endings. None is 0 and the endings count from 1 without gaps: values are localization keys
+/// ("endings/{n}/...") and child indices, names are achievement ids. Null (-1) marks an unset
+/// ending.
+/// </summary>
+public enum EndingTypes
+{
+    None = 0,
+    CrushedByOwnStuff = 1,
+    DestroyAllPots,
+    FallIntoLava,
+    FaultyCannonShot,
+    HundredMinionsMassacre,
+    KillAllFairies,
+    OverhealByFairies,
+    PrincessToDesertGate,
+    Recursion,
+    SacrificePrincess,
+    StayAfk,
+    StayInTheWater,
+    TakeTheDayOff,
+    TriggerTrollSpikes,
+    UltimateEnding,
+    WrongLever,
+    WrongLever2 = 17,
+    Null = -1
+}

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using RSG;
+using UnityEngine;
+
+/// <summary>
+/// IDataBase over one file: a JSON object of every id and its value as JSON. The file is read once
+/// at construction and written whole on every Save and RemoveKeys, through a temporary file, so a
+/// failed write leaves the previous file in place.
+/// </summary>
+public class BinaryFileDatabase : IDataBase
+{
+    /// <summary>
+    /// Text that looks like a date stays text, so strings read back exactly as they were saved.
+    /// </summary>
+    private static readonly JsonSerializerSettings ReadSettings = new JsonSerializerSettings { DateParseHandling = DateParseHandling.None };
+
+    private readonly string path;
+    private readonly Dictionary<string, JToken> entries = new Dictionary<string, JToken>();
+
+    public BinaryFileDatabase(string path)
+    {
+        this.path = path;
+        if (!File.Exists(path))
+            return;
+
+        try
+        {
+            entries = JsonConvert.DeserializeObject<Dictionary<string, JToken>>(File.ReadAllText(path), ReadSettings) ?? entries;
+        }
+        catch (Exception e)
+        {
+            // An unreadable file counts as empty; the next write replaces it.
+            Debug.LogWarning($"Could not read database '{path}': {e.Message}");
+        }
+    }
+
+    public void Save<T>(string id, T value)
+    {
+        entries[id] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
+        Write();
+    }
+
+    /// <summary>
+    /// As PlayerPrefsDataBase: a missing id gives defaultValue, or rejects when that is null.
+    /// </summary>
+    public IPromise<T> Load<T>(string id, T defaultValue = default)
+    {
+        var promise = new Promise<T>();
+        if (entries.TryGetValue(id, out var token))
+        {
+            try
+            {
+                promise.Resolve(token.ToObject<T>());
+            }
+            catch (Exception e)
+            {
+                promise.Reject(e);
+            }
+        }
+        else if (defaultValue != null)
+            promise.Resolve(defaultValue);
+        else
+            promise.Reject(new ArgumentException($"Entry with id '{id}' not found in database."));
+
+        return promise;
+    }
+
+    public IPromise<bool> HasEntry(string id)
+    {
+        var promise = new Promise<bool>();
+        promise.Resolve(entries.ContainsKey(id));
+        return promise;
+    }
+
+    /// <summary>
+    /// The ids that start with v.
+    /// </summary>
+    public List<string> GetKeysWith(string v)
+    {
+        return entries.Keys.Where(key => key.StartsWith(v, StringComparison.Ordinal)).ToList();
+    }
+
+    public void RemoveKeys(List<string> keys)
+    {
+        foreach (var key in keys)
+            entries.Remove(key);
+        Write();
+    }
+
+    private void Write()
+    {
+        var directory = Path.GetDirectoryName(path);
+        if (!string.IsNullOrEmpty(directory))
+            Directory.CreateDirectory(directory);
+
+        var temporaryPath = path + ".tmp";
+        File.WriteAllText(temporaryPath, JsonConvert.SerializeObject(entries, Formatting.Indented));
+        File.Move(temporaryPath, path, true);
+    }
+}

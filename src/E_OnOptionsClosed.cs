@@ -1,0 +1,6 @@
+/// <summary>
+/// The options menu was closed.
+/// </summary>
+public class E_OnOptionsClosed
+{
+}

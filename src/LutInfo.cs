@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// A palette's colour grading. The default one (new LutInfo()) leaves the colours as they are.
+/// </summary>
+[Serializable]
+public class LutInfo
+{
+}
