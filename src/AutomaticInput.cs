@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Scripted input that holds one key at a time; the hero acts as if that key were pressed.
 /// </summary>
-public class AutomaticInput : Input
+public class AutomaticInput : PlatformerPro.Input
 {
 	public AutomaticInputKey currentKey;
 

@@ -1,11 +1,11 @@
 using UnityEngine;
 
-using static TwitchChatter;
+using TwitchChatter;
 
 public interface ITwitchChat
 {
     /// <summary>
-    /// TwitchChatMessage comes from the static import of TwitchChatter, not from a local type.
+    /// TwitchChatMessage comes from the TwitchChatter namespace, not from a local type.
     /// </summary>
     bool IsTwitchMessage();
 

@@ -36,6 +36,21 @@ public class SteamModProvider : IModService
         return rPromise;
     }
 
+    public IPromise<List<CharacterModItem>> QueryModsFromDatabase(ulong[] publishedIDs)
+    {
+        Promise<List<CharacterModItem>> rPromise = new Promise<List<CharacterModItem>>();
+        SteamUGCUtils.QueryByIDUGCRequest(publishedIDs).Done(data => ProcessResponse(data, rPromise));
+        return rPromise;
+    }
+
+    /// <summary>
+    /// Resolves with null when the workshop has no item with that id.
+    /// </summary>
+    public IPromise<CharacterModItem> QueryModsFromDatabase(ulong publishedID)
+    {
+        return QueryModsFromDatabase(new[] { publishedID }).Then(items => items.Count > 0 ? items[0] : null);
+    }
+
     public IPromise<List<CharacterModItem>> QueryPublishedMods(uint page)
     {
         Promise<List<CharacterModItem>> rPromise = new Promise<List<CharacterModItem>>();
