@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, InvalidData }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {
