@@ -52,7 +52,7 @@ namespace DG.Tweening
             }
             else if (loops > 0) loop = loops - 1;
             if (loopType == LoopType.Yoyo && (loop & 1) == 1) local = 1 - local;
-            Render(curve != null ? curve.Evaluate(local) : Eval(ease, local), loop);
+            Render(curve != null && curve.length > 0 ? curve.Evaluate(local) : Eval(ease, local), loop);
             onUpdate?.Invoke();
         }
 
