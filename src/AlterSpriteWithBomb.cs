@@ -1,5 +1,5 @@
 using UnityEngine;
-using Bridavia;
+using Atto;
 /// <summary>
 /// Swaps to the altered sprite once endingToAlter has been unlocked. This happens only in Awake.
 /// </summary>
@@ -9,7 +9,7 @@ public class AlterSpriteWithBomb : MonoBehaviour {
     public Sprite alteredSprite;
 
     private void Awake() {
-        if ( Bridavia.Core.Get<IProgressionService>().IsEndingUnlocked(endingToAlter) ) {
+        if ( Atto.Core.Get<IProgressionService>().IsEndingUnlocked(endingToAlter) ) {
             spriteRenderer.sprite = alteredSprite;
         }
     }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Bridavia;
+using Atto;
 /// <summary>
 /// In Start, shows, hides or destroys the object depending on whether endingType has been unlocked.
 /// </summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Bridavia;
+using Atto;
 public class AlterWithMilestone : MonoBehaviour {
     [SerializeField] ProgressAlterationType alterationType;
     [SerializeField] MilestoneTypes milestoneType;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Bridavia;
+using Atto;
 using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
 using DG.Tweening.Plugins.Core.PathCore;

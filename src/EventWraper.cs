@@ -1,5 +1,5 @@
 using System;
-using Bridavia;
+using Atto;
 using UnityEngine;
 
 /// <summary>

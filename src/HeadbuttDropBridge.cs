@@ -1,5 +1,5 @@
 using UnityEngine;
-using Bridavia;
+using Atto;
 using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
 

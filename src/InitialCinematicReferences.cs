@@ -1,4 +1,4 @@
-using Bridavia;
+using Atto;
 using DG.Tweening;
 using I2.Loc;
 using System;
@@ -27,8 +27,8 @@ public class InitialCinematicReferences : MonoBehaviour {
 
     void Awake()
     {
-        session = Bridavia.Core.Get<ISessionService>();
-        events = Bridavia.Core.Get<IEventService>();
+        session = Atto.Core.Get<ISessionService>();
+        events = Atto.Core.Get<IEventService>();
         initialCinematic = GetComponent<CinematicManager>();
         events.Suscribe<E_TriggerInitialCinematic>(gameObject, triggerCinematic);
    }
@@ -53,7 +53,7 @@ public class InitialCinematicReferences : MonoBehaviour {
     {
         // Skipping is only possible if the intro text for the ending from the last run has been
         // read.
-        EndingTypes endingType = Bridavia.Core.Get<IProgressionService>().EndingUnlockedInLastRun.endingType;
+        EndingTypes endingType = Atto.Core.Get<IProgressionService>().EndingUnlockedInLastRun.endingType;
         if (session.IsInitialTextReaded(endingType))
         {
             events.Suscribe<E_WaitingInput>(gameObject, OnWaitingInput);

@@ -195,21 +195,21 @@ public class NPC : MonoBehaviour, IHuggable
         {
             // The milestone and its narration fire only on the first kill ever, not again on later
             // runs.
-            if (!Bridavia.Core.Get<IProgressionService>().IsMilestoneUnlocked(onKillMilestone))
+            if (!Atto.Core.Get<IProgressionService>().IsMilestoneUnlocked(onKillMilestone))
             {
-                var eventService = Bridavia.Core.Get<IEventService>();
-                var localizationService = Bridavia.Core.Get<ILocalizationService>();
+                var eventService = Atto.Core.Get<IEventService>();
+                var localizationService = Atto.Core.Get<ILocalizationService>();
 
                 var unlockedNarrationString = localizationService.GetLocalizedString("narrations/paletteunlocked");
 
-                Bridavia.Core.Get<IProgressionService>().UnlockMilestone(onKillMilestone);
+                Atto.Core.Get<IProgressionService>().UnlockMilestone(onKillMilestone);
 
                 eventService.Trigger(new E_Narrate()
                 {
                     text = string.Format(unlockedNarrationString, lutDisplayName)
                 });
 
-                Bridavia.Core.Get<IOptionsService>().RefreshUnlockables(false);
+                Atto.Core.Get<IOptionsService>().RefreshUnlockables(false);
             }
         }
     }
@@ -222,7 +222,7 @@ public class NPC : MonoBehaviour, IHuggable
         if (hugEndingType != EndingTypes.None)
             GameplayDirector.LoadEnding(hugEndingType, 0f);
         else
-            Bridavia.Core.Get<IEventService>().Trigger(new E_Narrate()
+            Atto.Core.Get<IEventService>().Trigger(new E_Narrate()
             {
                 text = creditsText.LocalizedStringResult
             });

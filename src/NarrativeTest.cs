@@ -10,14 +10,14 @@ public class NarrativeTest : MonoBehaviour
     void Start()
     {
         // Subscribes with this object as owner so the event service can tie the listener to it.
-        Bridavia.Core.Get<IEventService>().Suscribe<E_NarrationFinished>(gameObject, OnNarrationFinished);
+        Atto.Core.Get<IEventService>().Suscribe<E_NarrationFinished>(gameObject, OnNarrationFinished);
     }
 
     [Sirenix.OdinInspector.Button]
     [Sirenix.OdinInspector.DisableInEditorMode]
     void Test()
     {
-        Bridavia.Core.Get<IEventService>().Trigger(new E_Narrate() { text = text });
+        Atto.Core.Get<IEventService>().Trigger(new E_Narrate() { text = text });
     }
 
     void OnNarrationFinished(E_NarrationFinished e)

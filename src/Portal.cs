@@ -23,7 +23,7 @@ public class Portal : MonoBehaviour, IInteractable
 
     private void Awake()
     {
-        events = Bridavia.Core.Get<IEventService>();
+        events = Atto.Core.Get<IEventService>();
         events.Suscribe<E_ShotgunPicked>(gameObject, OnShotgunPicked);
 
         rooms = ProCamera2D.Instance.GetComponent <ProCamera2DRooms>();

@@ -31,7 +31,7 @@ public class PostBraker : Braker
     {
         base.Awake();
         if (localization == null)
-            localization = Bridavia.Core.Get<ILocalizationService>();
+            localization = Atto.Core.Get<ILocalizationService>();
     }
 
     protected override void OnDamageApplied()

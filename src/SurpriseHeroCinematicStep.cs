@@ -1,4 +1,4 @@
-using Bridavia;
+using Atto;
 using DG.Tweening;
 using PlatformerPro;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Bridavia;
+using Atto;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +12,7 @@ public class TornadoOfTimeCinematicStep : CinematicStepBase {
     }
 
     public override void RunStep(CinematicManager manager) {
-        var events = Bridavia.Core.Get<IEventService>();
+        var events = Atto.Core.Get<IEventService>();
 
         Hero.instance.Visible = false;
         events.Trigger<E_ActivateTornado>(new E_ActivateTornado {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.Events;
-using Bridavia;
+using Atto;
 
 /// <summary>
 /// Chest the hero walks up to and opens, which spawns a copy of content above it. It can only be

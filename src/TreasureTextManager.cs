@@ -1,4 +1,4 @@
-using Bridavia;
+using Atto;
 using UnityEngine;
 using DG.Tweening;
 using TMPro;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using Bridavia;
+using Atto;
 
 /// <summary>
 /// The spikes turn toward the hero and then lunge at it. A super lonk hero breaks them; any other

@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.Events;
 using Sirenix.OdinInspector;
-using Bridavia;
+using Atto;
 
 /// <summary>
 /// The door rises one step per OpenContinously call, up to the number of unlocked endings. It only

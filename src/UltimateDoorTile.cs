@@ -1,5 +1,5 @@
 using UnityEngine;
-using Bridavia;
+using Atto;
 
 public class UltimateDoorTile : MonoBehaviour
 {
