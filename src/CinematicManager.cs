@@ -1,10 +1,8 @@
 using Com.LuisPedroFonseca.ProCamera2D;
-using Ju.Extensions;
 using Sirenix.OdinInspector;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UniRx;
 using UnityEngine;
 
 /// <summary>

@@ -559,7 +559,7 @@ public class Hero : MonoBehaviour
     {
         var inputCache = inputManipulator.Input;
         EnableAutomaticInput();
-        automaticInput.currentKey = right ? AutomaticInputKey.right : AutomaticInputKey.left;
+        automaticInput.currentKey = right ? AutomaticInputKey.Right : AutomaticInputKey.Left;
 
         // The direction key is held for exactly one frame, enough to turn the character without
         // walking far.
@@ -592,7 +592,7 @@ public class Hero : MonoBehaviour
 
             do
             {
-                newKey = transform.position.x < movementRange.x ? AutomaticInputKey.right : AutomaticInputKey.left;
+                newKey = transform.position.x < movementRange.x ? AutomaticInputKey.Right : AutomaticInputKey.Left;
                 if (automaticInput.currentKey != newKey)
                 {
                     automaticInput.currentKey = newKey;
@@ -1277,10 +1277,4 @@ public class Hero : MonoBehaviour
         return hookPoint;
     }
     #endregion
-}
-
-[Serializable]
-public class HookPoint
-{
-    public Vector3 impactPosition;
 }

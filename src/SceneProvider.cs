@@ -1,5 +1,4 @@
 using Atto;
-using Cysharp.Threading.Tasks;
 using System;
 using UnityEngine.SceneManagement;
 

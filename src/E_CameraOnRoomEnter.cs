@@ -1,0 +1,5 @@
+public class E_CameraOnRoomEnter
+{
+    public int id;
+    public string name;
+}

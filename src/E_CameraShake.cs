@@ -1,0 +1,6 @@
+using Com.LuisPedroFonseca.ProCamera2D;
+
+public class E_CameraShake
+{
+    public ShakePreset shakePreset;
+}

@@ -1,0 +1,4 @@
+public class E_MilestoneAchieved
+{
+    public MilestoneTypes milestone;
+}

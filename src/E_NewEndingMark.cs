@@ -1,0 +1,4 @@
+public class E_NewEndingMark
+{
+    public EndingPositionMarker marker;
+}

@@ -1,0 +1,4 @@
+public class E_SetItemPicked
+{
+    public ItemTypes item;
+}

@@ -1,0 +1,4 @@
+public class E_SetSkipButton
+{
+    public bool visible;
+}

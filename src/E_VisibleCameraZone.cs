@@ -1,0 +1,4 @@
+public class E_VisibleCameraZone
+{
+    public bool visible;
+}

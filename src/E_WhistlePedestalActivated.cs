@@ -1,0 +1,5 @@
+public class E_WhistlePedestalActivated
+{
+    public int id;
+    public bool playSound;
+}
