@@ -1,5 +1,6 @@
 /// <summary>
-/// The key scripted input holds; None holds nothing.
+/// The key that AutomaticInput holds. Values follow PlatformerPro's button indices, which
+/// AutomaticInput casts to this enum.
 /// </summary>
 public enum AutomaticInputKey
 {

@@ -1,9 +1,9 @@
 /// <summary>
-/// How the ending scene plays an ending. A struct, so an unset configuration holds ending None.
+/// How to play an ending's cinematic: which ending, whether it can be skipped, at what text speed.
 /// </summary>
-public struct EndingCinematicConfiguration
+public class EndingCinematicConfiguration
 {
     public EndingTypes ending;
     public bool skippable;
-    public float timeScale;
+    public float timeScale = 1f;
 }
