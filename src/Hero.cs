@@ -307,7 +307,7 @@ public class Hero : MonoBehaviour
     /// </summary>
     void ProcessTimers()
     {
-        if (character.Input.JumpButton == ButtonState.Press)
+        if (character.Input.JumpButton == ButtonState.DOWN)
         {
             hasWakeUp = true;
         }
@@ -535,7 +535,7 @@ public class Hero : MonoBehaviour
     private bool IsActionButtonPressed()
     {
         // The run button also counts as the action button.
-        return (inputManipulator.Input.RunButton == ButtonState.Press || inputManipulator.Input.ActionButton == ButtonState.Press);
+        return (inputManipulator.Input.RunButton == ButtonState.DOWN || inputManipulator.Input.ActionButton == ButtonState.DOWN);
     }
 
 
@@ -688,8 +688,8 @@ public class Hero : MonoBehaviour
                 {
                     // This predicate is handed to the activable and evaluated by it later. It
                     // reports a jump or horizontal press on the current input source.
-                    return inputManipulator.Input.JumpButton == ButtonState.Press ||
-                           inputManipulator.Input.HorizontalAxisState == ButtonState.Press;
+                    return inputManipulator.Input.JumpButton == ButtonState.DOWN ||
+                           inputManipulator.Input.HorizontalAxisState == ButtonState.DOWN;
                 });
                 actionUsed = true;
                 break;

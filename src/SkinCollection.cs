@@ -36,7 +36,7 @@ public abstract class SkinCollection
     public IPromise<SkinDataInfo> SetAsync(ulong id, IPromise<SkinDataInfo> data)
     {
         var result = new Promise<SkinDataInfo>();
-        data.Done(skin =>
+        data.Then(skin =>
         {
             skins[id] = skin;
             result.Resolve(skin);
@@ -44,7 +44,7 @@ public abstract class SkinCollection
         return result;
     }
 
-    protected static SkinDataInfo CreateSkin(SkinSourceType source, CharacterModItem item)
+    internal static SkinDataInfo CreateSkin(SkinSourceType source, CharacterModItem item)
     {
         return new SkinDataInfo(source, new SkinData { ID = item.fileId.m_PublishedFileId, name = item.title, owner = item.owner, item = item });
     }
@@ -141,7 +141,7 @@ public class UnsubscribedSkinsCollection
 {
     private static IModService modService => Atto.Core.Get<IModService>();
 
-    public IPromise<SkinDataInfo> this[ulong id] => modService.QueryModsFromDatabase(id).Then(item => CreateSkin(item));
+    public IPromise<SkinDataInfo> this[ulong id] => modService.QueryModsFromDatabase(id).Then(item => SkinCollection.CreateSkin(SkinSourceType.Unsubscribed, item));
 
     /// <summary>
     /// A random skin of the first database page that none of the given skins has; rejects when
@@ -150,19 +150,14 @@ public class UnsubscribedSkinsCollection
     public IPromise<SkinDataInfo> Random(IPromise<SkinDataInfo[]> all)
     {
         var result = new Promise<SkinDataInfo>();
-        all.Done(owned => modService.QueryModsFromDatabase(1u).Done(items =>
+        all.Then(owned => modService.QueryModsFromDatabase(1u).Then(items =>
         {
             var fresh = items.Where(item => !owned.Any(skin => skin.ID == item.fileId.m_PublishedFileId)).ToList();
             if (fresh.Count == 0)
                 result.Reject(new InvalidOperationException("No new skin available"));
             else
-                result.Resolve(CreateSkin(fresh[UnityEngine.Random.Range(0, fresh.Count)]));
+                result.Resolve(SkinCollection.CreateSkin(SkinSourceType.Unsubscribed, fresh[UnityEngine.Random.Range(0, fresh.Count)]));
         }, result.Reject), result.Reject);
         return result;
-    }
-
-    private static SkinDataInfo CreateSkin(CharacterModItem item)
-    {
-        return new SkinDataInfo(SkinSourceType.Unsubscribed, new SkinData { ID = item.fileId.m_PublishedFileId, name = item.title, owner = item.owner, item = item });
     }
 }
