@@ -30,7 +30,7 @@ public class HeroSlot : Selectable
         characterPreviewImage.sprite = data.Sprites["Lonk_Stand"];
         // Unsubscribe from the previous skin so a reused slot stops following sprite changes of a
         // skin it no longer shows.
-        if (Data != null)
+        if (Data.data != null)
             Data.ObservableSprites.onValueChanged -= onSpritesChange;
         data.ObservableSprites.onValueChanged += onSpritesChange;
         gameObject.name = data.Name;

@@ -18,7 +18,7 @@ public class LanguageSelectable : OptionSelectable
 
     void InitializeLanguages()
     {
-        string[] languages = Core.Get<ILocalizationService>().GetLanguageCodes();
+        var languages = Core.Get<ILocalizationService>().GetLanguageCodes();
 
         foreach (var l in languages)
         {

@@ -41,6 +41,7 @@ public class LanguageSelectionController : MonoBehaviour, IFirstScreenQueuablePa
     {
         // Input is turned off before the fade so OK cannot be pressed twice while it runs.
         canvasGroup.interactable = false;
+        SetLanguage(Localization.CurrentLanguage);
 
         canvasGroup.DOFade(0f, fadeTime).OnComplete(() =>
         {

@@ -173,7 +173,7 @@ public class SaveSlotController : MonoBehaviour
     {
         saveService.CurrentSlot = slotNumber;
         // Loads the chosen slot's progression while keeping the time already played.
-        progression.Reload(resetTime: false);
+        progression.Reload(preventProgressionLoadedEvent: false);
         if (isEmpty)
         {
             progression.SetTimeAttack(true);

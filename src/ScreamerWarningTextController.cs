@@ -41,5 +41,6 @@ public class ScreamerWarningTextController : MonoBehaviour, IFirstScreenQueuable
     static void AllowScreamers(bool allowed)
     {
         Core.Get<IMainDatabaseOptionsService>().SetScreamersAllowed(allowed, true);
+        Core.Get<IMainDatabaseOptionsService>().Save();
     }
 }
