@@ -4,7 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Serialization;
 
 [RequireComponent(typeof(ScrollRect))]
 public class EndingsGridController : MonoBehaviour, IBeginDragHandler

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening.Core;
 using UnityEngine.EventSystems;
-using Cysharp.Threading.Tasks;
 
 /// <summary>
 /// Title screen flow: press start, pick a save slot, then load the game or quit.
