@@ -170,6 +170,7 @@ namespace DG.Tweening
         readonly List<Item> items = new List<Item>();
         List<Item> order = new List<Item>();
         internal float lastAt;
+        int lastLoop;
 
         internal Sequence() { ease = Ease.Linear; }
 
@@ -190,6 +191,17 @@ namespace DG.Tweening
         }
 
         internal override void Render(float k, int loop)
+        {
+            if (loop > lastLoop)
+            {
+                Play(1);
+                foreach (var it in items) { it.fired = false; if (it.tween != null) it.tween.completed = false; }
+                lastLoop = loop;
+            }
+            Play(k);
+        }
+
+        void Play(float k)
         {
             float pos = duration > 0 ? Math.Max(0, Math.Min(1, k)) * duration : 0;
         again:
