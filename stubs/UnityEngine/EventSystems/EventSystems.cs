@@ -37,9 +37,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
-        readonly EventSystem system;
-        public GameObject selectedObject => system != null ? system.currentSelectedGameObject : null;
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData

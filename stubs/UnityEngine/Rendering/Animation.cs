@@ -14,11 +14,10 @@ namespace UnityEngine
     {
         bool looping = true, emitting = true;
         float rate = 10f;
-        public bool isPlaying { get; private set; }
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void Emit(int count) { }
 
         public struct MainModule
