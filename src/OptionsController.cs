@@ -4,14 +4,13 @@ using UnityEngine.Audio;
 using UnityEngine.Events;
 
 /// <summary>
-/// The options menu. It registers with the options service in Awake and shows its content while
+/// The options menu. It registers with the options service in Start and shows its content while
 /// Visible. Closing it saves the options and triggers E_OnOptionsClosed. The option widgets are
 /// wired in the scene to the events below.
 /// </summary>
 public class OptionsController : MonoBehaviour
 {
-    [SerializeField]
-    private AudioMixer audioMixer;
+    public AudioMixer AudioMixer;
 
     [SerializeField]
     private GameObject content;
@@ -23,16 +22,14 @@ public class OptionsController : MonoBehaviour
     /// <summary>
     /// Raised to rebuild the unlockable options; true also puts their values back to the defaults.
     /// </summary>
-    public UnityEvent<bool> onRefreshUnlockables;
+    public UnityEvent<bool> onRefreshUnlockables = new UnityEvent<bool>();
     /// <summary>
     /// Raised with the current language code when the language changes.
     /// </summary>
-    public UnityEvent<string> onLanguageChanged;
-    public UnityEvent onUnlockAllCharacterCustomization;
+    public UnityEvent<string> onLanguageChanged = new UnityEvent<string>();
+    public UnityEvent onUnlockAllCharacterCustomization = new UnityEvent();
 
     private bool visible;
-
-    public AudioMixer AudioMixer => audioMixer;
 
     public bool Visible
     {
@@ -55,12 +52,16 @@ public class OptionsController : MonoBehaviour
     private void Awake()
     {
         Visible = false;
+    }
+
+    private void Start()
+    {
         Core.Get<IOptionsService>().RegisterController(this);
     }
 
-    public void RefreshUnlockableOptions(bool setDefaults) => onRefreshUnlockables?.Invoke(setDefaults);
+    public void RefreshUnlockableOptions(bool setDefaults) => onRefreshUnlockables.Invoke(setDefaults);
 
-    public void SetLanguage(string language) => onLanguageChanged?.Invoke(language);
+    public void SetLanguage(string language) => onLanguageChanged.Invoke(language);
 
-    public void UnlockAllCharacterCustomization() => onUnlockAllCharacterCustomization?.Invoke();
+    public void UnlockAllCharacterCustomization() => onUnlockAllCharacterCustomization.Invoke();
 }
