@@ -39,9 +39,21 @@ public class BinaryFileDatabase : IDataBase
         }
     }
 
+    /// <summary>
+    /// As PlayerPrefsDataBase: a value that cannot be serialized is only logged, and the previous
+    /// value for that id stays.
+    /// </summary>
     public void Save<T>(string id, T value)
     {
-        entries[id] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
+        try
+        {
+            entries[id] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
+        }
+        catch (JsonException e)
+        {
+            Debug.LogError(e);
+            return;
+        }
         Write();
     }
 
