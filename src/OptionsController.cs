@@ -4,14 +4,13 @@ using UnityEngine.Audio;
 using UnityEngine.Events;
 
 /// <summary>
-/// The options menu. It registers with the options service in Awake and shows its content while
+/// The options menu. It registers with the options service in Start and shows its content while
 /// Visible. Showing it puts each option widget on the current value; a widget's change applies at
 /// once; closing it saves the options services and triggers E_OnOptionsClosed.
 /// </summary>
 public class OptionsController : MonoBehaviour
 {
-    [SerializeField]
-    private AudioMixer audioMixer;
+    public AudioMixer AudioMixer;
 
     [SerializeField]
     private GameObject content;
@@ -39,8 +38,6 @@ public class OptionsController : MonoBehaviour
     private IOptionsService options;
     private bool visible;
     private bool bound;
-
-    public AudioMixer AudioMixer => audioMixer;
 
     public bool Visible
     {
@@ -70,6 +67,10 @@ public class OptionsController : MonoBehaviour
         foreach (var p in palettes)
             Core.Get<IResourceService>().RegisterPallete(p);
         Visible = false;
+    }
+
+    private void Start()
+    {
         options.RegisterController(this);
     }
 
@@ -117,7 +118,6 @@ public class OptionsController : MonoBehaviour
         Show(textSpeed, Core.Get<ISlotOptionsService>().TextSpeedScale);
         Show(screamers, Core.Get<IMainDatabaseOptionsService>().ScreamersAllowed);
         Show(palette, (int)options.Palette);
-        Show(heroSkin, (int)Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
         Show(twitchEnabled, options.TwitchEnabled);
         Show(twitchOnlySuscribers, options.TwitchOnlySuscribers);
         Show(twitchPersistentJoin, options.TwitchPersistentJoin);
@@ -139,7 +139,6 @@ public class OptionsController : MonoBehaviour
         Bind(textSpeed, e => Core.Get<ISlotOptionsService>().SetTextSpeedScale(e.floatValue, true));
         Bind(screamers, e => Core.Get<IMainDatabaseOptionsService>().SetScreamersAllowed(e.boolValue, true));
         Bind(palette, e => options.Palette = (PaletteTypes)e.intValue);
-        Bind(heroSkin, e => Core.Get<IHeroSkinsService>().Set((HeroSkinTypes)e.intValue));
         Bind(twitchEnabled, e => options.TwitchEnabled = e.boolValue);
         Bind(twitchOnlySuscribers, e => options.TwitchOnlySuscribers = e.boolValue);
         Bind(twitchPersistentJoin, e => options.TwitchPersistentJoin = e.boolValue);
