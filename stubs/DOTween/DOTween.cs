@@ -52,7 +52,7 @@ namespace DG.Tweening
             }
             else if (loops > 0) loop = loops - 1;
             if (loopType == LoopType.Yoyo && (loop & 1) == 1) local = 1 - local;
-            Render(curve != null ? curve.Evaluate(local) : Eval(ease, local), loop);
+            Render(curve != null && curve.length > 0 ? curve.Evaluate(local) : Eval(ease, local), loop);
             onUpdate?.Invoke();
         }
 
@@ -170,6 +170,7 @@ namespace DG.Tweening
         readonly List<Item> items = new List<Item>();
         List<Item> order = new List<Item>();
         internal float lastAt;
+        int lastLoop;
 
         internal Sequence() { ease = Ease.Linear; }
 
@@ -190,6 +191,17 @@ namespace DG.Tweening
         }
 
         internal override void Render(float k, int loop)
+        {
+            if (loop > lastLoop)
+            {
+                Play(1);
+                foreach (var it in items) { it.fired = false; if (it.tween != null) it.tween.completed = false; }
+                lastLoop = loop;
+            }
+            Play(k);
+        }
+
+        void Play(float k)
         {
             float pos = duration > 0 ? Math.Max(0, Math.Min(1, k)) * duration : 0;
         again:
