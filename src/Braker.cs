@@ -2,7 +2,6 @@ using System;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Sprites;
 
 [RequireComponent(typeof(AudioSource))]
 public abstract class Braker : SerializedMonoBehaviour

@@ -80,7 +80,7 @@ public class CharacterItem_Compass : CharacterItem
 
         // The timer counts only while the hero is motionless, has no interactable and accepts
         // input; any other frame resets it.
-        if(Hero.instance.character.Velocity == Vector2.zero && Hero.instance.Interactable == null && Hero.instance.InputState == HeroInputState.ReadyForInput)
+        if(Hero.instance.character.Velocity == Vector2.zero && Hero.instance.Interactable == null && Hero.instance.InputState == HeroInputState.Enabled)
         {
             stillTimer += Time.deltaTime;
         } else {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using TilemapManagement;
 using UnityEngine;
 
 /// <summary>

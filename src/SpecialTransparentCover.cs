@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using DG.Tweening;
-using Dreamteck.Splines;
 using Sirenix.OdinInspector;
 
 /// <summary>

@@ -25,7 +25,7 @@ public class SwitchArea : TriggerArea
 
     protected override void OnTriggerEnterAction(Collider2D collision)
     {
-        if (triggerType == TriggerType.Enter)
+        if (triggerType == TriggerType.OnEnter)
         {
             UseSwitch();
         }

@@ -1,0 +1,7 @@
+/// <summary>
+/// The cannons a CannonShop sells.
+/// </summary>
+public enum CannonType
+{
+    Default
+}

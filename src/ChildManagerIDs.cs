@@ -1,0 +1,7 @@
+/// <summary>
+/// The parents an EventDirectedChildManager stands for.
+/// </summary>
+public enum ChildManagerIDs
+{
+    UICanvas
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class E_CameraPrepareForCredits
+{
+    public Rect target;
+    public float timeToMove;
+}

@@ -1,0 +1,5 @@
+public class E_ParticleFX
+{
+    public ParticlesType type;
+    public bool play;
+}
