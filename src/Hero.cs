@@ -307,7 +307,7 @@ public class Hero : MonoBehaviour
     /// </summary>
     void ProcessTimers()
     {
-        if (character.Input.JumpButton == ButtonState.Press)
+        if (character.Input.JumpButton == ButtonState.DOWN)
         {
             hasWakeUp = true;
         }
@@ -535,7 +535,7 @@ public class Hero : MonoBehaviour
     private bool IsActionButtonPressed()
     {
         // The run button also counts as the action button.
-        return (inputManipulator.Input.RunButton == ButtonState.Press || inputManipulator.Input.ActionButton == ButtonState.Press);
+        return (inputManipulator.Input.RunButton == ButtonState.DOWN || inputManipulator.Input.ActionButton == ButtonState.DOWN);
     }
 
 
@@ -559,7 +559,7 @@ public class Hero : MonoBehaviour
     {
         var inputCache = inputManipulator.Input;
         EnableAutomaticInput();
-        automaticInput.currentKey = right ? AutomaticInputKey.right : AutomaticInputKey.left;
+        automaticInput.currentKey = right ? AutomaticInputKey.Right : AutomaticInputKey.Left;
 
         // The direction key is held for exactly one frame, enough to turn the character without
         // walking far.
@@ -592,7 +592,7 @@ public class Hero : MonoBehaviour
 
             do
             {
-                newKey = transform.position.x < movementRange.x ? AutomaticInputKey.right : AutomaticInputKey.left;
+                newKey = transform.position.x < movementRange.x ? AutomaticInputKey.Right : AutomaticInputKey.Left;
                 if (automaticInput.currentKey != newKey)
                 {
                     automaticInput.currentKey = newKey;
@@ -688,8 +688,8 @@ public class Hero : MonoBehaviour
                 {
                     // This predicate is handed to the activable and evaluated by it later. It
                     // reports a jump or horizontal press on the current input source.
-                    return inputManipulator.Input.JumpButton == ButtonState.Press ||
-                           inputManipulator.Input.HorizontalAxisState == ButtonState.Press;
+                    return inputManipulator.Input.JumpButton == ButtonState.DOWN ||
+                           inputManipulator.Input.HorizontalAxisState == ButtonState.DOWN;
                 });
                 actionUsed = true;
                 break;
@@ -1277,10 +1277,4 @@ public class Hero : MonoBehaviour
         return hookPoint;
     }
     #endregion
-}
-
-[Serializable]
-public class HookPoint
-{
-    public Vector3 impactPosition;
 }
