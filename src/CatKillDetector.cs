@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlatformerPro.Sword;
 
 public class CatKillDetector : MonoBehaviour
 {

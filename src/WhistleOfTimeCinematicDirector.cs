@@ -4,7 +4,6 @@ using TMPro;
 using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Cysharp.Threading.Tasks;
 using Sirenix.OdinInspector;
 
 /// <summary>
