@@ -6,9 +6,8 @@ public class ProgressStar : MonoBehaviour
 {
     void Start()
     {
-        // Sibling index 0 maps to ending value 1, so stars must be ordered like EndingTypes and
-        // each ending's PlayerPrefs key is its enum name.
-        if (PlayerPrefs.GetInt(((EndingTypes)(transform.GetSiblingIndex()+1)).ToString()) == 1)
+        // Sibling index 0 maps to ending value 1, so stars must be ordered like EndingTypes.
+        if (Atto.Core.Get<IProgressionService>().IsEndingUnlocked((EndingTypes)(transform.GetSiblingIndex()+1)))
         {
             var seq = DOTween.Sequence();
             // Each star is delayed 0.01 seconds per index, making them pop in one after another.
