@@ -15,9 +15,12 @@ namespace I2.Loc
         static List<string> codes;
         static Dictionary<string, string[]> terms;
         static int current;
+        static bool localizePending;
         internal static readonly List<RegisterGlobalParameters> ParamManagers = new List<RegisterGlobalParameters>();
 
         public static event OnLocalizeCallback OnLocalizeEvent;
+
+        static LocalizationManager() => Engine.Ticked += () => { if (localizePending) LocalizeAll(true); };
 
         static void Load()
         {
@@ -68,7 +71,7 @@ namespace I2.Loc
             return rows;
         }
 
-        /// <summary>Setting a code (or one of its region variants, "en-US" → "en") switches language and localizes all.</summary>
+        /// <summary>Setting a code (or one of its region variants, "en-US" → "en") switches language; the localize pass runs in the next frame.</summary>
         public static string CurrentLanguageCode
         {
             get { Load(); return codes.Count > 0 ? codes[current] : ""; }
@@ -79,7 +82,7 @@ namespace I2.Loc
                 if (i < 0 && value != null) i = codes.IndexOf(value.Split('-')[0]);
                 if (i < 0 || i == current) return;
                 current = i;
-                LocalizeAll(true);
+                localizePending = true;
             }
         }
 
@@ -131,6 +134,7 @@ namespace I2.Loc
         /// <summary>Relocalizes every enabled Localize component, then raises OnLocalizeEvent.</summary>
         public static void LocalizeAll(bool Force = false)
         {
+            localizePending = false;
             foreach (var l in UnityEngine.Object.FindObjectsOfType<Localize>()) l.OnLocalize(Force);
             OnLocalizeEvent?.Invoke();
         }

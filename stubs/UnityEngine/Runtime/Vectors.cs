@@ -4,6 +4,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector2 : IEquatable<Vector2>
     {
         public float x, y;
@@ -53,6 +54,7 @@ namespace UnityEngine
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
     }
 
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector3 : IEquatable<Vector3>
     {
         public float x, y, z;
@@ -101,6 +103,7 @@ namespace UnityEngine
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector4 : IEquatable<Vector4>
     {
         public float x, y, z, w;
@@ -121,6 +124,7 @@ namespace UnityEngine
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w);
     }
 
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector2Int : IEquatable<Vector2Int>
     {
         public int x, y;
@@ -147,6 +151,7 @@ namespace UnityEngine
         public override string ToString() => $"({x}, {y})";
     }
 
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public struct Vector3Int : IEquatable<Vector3Int>
     {
         public int x, y, z;
