@@ -118,6 +118,7 @@ public class OptionsController : MonoBehaviour
         Show(textSpeed, Core.Get<ISlotOptionsService>().TextSpeedScale);
         Show(screamers, Core.Get<IMainDatabaseOptionsService>().ScreamersAllowed);
         Show(palette, (int)options.Palette);
+        Show(heroSkin, (int)Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
         Show(twitchEnabled, options.TwitchEnabled);
         Show(twitchOnlySuscribers, options.TwitchOnlySuscribers);
         Show(twitchPersistentJoin, options.TwitchPersistentJoin);
@@ -139,6 +140,7 @@ public class OptionsController : MonoBehaviour
         Bind(textSpeed, e => Core.Get<ISlotOptionsService>().SetTextSpeedScale(e.floatValue, true));
         Bind(screamers, e => Core.Get<IMainDatabaseOptionsService>().SetScreamersAllowed(e.boolValue, true));
         Bind(palette, e => options.Palette = (PaletteTypes)e.intValue);
+        Bind(heroSkin, e => Core.Get<IHeroSkinsService>().Set((HeroSkinTypes)e.intValue));
         Bind(twitchEnabled, e => options.TwitchEnabled = e.boolValue);
         Bind(twitchOnlySuscribers, e => options.TwitchOnlySuscribers = e.boolValue);
         Bind(twitchPersistentJoin, e => options.TwitchPersistentJoin = e.boolValue);
