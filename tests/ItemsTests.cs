@@ -38,4 +38,43 @@ public class ItemsTests
         Wait(1);
         Assert.True(hero.HasItem(ItemTypes.Map));
     }
+
+    [Fact]
+    public void MainActionDigsWithTheShovelOverDirtAndSlashesWithTheSwordElsewhere()
+    {
+        var hero = Build();
+        var sword = Prefab<CharacterItem_Sword>(ItemTypes.Sword);
+        sword.damagePoint = sword.transform;
+        hero.ActivateSkill(sword);
+        hero.ActivateSkill(Prefab<CharacterItem_Shovel>(ItemTypes.Shovel));
+        var ground = TilemapManager.instance.solidGroundTilemap;
+        var dirt = ScriptableObject.CreateInstance<UnityEngine.Tilemaps.Tile>();
+        dirt.name = "Dirt";
+        var below = ground.WorldToCell(hero.transform.position + Vector3.down);
+        ground.SetTile(below, dirt);
+        var pots = new[] { Pot(), Pot() };
+
+        Action();
+        Wait(0.5f);
+        Assert.Null(ground.GetTile(below));
+        Assert.Contains(below, TilemapManager.GetCurrentRemovedTiles());
+
+        Action();
+        Enter(hero.GetItem(ItemTypes.Sword), pots[0].transform);
+        Engine.Step();
+        Assert.False(pots[0].GetComponent<SpriteRenderer>().enabled);
+        Assert.Null(pots[0].GetComponent<PotBraker>());
+        Assert.False(Unlocked(EndingTypes.DestroyAllPots));
+    }
+
+    static GameObject Pot()
+    {
+        var pot = Inactive("Pot");
+        pot.AddComponent<SpriteRenderer>();
+        pot.AddComponent<BoxCollider2D>();
+        pot.AddComponent<AudioSource>();
+        pot.AddComponent<PotBraker>();
+        pot.SetActive(true);
+        return pot;
+    }
 }
