@@ -77,4 +77,49 @@ public class ItemsTests
         pot.SetActive(true);
         return pot;
     }
+
+    [Fact]
+    public void PizzaDeliveredInTimeOrSpoiledWithANarration()
+    {
+        var hero = Build();
+        var narrations = Narrations();
+        hero.ActivateSkill(Pizza());
+        Engine.Step();
+        var pizza = (CharacterItem_Pizza)hero.GetItem(ItemTypes.Pizza);
+        var customer = Inactive("Customer").transform;
+        bool delivered = false;
+        pizza.Give(customer).Then(() => delivered = true);
+        Wait(2.5f);
+        Assert.True(delivered);
+        Assert.False(hero.HasItem(ItemTypes.Pizza));
+        Wait(5);
+        Assert.Empty(narrations);
+
+        hero = Build();
+        narrations = Narrations();
+        hero.ActivateSkill(Pizza());
+        Engine.Step();
+        Assert.Equal("UICanvas", Object.FindObjectOfType<UITimer>().transform.parent.parent.name);
+        Wait(5);
+        Assert.False(hero.HasItem(ItemTypes.Pizza));
+        Assert.Equal(new[] { "The pizza went bad. Nobody will eat that now." }, narrations);
+    }
+
+    static System.Collections.Generic.List<string> Narrations()
+    {
+        var texts = new System.Collections.Generic.List<string>();
+        Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => texts.Add(e.text));
+        return texts;
+    }
+
+    static CharacterItem_Pizza Pizza()
+    {
+        var rotten = Prefab("RottenPizza");
+        rotten.AddComponent<Rigidbody2D>();
+        var pizza = Prefab<CharacterItem_Pizza>(ItemTypes.Pizza);
+        var container = Child<RectTransform>(pizza.transform, "TimerContainer");
+        var timer = Child<UITimer>(container, "Timer");
+        Set(timer, "timerImage", timer.gameObject.AddComponent<UnityEngine.UI.Image>());
+        return Set(pizza, "time", 4f, "pizzaTimer", timer, "timerContainer", container, "rottenPizzaPrefab", rotten, "throwForce", new Vector2(2, 3));
+    }
 }
