@@ -105,6 +105,35 @@ public class ItemsTests
         Assert.Equal(new[] { "The pizza went bad. Nobody will eat that now." }, narrations);
     }
 
+    [Fact]
+    public void MapMarksTheFirstHintedEndingAndTheCompassPointsAtIt()
+    {
+        var hero = Build();
+        var progression = Atto.Core.Get<IProgressionService>();
+        progression.CollectHint(0);
+        var markerObject = Inactive("Marker");
+        markerObject.transform.position = new Vector3(0, 11, 0);
+        var marker = markerObject.AddComponent<EndingPositionMarker>();
+        marker.endingType = progression.GetAllEndings()[0].endingType;
+        markerObject.SetActive(true);
+        var marks = new System.Collections.Generic.List<EndingPositionMarker>();
+        Atto.Core.Get<IEventService>().Suscribe<E_NewEndingMark>(null, e => marks.Add(e.marker));
+
+        hero.ActivateSkill(Prefab<CharacterItem_Map>(ItemTypes.Map));
+        Engine.Step();
+        Assert.Equal(new[] { marker }, marks);
+
+        var compass = Prefab<CharacterItem_Compass>(ItemTypes.Compass);
+        var background = Child<Transform>(compass.transform, "Background");
+        var arrow = Child<Transform>(background, "Arrow");
+        hero.ActivateSkill(Set(compass, "compassBg", background, "arrow", arrow));
+        Wait(3);
+        compass = (CharacterItem_Compass)hero.GetItem(ItemTypes.Compass);
+        Assert.Same(marker, compass.currentTarget);
+        Assert.Equal(Vector3.one, compass.transform.Find("Background").localScale);
+        Assert.Equal(90f, compass.transform.Find("Background/Arrow").eulerAngles.z, 1);
+    }
+
     static System.Collections.Generic.List<string> Narrations()
     {
         var texts = new System.Collections.Generic.List<string>();

@@ -50,10 +50,12 @@ public static class WorldScene
         Set(element, "mark", Child<Image>(element.transform, "Mark"), "number", Text(element.transform, "Number"), "description", Text(element.transform));
         var pauseMenu = pause.AddComponent<PauseMenuController>();
         Set(list, "hintElementBase", element, "hintsParent", Child<RectTransform>(hints.transform, "Parent"), "backButton", Child<Button>(hints.transform, "Back"),
-            "controller", pauseMenu, "scrollTransform", hints.transform, "scrollTweener", new VerticalScrollTweener(), "grid", Child<GridLayoutGroup>(hints.transform, "Grid"));
+            "controller", pauseMenu, "scrollTransform", Child<RectTransform>(hints.transform, "Scroll"), "scrollTweener", new VerticalScrollTweener(),
+            "grid", Child<RectTransform>(hints.transform, "Grid").gameObject.AddComponent<GridLayoutGroup>());
         Set(pauseMenu, "background", Child<Image>(pause.transform, "Background"), "pauseMenu", menu, "hintList", list, "canvasGroup", pause.AddComponent<CanvasGroup>(),
             "continuePlayingButton", Child<Button>(pause.transform, "Continue"), "exitButton", Child<Button>(pause.transform, "Exit"),
             "hintsButton", Child<Button>(pause.transform, "HintsButton"), "optionsButton", Child<Button>(pause.transform, "Options"));
+        pause.SetActive(true);
         canvas.SetActive(true);
 
         var director = Inactive("GameplayDirector");
