@@ -33,7 +33,9 @@ public static class WorldScene
         cam.SetActive(true);
 
         var tiles = Inactive("Tilemaps");
-        tiles.AddComponent<TilemapManager>().solidGroundTilemap = Child<Tilemap>(tiles.transform, "Ground");
+        var covers = Child<TilemapCoversManager>(tiles.transform, "Covers");
+        covers.gameObject.AddComponent<Renderer>();
+        Set(tiles.AddComponent<TilemapManager>(), "solidGroundTilemap", Child<Tilemap>(tiles.transform, "Ground"), "transparentCoversTilemap", covers);
         tiles.SetActive(true);
 
         var canvas = Inactive("Canvas");
@@ -80,6 +82,7 @@ public static class WorldScene
         body.gameObject.AddComponent<Animator>();
         Child<GroundMovement_Digital>(go.transform, "Ground");
         Child<AirMovement_Variable>(go.transform, "Air");
+        Set(go.AddComponent<HeroLaunchable>(), "dummy", new GameObject("HeroDummy").AddComponent<SpriteRenderer>().gameObject);
         var hero = go.AddComponent<Hero>();
         hero.manualInput = go.AddComponent<StandardInput>();
         hero.automaticInput = go.AddComponent<AutomaticInput>();

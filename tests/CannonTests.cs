@@ -1,0 +1,57 @@
+using DG.Tweening;
+using UnityEngine;
+using Xunit;
+using static MenuScene;
+using static WorldScene;
+
+public class CannonTests
+{
+    [Fact]
+    public void RupeesInTheBagBuyTheCannonThatFiresTheHero()
+    {
+        var hero = Build();
+        hero.ActivateSkill(Prefab<CharacterItem_Bag>(ItemTypes.Bag));
+        Engine.Step();
+        var bag = (CharacterItem_Bag)hero.GetItem(ItemTypes.Bag);
+
+        var cannonObject = Inactive("Cannon");
+        cannonObject.transform.position = new Vector3(4, 0, 0);
+        var path = cannonObject.AddComponent<DOTweenPath>();
+        path.wps.AddRange(new[] { new Vector3(8, 6, 0), new Vector3(12, 0, 0) });
+        var cannon = cannonObject.AddComponent<Cannon>();
+        cannon.path = path;
+        cannon.ps = cannonObject.AddComponent<ParticleSystem>();
+        cannon.trail = Child<Transform>(cannonObject.transform, "Trail").gameObject;
+        cannon.shootSoundSource = cannon.fiuuuSoundSource = cannonObject.AddComponent<AudioSource>();
+        cannon.itemsToLaunch = new ItemTypes[0];
+        var cannons = Inactive("Cannons");
+        Set(cannons.AddComponent<CannonsManager>(), "cannons", new[] { cannonObject });
+        cannons.SetActive(true);
+
+        var shopObject = Inactive("Shop");
+        var shop = Set(shopObject.AddComponent<CannonShop>(), "requiredRupees", 5, "cannonToUnlock", CannonType.Default);
+        shopObject.SetActive(true);
+
+        // Each rupee the bag passes over (the bag's overlap query plays this part).
+        for (int i = 0; i < 3; i++)
+            Inactive("Rupee").AddComponent<Rupee>().Pick(bag);
+        Enter(shop, hero);
+        Assert.False(CannonsManager.instance.IsCannonAvailable(CannonType.Default));
+        Assert.False(cannonObject.activeSelf);
+
+        for (int i = 0; i < 2; i++)
+            Inactive("Rupee").AddComponent<Rupee>().Pick(bag);
+        Enter(shop, hero);
+        Assert.True(CannonsManager.instance.IsCannonAvailable(CannonType.Default));
+        Assert.True(cannonObject.activeSelf);
+        Assert.Equal(0, bag.CurrentAmount);
+
+        Engine.Step();
+        hero.transform.position = cannonObject.transform.position;
+        Enter(cannon, hero);
+        Wait(5);
+        Assert.Equal(new Vector3(12, 0, 0), hero.transform.position);
+        Assert.True(Atto.Core.Get<IProgressionService>().IsMilestoneUnlocked(MilestoneTypes.CannonUsed));
+        Assert.Equal(HeroInputState.Enabled, hero.InputState);
+    }
+}
