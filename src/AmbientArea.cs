@@ -33,6 +33,11 @@ public class AmbientArea : TriggerArea {
 	[FoldoutGroup("Ambient"),Range(0,1)]
 	public float bloomThreeshold;
 
+	protected override void OnTriggerEnterAction(Collider2D collider) {
+		if (collider.GetComponent<Hero>() != null)
+			EnterArea();
+	}
+
 	public void EnterArea() {
 		AmbientManager.instance.ChangeAmbient(this);
 	}

@@ -1,0 +1,56 @@
+using UnityEngine;
+using Xunit;
+using static MenuScene;
+using static WorldScene;
+
+public class WorldAreasTests
+{
+    [Fact]
+    public void EachAreaBringsItsMusicAndColourAndTheGramophoneItsOwnTune()
+    {
+        var hero = Build();
+        var music = Inactive("Music");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<AudioLowPassFilter>();
+        Set(music.AddComponent<MusicDirector>(), "debugTimes", false);
+        music.AddComponent<AmbientManager>();
+        music.SetActive(true);
+        var forest = Area<AmbientArea>("Forest");
+        forest.music = new AudioClip { name = "ForestTheme" };
+        forest.bloomIntensity = 0.5f;
+        var cave = Area<AmbientArea>("Cave");
+        cave.music = new AudioClip { name = "CaveTheme" };
+        var gramophone = Area<Gramophone>("Gramophone");
+        gramophone.animator = gramophone.gameObject.AddComponent<Animator>();
+        gramophone.particles = gramophone.gameObject.AddComponent<ParticleSystem>();
+        Set(gramophone, "music", new AudioClip { name = "Waltz" });
+        Engine.Step();
+
+        Enter(forest, hero);
+        Wait(1);
+        Assert.Equal("ForestTheme", MusicDirector.CurrentClipName);
+        Assert.Same(forest.lutInfo, AmbientManager.instance.Lut);
+        Assert.Equal(0.5f, AmbientManager.instance.BloomIntensity);
+        Enter(cave, hero);
+        Wait(1);
+        Assert.Equal("CaveTheme", MusicDirector.CurrentClipName);
+        Assert.Same(cave, AmbientManager.instance.CurrentArea);
+
+        Enter(gramophone, hero);
+        Wait(1);
+        Assert.Equal("Waltz", MusicDirector.CurrentClipName);
+        Assert.Equal(1, gramophone.animator.speed);
+        Exit(gramophone, hero);
+        Wait(1);
+        Assert.Equal("", MusicDirector.CurrentClipName);
+    }
+
+    static T Area<T>(string name) where T : TriggerArea
+    {
+        var go = Inactive(name);
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
+        var area = go.AddComponent<T>();
+        go.SetActive(true);
+        return area;
+    }
+}
