@@ -91,6 +91,11 @@ public static class WorldScene
         hero.jumpAudioSource = go.AddComponent<AudioSource>();
         hero.healSound = hero.jumpAudioSource;
         hero.heavyLandingSound = hero.jumpAudioSource;
+        var headbutt = Child<BoxCollider2D>(go.transform, "Headbutt");
+        headbutt.gameObject.AddComponent<SuperLonkHeadbutts>();
+        hero.headbuttCollider = headbutt.gameObject;
+        hero.superLonkPortrait = Child<Transform>(go.transform, "SuperPortrait").gameObject;
+        hero.darkLordPortrait = Child<Transform>(go.transform, "DarkPortrait").gameObject;
         hero.humanSuperGoreParticles = hero.minionSuperGoreParticles = Child<Transform>(go.transform, "Gore").gameObject;
         Set(hero, "FTUXPickupItem", go.AddComponent<FTUXComponent>(), "FTUXUseItem", go.AddComponent<FTUXComponent>());
         go.SetActive(true);
