@@ -37,6 +37,51 @@ public class HeroFormsTests
         Assert.False(Unlocked(EndingTypes.FallIntoLava));
     }
 
+    [Fact]
+    public void TheAltarTakesTheItemsBurnsTheDarkstoneAndEndsWithThePrincess()
+    {
+        var hero = Build();
+        var narrations = new System.Collections.Generic.List<string>();
+        Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        var background = Inactive("Background").AddComponent<DarkBgController>();
+        background.gameObject.SetActive(true);
+        background.SetDarkBg();
+        var altarObject = Inactive("Altar");
+        var emblem = Child<Transform>(altarObject.transform, "Emblem");
+        for (int i = 0; i < 4; i++)
+            Child<Transform>(emblem, "Marker");
+        var altar = Set(altarObject.AddComponent<SacrificeAltar>(), "sacrificeEmblem", emblem,
+            "destroyedDarkstoneNarration", new LocalizeString { key = "narrations/darkstonedestroyed" });
+        altarObject.SetActive(true);
+        var resources = Atto.Core.Get<IResourceService>();
+        hero.ActivateSkill(resources.GetItem(ItemTypes.Sword));
+        hero.ActivateSkill(resources.GetItem(ItemTypes.DarkStone));
+        Engine.Step();
+
+        Enter(altar, hero);
+        Wait(6);
+        Assert.Empty(hero.currentItems);
+        Assert.Equal(2, CountActive(emblem));
+        Assert.True(GameplayDirector.instance.isDarkStoneDestroyed);
+        Assert.False(background.IsDark);
+        Assert.Equal(new[] { "The darkstone crumbles to dust. The sky clears up." }, narrations);
+
+        hero.ActivateSkill(resources.GetItem(ItemTypes.Princess));
+        Engine.Step();
+        Enter(altar, hero);
+        Wait(8);
+        Assert.True(Unlocked(EndingTypes.SacrificePrincess));
+        Assert.Equal("6.Ending", Scene);
+    }
+
+    static int CountActive(Transform parent)
+    {
+        int n = 0;
+        foreach (Transform child in parent)
+            n += child.gameObject.activeSelf ? 1 : 0;
+        return n;
+    }
+
     static SuperLonkTransformationTrigger Transformation(MilestoneTypes[] gems)
     {
         var go = Inactive("SuperLonkAltar");
