@@ -45,6 +45,38 @@ public class WorldAreasTests
         Assert.Equal("", MusicDirector.CurrentClipName);
     }
 
+    [Fact]
+    public void ThePortalTakesTheHeroToItsRoomUntilTheShotgunIsPicked()
+    {
+        var hero = Build();
+        var rooms = Object.FindObjectOfType<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DRooms>();
+        rooms.Rooms.Add(new Com.LuisPedroFonseca.ProCamera2D.Room { ID = "Cave" });
+        var entered = new System.Collections.Generic.List<string>();
+        Atto.Core.Get<IEventService>().Suscribe<E_CameraOnRoomEnter>(null, e => entered.Add(e.name));
+        var portalObject = Inactive("Portal");
+        var portal = portalObject.AddComponent<Portal>();
+        portal.destination = Child<Transform>(portalObject.transform, "Destination");
+        portal.destination.position = new Vector3(20, 5, 0);
+        portal.centerOnRoom = "Cave";
+        portalObject.SetActive(true);
+        Engine.Step();
+
+        portal.SendMessage("OnTriggerStay2D", hero.GetComponent<Collider2D>());
+        Action();
+        Wait(2);
+        Assert.Equal(new Vector3(20, 5, 0), hero.transform.position);
+        Assert.Equal(new[] { "Cave" }, entered);
+        Assert.Equal(HeroInputState.Enabled, hero.InputState);
+        Assert.True(rooms.AutomaticRoomActivation);
+
+        Exit(portal, hero);
+        hero.ActivateSkill(Prefab<CharacterItem_Shotgun>(ItemTypes.Shotgun));
+        Engine.Step();
+        portal.SendMessage("OnTriggerStay2D", hero.GetComponent<Collider2D>());
+        Assert.False(portal.IsInteractionAvailable);
+        Assert.Null(hero.Interactable);
+    }
+
     static T Area<T>(string name) where T : TriggerArea
     {
         var go = Inactive(name);
