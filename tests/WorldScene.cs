@@ -96,6 +96,8 @@ public static class WorldScene
         hero.headbuttCollider = headbutt.gameObject;
         hero.superLonkPortrait = Child<Transform>(go.transform, "SuperPortrait").gameObject;
         hero.darkLordPortrait = Child<Transform>(go.transform, "DarkPortrait").gameObject;
+        hero.fireTrinketSphere = Inactive("FireTrinketSphere");
+        hero.fireTrinketRespawnEffect = go.AddComponent<ParticleSystem>();
         hero.humanSuperGoreParticles = hero.minionSuperGoreParticles = Child<Transform>(go.transform, "Gore").gameObject;
         Set(hero, "FTUXPickupItem", go.AddComponent<FTUXComponent>(), "FTUXUseItem", go.AddComponent<FTUXComponent>());
         go.SetActive(true);
