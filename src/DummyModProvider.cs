@@ -59,6 +59,16 @@ public class DummyModProvider : IModService
     }
 
     /// <summary>
+    /// There is nowhere to upload to, so the upload resolves as failed.
+    /// </summary>
+    public Promise<UploadModResult> UploadMod(CharacterModItem mod)
+    {
+        var promise = new Promise<UploadModResult>();
+        promise.Resolve(new UploadModResult(mod, false));
+        return promise;
+    }
+
+    /// <summary>
     /// Resolved before it is returned, so callbacks that callers attach with Then run immediately.
     /// </summary>
     private IPromise<List<CharacterModItem>> CreateGenericPromise()

@@ -20,4 +20,5 @@ public interface IModService
     IPromise Subscribe(ulong ID);
     IPromise Unsubscribe(ulong ID);
     void Download(CharacterModItem item);
+    Promise<UploadModResult> UploadMod(CharacterModItem mod);
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,7 +58,7 @@ public class SkinComponent : MonoBehaviour
     {
         switch (skinnableType)
         {
-            case SkinnableTypes.hero:
+            case SkinnableTypes.Hero:
                 return skinService.Current.Sprites;
         }
         return null;
