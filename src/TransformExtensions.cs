@@ -1,4 +1,3 @@
-using Sirenix.Utilities;
 using UnityEngine;
 
 public static class TransformExtensions
