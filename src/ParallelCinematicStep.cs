@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using BrunoMikoski.AnimationSequencer;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

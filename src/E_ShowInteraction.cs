@@ -1,0 +1,6 @@
+/// <summary>
+/// Event with no data.
+/// </summary>
+public class E_ShowInteraction
+{
+}
