@@ -32,4 +32,66 @@ public class NpcTests
         Assert.Equal(0f, chat.chatImage.fillAmount);
         Assert.False(chat.lineRenderer.enabled);
     }
+
+    static NPC Npc(string name)
+    {
+        var go = NpcScene.Inactive(name);
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<BoxCollider2D>();
+        var npc = go.AddComponent<NPC>();
+        npc.hugEndingType = EndingTypes.CrushedByOwnStuff;
+        npc.stabEndingType = EndingTypes.Recursion;
+        go.SetActive(true);
+        return npc;
+    }
+
+    /// <summary>E3: a sword kill unlocks the NPC's milestone, leaves the sword in it and, after the slow motion, loads its ending.</summary>
+    [Fact]
+    public void StabbingAnNpcUnlocksItsMilestoneAndEnding()
+    {
+        TestGame.Boot();
+        NpcScene.Gameplay();
+        NpcScene.Chat();
+        var narrations = new System.Collections.Generic.List<string>();
+        NpcScene.Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        var npc = Npc("Juan");
+        npc.onKillMilestone = MilestoneTypes.KillJuan;
+        npc.lutDisplayName = "Spectre";
+        var sword = NpcScene.Inactive("Sword");
+        sword.AddComponent<SpriteRenderer>();
+        var swordItem = sword.AddComponent<CharacterItem>();
+        sword.SetActive(true);
+
+        npc.SendMessage("OnDamage", new Damage { amount = 1, item = ItemTypes.Sword, itemObject = swordItem });
+        var progression = Atto.Core.Get<IProgressionService>();
+        Assert.True(progression.IsMilestoneUnlocked(MilestoneTypes.KillJuan));
+        Assert.Equal(new[] { "New palette unlocked: Spectre" }, narrations);
+        Assert.Same(npc.transform, swordItem.transform.parent);
+        Assert.Equal(0.1f, Time.timeScale);
+
+        NpcScene.Wait(6f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(progression.IsEndingUnlocked(EndingTypes.Recursion));
+        Assert.Equal("6.Ending", NpcScene.Scene);
+    }
+
+    /// <summary>E3: a hug loads the NPC's hug ending; with none, it narrates the NPC's credits text.</summary>
+    [Fact]
+    public void HuggingAnNpcLoadsItsEndingOrNarratesItsCredits()
+    {
+        TestGame.Boot();
+        NpcScene.Gameplay();
+        var narrations = new System.Collections.Generic.List<string>();
+        NpcScene.Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        var friend = Npc("Javi");
+        friend.hugEndingType = EndingTypes.None;
+        friend.creditsText = new LocalizeString { key = "narrations/credits/javi" };
+        friend.Hug();
+        Assert.Equal(new[] { "Javi made the music of this kingdom." }, narrations);
+
+        Npc("King").Hug();
+        NpcScene.Wait(0.5f);
+        Assert.True(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.CrushedByOwnStuff));
+        Assert.Equal("6.Ending", NpcScene.Scene);
+    }
 }
