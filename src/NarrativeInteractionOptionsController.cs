@@ -25,7 +25,7 @@ public class NarrativeInteractionOptionsController : MonoBehaviour
         {
             var option = Instantiate(optionTemplate, optionTemplate.transform.parent);
             option.gameObject.SetActive(true);
-            var label = option.GetComponentInChildren<Localize>();
+            var label = option.GetComponentInChildren<Localize>(true);
             label.TermPrefix = interaction.prefix;
             label.TermSuffix = interaction.suffix;
             label.Term = interaction.textKey.mTerm;
