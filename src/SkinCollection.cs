@@ -30,14 +30,17 @@ public abstract class SkinCollection
 
     public IPromise<bool> Remove(ulong id) => PromiseUtils.CreateDummyPromise(skins.Remove(id));
 
+    protected virtual SkinSourceType SourceType => SkinSourceType.Unlockable;
+
     /// <summary>
-    /// Stores the skin once it arrives, under this collection's ID.
+    /// Stores the skin once it arrives, under this collection's ID and source.
     /// </summary>
     public IPromise<SkinDataInfo> SetAsync(ulong id, IPromise<SkinDataInfo> data)
     {
         var result = new Promise<SkinDataInfo>();
         data.Then(skin =>
         {
+            skin.source = SourceType;
             skins[id] = skin;
             result.Resolve(skin);
         }, result.Reject);
@@ -46,7 +49,13 @@ public abstract class SkinCollection
 
     internal static SkinDataInfo CreateSkin(SkinSourceType source, CharacterModItem item)
     {
-        return new SkinDataInfo(source, new SkinData { ID = item.fileId.m_PublishedFileId, name = item.title, owner = item.owner, item = item });
+        var data = new SkinData { ID = item.fileId.m_PublishedFileId, name = item.title, owner = item.owner, item = item };
+        // The sprites follow the sheet that the download brings; until it comes, the model's.
+        item.spritesheetTex.onValueChanged += sheet => data.sprites.Value = HeroSpriteSheetUtils.CreateSpriteSheet(sheet);
+        data.sprites.Value = item.spritesheetTex.Value != null ? HeroSpriteSheetUtils.CreateSpriteSheet(item.spritesheetTex.Value) : HeroSpriteSheetUtils.PlaceholderSpriteSheet;
+        if (item.spritesheetTex.Value == null)
+            Atto.Core.Get<IModService>().Download(item);
+        return new SkinDataInfo(source, data);
     }
 }
 
@@ -59,7 +68,7 @@ public class UnlockableSkinCollection : SkinCollection
     public UnlockableSkinCollection()
     {
         foreach (HeroSkinTypes type in Enum.GetValues(typeof(HeroSkinTypes)))
-            skins[(ulong)type] = new SkinDataInfo(SkinSourceType.Unlockable, new SkinData { ID = (ulong)type, name = type.ToString() });
+            skins[(ulong)type] = new SkinDataInfo(SkinSourceType.Unlockable, new SkinData { ID = (ulong)type, name = type.ToString(), sprites = { Value = HeroSpriteSheetUtils.PlaceholderSpriteSheet } });
     }
 
     public SkinDataInfo Default => skins[(ulong)HeroSkinTypes.Normal];
@@ -81,7 +90,7 @@ public abstract class SkinLazyCollection : SkinCollection
 
     protected abstract Func<IPromise<List<CharacterModItem>>> ModServiceQuery { get; set; }
 
-    protected abstract SkinSourceType SourceType { get; }
+    protected abstract override SkinSourceType SourceType { get; }
 
     public override IPromise<SkinDataInfo> this[ulong id] => Loaded().Then(() => base[id]);
 
