@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using Atto;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+public class ProgressionTests
+{
+    static void SelectSlot(int slot)
+    {
+        Core.Get<ISaveSlotService>().CurrentSlot = slot;
+        Core.Get<IProgressionService>().Reload();
+    }
+
+    [Fact]
+    public void ProgressIsSavedInTheCurrentSlotOnly()
+    {
+        TestGame.Boot();
+        var progression = Core.Get<IProgressionService>();
+        SelectSlot(2);
+        progression.UnlockEnding(EndingTypes.StayAfk);
+        progression.UnlockMilestone(MilestoneTypes.KillAllCats);
+        progression.CollectHint(0);
+        progression.CurrentJail = 3;
+
+        SelectSlot(1);
+        Assert.Empty(progression.UnlockedEndings);
+        Assert.False(progression.IsMilestoneUnlocked(MilestoneTypes.KillAllCats));
+        Assert.Equal(-1, progression.CurrentJail);
+        Assert.Equal(EndingTypes.None, progression.EndingUnlockedInLastRun.endingType);
+
+        SelectSlot(2);
+        Assert.Equal(new List<EndingTypes> { EndingTypes.StayAfk }, progression.UnlockedEndings);
+        Assert.Equal(EndingTypes.StayAfk, progression.EndingUnlockedInLastRun.endingType);
+        Assert.Equal(7, progression.TotalDaysPassed);
+        Assert.True(progression.IsMilestoneUnlocked(MilestoneTypes.KillAllCats));
+        Assert.Equal(new List<int> { 1, 2 }, progression.GetAvailableHints(3));
+        Assert.True(progression.HasHint(progression.GetAllEndings()[0].endingType));
+        Assert.Equal(3, progression.CurrentJail);
+    }
+
+    [Fact]
+    public void OnlyATimeAttackSlotKeepsItsPlayTime()
+    {
+        TestGame.Boot();
+        var progression = Core.Get<IProgressionService>();
+        SelectSlot(0);
+        progression.SetTimeAttack(true);
+        progression.AddTimePlaying(30);
+        SelectSlot(1);
+        progression.AddTimePlaying(30);
+
+        SelectSlot(0);
+        Assert.Equal(30, progression.GetCurrentTimePlaying());
+        SelectSlot(1);
+        Assert.Equal(0, progression.GetCurrentTimePlaying());
+    }
+
+    [Fact]
+    public void ProgressPercentageCountsEnabledEndingsAndTheTwoMilestones()
+    {
+        TestGame.Boot();
+        var progression = Core.Get<IProgressionService>();
+        Assert.Equal(0, progression.GameProgressionPercentaje);
+        foreach (var ending in progression.GetAllEndings())
+            progression.UnlockEnding(ending.endingType);
+        Assert.True(progression.AllEndingsUnlocked);
+        Assert.Equal(100, progression.GameProgressionPercentaje, 3);
+        progression.UnlockMilestone(MilestoneTypes.GotPrototype);
+        progression.UnlockMilestone(MilestoneTypes.KillAllCats);
+        Assert.Equal(110, progression.GameProgressionPercentaje, 3);
+    }
+
+    [Fact]
+    public void RemovingASlotRemovesThatSlotsKeysOnly()
+    {
+        TestGame.Boot();
+        var slots = Core.Get<ISaveSlotService>();
+        SelectSlot(1);
+        Core.Get<IProgressionService>().UnlockEnding(EndingTypes.Recursion);
+        SelectSlot(2);
+        Core.Get<IProgressionService>().UnlockEnding(EndingTypes.Recursion);
+
+        slots.RemoveSlot(1);
+
+        Assert.True(Resolved(slots.IsSlotEmpty(1)));
+        Assert.False(Resolved(slots.IsSlotEmpty(2)));
+        Assert.Empty(Resolved(slots.Load(1, "unlockedEndingsList", new List<EndingTypes>())));
+        Assert.Single(Resolved(slots.Load(2, "unlockedEndingsList", new List<EndingTypes>())));
+    }
+
+    [Fact]
+    public void UnlockedEndingsReachSteamAsAchievementsWhenTheGameLoads()
+    {
+        TestGame.Boot();
+        Core.Get<IProgressionService>().UnlockEnding(EndingTypes.HundredMinionsMassacre);
+
+        TestGame.Boot(sameData: true);
+
+        SteamUserStats.GetAchievement("ACH_HUNDRED_MINIONS_MASSACRE", out bool achieved);
+        Assert.True(achieved);
+    }
+
+    [Fact]
+    public void PlayersStatisticFallsWithEachEnding()
+    {
+        TestGame.Boot();
+        var statistic = Core.Get<IStatisticService>();
+        Assert.InRange(statistic.PlayersEndingsUnlockedPercentage(0), 99.5f, 100f);
+        Assert.InRange(statistic.PlayersEndingsUnlockedPercentage(10), 66.1f, 66.8f);
+    }
+
+    static T Resolved<T>(RSG.IPromise<T> promise)
+    {
+        T value = default;
+        promise.Done(v => value = v);
+        return value;
+    }
+}
