@@ -74,8 +74,8 @@ public class SavePanelController : MonoBehaviour
     void SetSlotNotSaveable(int lastSlot)
     {
         // This slot always shows the empty data and is registered as not saveable.
-        slotWithoutSave.Setup(lastSlot, ProgressionDataGenerator.EMPTY);
         saveService.AddNotSaveableSlot(lastSlot);
+        slotWithoutSave.Setup(lastSlot, ProgressionDataGenerator.EMPTY);
     }
 
     void MakeAllSlotsNotSaveable()

@@ -4,7 +4,11 @@ using System.Linq;
 using System.Reflection;
 using Atto;
 using Com.LuisPedroFonseca.ProCamera2D;
+using DG.Tweening;
+using TMPro;
 using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -102,5 +106,235 @@ public class MenusTests
         BuildInitialScreen();
         Engine.Step();
         Assert.Equal("2.Title", MenuScene.Scene);
+    }
+
+    class Title
+    {
+        public TitleDirector director;
+        public GameObject pressStart;
+        public OptionsController options;
+        public SavePanelController panel;
+        public SaveSlotController noSave;
+    }
+
+    /// <summary>The 2.Title scene: title director, options menu, and the save panel with its slot prefab.</summary>
+    static Title BuildTitle()
+    {
+        var t = new Title();
+        MenuScene.Events();
+        var root = MenuScene.Inactive("Title");
+        root.AddComponent<AudioSource>();
+        t.pressStart = MenuScene.Node(root.transform, "PressStart").gameObject;
+        t.director = root.AddComponent<TitleDirector>();
+        t.director.fader = MenuScene.Child<Image>(root.transform, "Fader");
+        t.director.optionsButton = MenuScene.Child<Button>(root.transform, "OptionsButton");
+        t.director.canvasGroup = root.AddComponent<CanvasGroup>();
+        t.director.pressStartText = t.pressStart;
+        t.director.logoTween = MenuScene.Child<DOTweenAnimation>(root.transform, "Logo");
+        t.director.savePanelTween = MenuScene.Child<DOTweenAnimation>(root.transform, "SavePanel");
+        t.options = MenuScene.Options(root.transform);
+
+        var templates = MenuScene.Inactive("Prefabs", root.transform);
+        t.noSave = Slot(root.transform, "NoSaveSlot", true);
+        var panel = MenuScene.Node(root.transform, "Slots").gameObject;
+        var tool = MenuScene.Child<Button>(root.transform, "HeroTool");
+        tool.gameObject.AddComponent<AppLauncher>();
+        t.panel = MenuScene.Set(panel.AddComponent<SavePanelController>(), "slotPrefab", Slot(templates.transform, "Slot", true),
+            "slotWithoutSave", t.noSave, "heroToolButton", tool);
+        root.SetActive(true);
+        return t;
+    }
+
+    static SaveSlotController Slot(Transform parent, string name, bool saveable)
+    {
+        var go = MenuScene.Node(parent, name).gameObject;
+        go.SetActive(false);
+        MenuScene.Child<Image>(go.transform, "Frame");
+        go.AddComponent<FTUXComponent>();
+        var slot = MenuScene.Set(go.AddComponent<SaveSlotController>(), "slotNumberText", MenuScene.Text(go.transform, "Number"),
+            "progressText", MenuScene.Text(go.transform, "Progress"), "dateText", MenuScene.Text(go.transform, "Date"),
+            "button", MenuScene.Child<Image>(go.transform, "Button").gameObject.AddComponent<Button>(), "newGameLabel", MenuScene.Term("ui/saveslots/newgame"),
+            "noSaveLabel", MenuScene.Term("ui/saveslots/nosave"), "isSaveableSlot", saveable);
+        go.SetActive(true);
+        return slot;
+    }
+
+    static string SlotText(SaveSlotController slot, string field) => ((TextMeshProUGUI)MenuScene.Get(slot, field)).text;
+
+    /// <summary>Unlocks an ending in a slot, as a finished run does.</summary>
+    static void PlayInSlot(int slot, EndingTypes ending)
+    {
+        Core.Get<ISaveSlotService>().CurrentSlot = slot;
+        Core.Get<IProgressionService>().Reload();
+        Core.Get<IProgressionService>().UnlockEnding(ending);
+    }
+
+    static T Saved<T>(int slot, string key, T fallback)
+    {
+        T value = fallback;
+        Core.Get<ISaveSlotService>().Load(slot, key, fallback).Done(v => value = v);
+        return value;
+    }
+
+    [Fact]
+    public void A3_TitlePressStartBackOptionsAndQuit()
+    {
+        TestGame.Boot();
+        Core.Get<ISceneService>().GoToTitle();
+        var t = BuildTitle();
+        MenuScene.Wait(0.5f);
+        Assert.True(t.pressStart.activeSelf);
+
+        MenuScene.Press(KeyCode.Return);
+        Assert.False(t.pressStart.activeSelf);
+        MenuScene.Click(t.director.optionsButton);
+        Assert.True(t.options.Visible);
+        Assert.False(t.director.canvasGroup.interactable);
+        var closed = false;
+        Core.Get<IEventService>().Suscribe<E_OnOptionsClosed>(t.director.gameObject, e => closed = true);
+        MenuScene.Press("Cancel");
+        Assert.True(closed);
+        Assert.False(t.options.Visible);
+        Assert.True(t.director.canvasGroup.interactable);
+
+        MenuScene.Press("Cancel");
+        MenuScene.Wait(0.5f);
+        Assert.True(t.pressStart.activeSelf);
+        MenuScene.Press("Cancel");
+        MenuScene.Wait(1f);
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void A4_PickASaveSlotToContinueOrStartANewGame()
+    {
+        TestGame.Boot();
+        PlayInSlot(1, EndingTypes.StayAfk);
+        Core.Get<ISceneService>().GoToTitle();
+        var t = BuildTitle();
+        MenuScene.EndCameraTransitions(t.director.gameObject);
+        MenuScene.Wait(0.5f);
+        var slots = t.panel.GetComponentsInChildren<SaveSlotController>();
+        Assert.Equal(8, slots.Length);
+        Assert.Equal("New game", SlotText(slots[0], "dateText"));
+        Assert.Equal("#2: Hero", SlotText(slots[1], "slotNumberText"));
+        Assert.Equal("Play without saving", SlotText(t.noSave, "dateText"));
+
+        MenuScene.Press(KeyCode.Return);
+        MenuScene.Click((Button)MenuScene.Get(slots[1], "button"));
+        Assert.Equal("3.Gallery", MenuScene.Scene);
+        Assert.False(Core.Get<ISceneService>().GalleryOnlyView);
+
+        Core.Get<ISceneService>().GoToTitle();
+        t = BuildTitle();
+        MenuScene.EndCameraTransitions(t.director.gameObject);
+        MenuScene.Wait(0.5f);
+        MenuScene.Press(KeyCode.Return);
+        MenuScene.Click((Button)MenuScene.Get(t.panel.GetComponentsInChildren<SaveSlotController>()[0], "button"));
+        Assert.Equal("4.Loading", MenuScene.Scene);
+        Assert.Equal(0, Core.Get<ISaveSlotService>().CurrentSlot);
+        Assert.True(Saved(0, "TimeAttack", false));
+        MenuScene.Relaunch();
+        Assert.Equal(0, Core.Get<ISaveSlotService>().CurrentSlot);
+    }
+
+    [Fact]
+    public void A5_HoldingDeleteErasesTheSelectedSlotOnly()
+    {
+        TestGame.Boot();
+        PlayInSlot(1, EndingTypes.StayAfk);
+        PlayInSlot(2, EndingTypes.FallIntoLava);
+        Core.Get<ISceneService>().GoToTitle();
+        var t = BuildTitle();
+        MenuScene.Wait(0.5f);
+        MenuScene.Press(KeyCode.Return);
+        var slot = t.panel.GetComponentsInChildren<SaveSlotController>()[1];
+        EventSystem.current.SetSelectedGameObject(((Button)MenuScene.Get(slot, "button")).gameObject);
+
+        Input.SetKey(KeyCode.Delete, true);
+        MenuScene.Wait(5f);
+        Assert.Single(Saved(1, ProgressionSaveKeys.UNLOCKED_ENDINGS, new System.Collections.Generic.List<EndingTypes>()));
+        MenuScene.Wait(5.2f);
+        Input.SetKey(KeyCode.Delete, false);
+        Engine.Step();
+
+        var empty = true;
+        Core.Get<ISaveSlotService>().IsSlotEmpty(1).Done(e => empty = e);
+        Assert.True(empty);
+        Core.Get<ISaveSlotService>().IsSlotEmpty(2).Done(e => empty = e);
+        Assert.False(empty);
+        Assert.Equal("New game", SlotText(slot, "dateText"));
+        Assert.Equal("", SlotText(slot, "progressText"));
+    }
+
+    [Fact]
+    public void A6_LoadingScreenTellsTheDaysPassedAndThePlayersShare()
+    {
+        TestGame.Boot();
+        Core.Get<ISceneService>().GoToGamePlay();
+        var info = BuildLoading();
+        Engine.Step();
+        Assert.Equal("", info.timeInLastRun());
+        Assert.Equal("Loading...", info.percentage());
+
+        PlayInSlot(0, EndingTypes.PrincessToDesertGate);
+        Core.Get<ISceneService>().GoToGamePlay();
+        info = BuildLoading();
+        Engine.Step();
+        Assert.Equal("3 day(s) later...", info.timeInLastRun());
+        Assert.Matches(@"^<color=#FF0000>[0-9.]+%</color> of players got this far$", info.percentage());
+        Assert.Equal("4.Loading", MenuScene.Scene);
+        MenuScene.Wait(3f);
+        Assert.Equal("5.Gameplay", MenuScene.Scene);
+    }
+
+    /// <summary>The 4.Loading scene: the director that loads gameplay and the statistics texts.</summary>
+    static (Func<string> timeInLastRun, Func<string> percentage) BuildLoading()
+    {
+        var root = MenuScene.Inactive("Loading");
+        root.AddComponent<FTUXComponent>();
+        var director = root.AddComponent<LoadingDirector>();
+        director.fadeInAnimation = MenuScene.Child<DOTweenAnimation>(root.transform, "Fade");
+        director.fadeInAnimation.duration = 0.5f;
+        director.delayAfterLoadComplete = 1f;
+        director.loadingDelayProgression = AnimationCurve.Linear(0, 1, 1, 1);
+        var time = MenuScene.Text(root.transform, "TimeInLastRun");
+        var players = MenuScene.Text(root.transform, "Players");
+        MenuScene.Set(root.AddComponent<LoadingInformationController>(), "timeInLastRun", time, "playersEndingsUnlockedPercentage", players,
+            "percentageColor", Color.red, "endingRepeatedTimeKey", MenuScene.Term("ui/loading/endingrepeated"),
+            "playersPercentageKey", MenuScene.Term("ui/loading/playerspercentage"), "yearsLaterKey", MenuScene.Term("ui/loading/yearslater"),
+            "monthsLaterKey", MenuScene.Term("ui/loading/monthslater"), "weeksLaterKey", MenuScene.Term("ui/loading/weekslater"),
+            "daysLaterKey", MenuScene.Term("ui/loading/dayslater"), "noDaysKey", MenuScene.Term("ui/loading/notime"));
+        root.SetActive(true);
+        return (() => time.text, () => players.text);
+    }
+
+    [Fact]
+    public void A9_ArcadeModeGoesBackToTitleAfterIdleTime()
+    {
+        TestGame.Boot();
+        Core.Get<ISceneService>().GoToGallery(false);
+        var go = MenuScene.Inactive("Arcade");
+        UnityEngine.Object.DontDestroyOnLoad(go);
+        MenuScene.Set(go.AddComponent<UITimer>(), "defaultTimeout", 3f, "timerImage", MenuScene.Child<Image>(go.transform));
+        go.AddComponent<ArcadeModeTimeout>();
+        go.SetActive(true);
+        MenuScene.Wait(2f);
+        MenuScene.Press(KeyCode.Space);
+        MenuScene.Wait(2f);
+        Assert.Equal("3.Gallery", MenuScene.Scene);
+        MenuScene.Wait(1.5f);
+        Assert.Equal("2.Title", MenuScene.Scene);
+    }
+
+    [Fact]
+    public void A10_TitleShowsTheBuildVersion()
+    {
+        TestGame.Boot();
+        var text = MenuScene.Inactive("Version").AddComponent<TextMeshProUGUI>();
+        text.gameObject.AddComponent<TitleVersionDisplay>();
+        text.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal("v" + Application.version, text.text);
     }
 }
