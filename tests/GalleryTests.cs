@@ -1,0 +1,162 @@
+using System.Linq;
+using Atto;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The gallery hub: endings grid, replay, progress text, hero skins.</summary>
+public class GalleryTests
+{
+    class Gallery
+    {
+        public MainMenuDirector menu;
+        public GalleryController gallery;
+        public EndingsGridController grid;
+        public CharactersPanelController characters;
+        public OptionsController options;
+        public TextMeshProUGUI count, title, hint, heroTitle;
+        public Button optionsButton, charactersButton;
+        public GameObject rightPanel;
+    }
+
+    /// <summary>The 3.Gallery scene: hub director, endings grid with its cell prefab, characters panel and options.</summary>
+    static Gallery BuildGallery()
+    {
+        var g = new Gallery();
+        MenuScene.Events();
+        var root = MenuScene.Inactive("Gallery");
+        root.AddComponent<CanvasGroup>();
+        root.AddComponent<AudioSource>();
+        root.AddComponent<PitchTester>();
+
+        var scroll = MenuScene.Child<Image>(root.transform, "Scroll").gameObject;
+        g.grid = scroll.AddComponent<EndingsGridController>();
+        var layout = MenuScene.Child<Image>(scroll.transform, "Grid").gameObject.AddComponent<GridLayoutGroup>();
+        MenuScene.Set(g.grid, "gridLayout", layout);
+        var cell = MenuScene.Node(layout.transform, "Cell").gameObject.AddComponent<EndingCellController>();
+        foreach (var image in new[] { "highlighter", "preview", "background", "hintIcon", "hintIconAnimated", "frame", "nail", "shadow" })
+            MenuScene.Set(cell, image, MenuScene.Child<Image>(cell.transform, image));
+
+        g.characters = BuildCharactersPanel(root.transform, out g.heroTitle);
+        g.options = MenuScene.Options(root.transform);
+        g.optionsButton = MenuScene.Child<Button>(root.transform, "OptionsButton");
+        g.charactersButton = MenuScene.Child<Button>(root.transform, "CharactersButton");
+        g.gallery = MenuScene.Set(root.AddComponent<GalleryController>(), "endingsUnlockedText", g.count = MenuScene.Text(root.transform, "Count"),
+            "optionsButton", g.optionsButton, "charactersButton", g.charactersButton, "characterPanel", g.characters, "charactersPanel", g.characters,
+            "endingTitle", g.title = MenuScene.Text(root.transform, "Title"), "endingHint", g.hint = MenuScene.Text(root.transform, "Hint"),
+            "scrollController", g.grid, "endingTitleBase", MenuScene.Term("ui/gallery/endingtitle"),
+            "endingHintBase", MenuScene.Term("ui/gallery/endinghint"), "comingSoonMessage", MenuScene.Term("ui/gallery/comingsoon"));
+
+        var menu = MenuScene.Node(root.transform, "Menu").gameObject;
+        g.rightPanel = MenuScene.Node(root.transform, "RightPanel").gameObject;
+        g.menu = MenuScene.Set(menu.AddComponent<MainMenuDirector>(), "FTUXGalleryLoaded", menu.AddComponent<FTUXComponent>(),
+            "FTUXPressPlayInGallery", menu.AddComponent<FTUXComponent>(), "rightPanel", g.rightPanel, "charactersPanel", g.characters);
+        g.menu.playButton = MenuScene.Child<Button>(root.transform, "Play");
+        MenuScene.EndCameraTransitions(root);
+        root.SetActive(true);
+        return g;
+    }
+
+    /// <summary>The characters panel starts hidden; its list shows one slot per available skin.</summary>
+    static CharactersPanelController BuildCharactersPanel(Transform parent, out TextMeshProUGUI heroTitle)
+    {
+        var go = MenuScene.Inactive("CharactersPanel", parent);
+        go.AddComponent<AppLauncher>();
+        var list = MenuScene.Child<CharacterListUIController>(go.transform, "List");
+        var prefabs = MenuScene.Inactive("Prefabs", go.transform);
+        var slot = MenuScene.Child<HeroSlot>(prefabs.transform, "HeroSlot");
+        slot.characterPreviewImage = MenuScene.Child<Image>(slot.transform, "Preview");
+        return MenuScene.Set(go.AddComponent<CharactersPanelController>(), "heroTitle", heroTitle = MenuScene.Text(go.transform, "HeroTitle"),
+            "characterListUI", list, "heroCreatorButton", MenuScene.Child<Button>(go.transform, "HeroCreator"), "panelTransform", MenuScene.Node(go.transform, "Panel"),
+            "heroListTransform", MenuScene.Node(list.transform, "Slots"), "heroSlotPrefab", slot, "backgroundGroup", go.AddComponent<CanvasGroup>());
+    }
+
+    static void Unlock(params EndingTypes[] endings)
+    {
+        Core.Get<ISaveSlotService>().CurrentSlot = 0;
+        Core.Get<IProgressionService>().Reload();
+        foreach (var ending in endings)
+            Core.Get<IProgressionService>().UnlockEnding(ending);
+    }
+
+    [Fact]
+    public void A7_GalleryHubPlaysGoesBackClosesOptionsAndQuits()
+    {
+        TestGame.Boot();
+        Unlock(EndingTypes.StayAfk);
+        var scenes = Core.Get<ISceneService>();
+        scenes.StartGame();
+        Assert.Equal("3.Gallery", MenuScene.Scene);
+        var g = BuildGallery();
+        Engine.Step();
+        Assert.True(g.rightPanel.activeSelf);
+        MenuScene.Click(g.optionsButton);
+        Assert.True(g.options.Visible);
+        MenuScene.Press("Cancel");
+        Assert.False(g.options.Visible);
+        Assert.Equal("3.Gallery", MenuScene.Scene);
+        MenuScene.Press("Cancel");
+        Assert.Equal("2.Title", MenuScene.Scene);
+
+        scenes.StartGame();
+        g = BuildGallery();
+        Engine.Step();
+        MenuScene.Click(g.menu.playButton);
+        Assert.Equal("4.Loading", MenuScene.Scene);
+
+        scenes.GoToGallery(true);
+        g = BuildGallery();
+        Engine.Step();
+        Assert.False(g.rightPanel.activeSelf);
+        MenuScene.Wait(2f);
+        Assert.Equal("4.Loading", MenuScene.Scene);
+
+        scenes.GoToGallery(false);
+        BuildGallery().menu.Exit();
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void C3_GalleryRevealsNewEndingsShowsTitleAndHintAndReplays()
+    {
+        TestGame.Boot();
+        Unlock(EndingTypes.StayAfk, EndingTypes.FallIntoLava);
+        var progression = Core.Get<IProgressionService>();
+        var session = Core.Get<ISessionService>();
+        Core.Get<ISceneService>().StartGame();
+        var g = BuildGallery();
+        Engine.Step();
+        Assert.Equal("2/17", g.count.text);
+        var cells = g.grid.GetComponentsInChildren<EndingCellController>();
+        Assert.Equal(17, cells.Length);
+        Assert.True(session.IsDiscovered(EndingTypes.StayAfk));
+        Assert.False(session.IsDiscovered(EndingTypes.Recursion));
+        MenuScene.Wait(3f);
+
+        EventSystem.current.SetSelectedGameObject(cells.First(c => c.Ending == EndingTypes.Recursion).gameObject);
+        Assert.Equal($"#{progression.GetEndingNumber(EndingTypes.Recursion)} ???", g.title.text);
+        Assert.Equal("Hint: ???", g.hint.text);
+        EventSystem.current.SetSelectedGameObject(cells.First(c => c.Ending == EndingTypes.StayAfk).gameObject);
+        Assert.Equal($"#{progression.GetEndingNumber(EndingTypes.StayAfk)} Taking a Break", g.title.text);
+        Assert.Equal("Hint: Sometimes the best move is no move at all.", g.hint.text);
+
+        MenuScene.Press("Submit");
+        Assert.Equal("6.Ending", MenuScene.Scene);
+        Assert.Equal(EndingTypes.StayAfk, Core.Get<IEndingService>().CinematicConfiguration.ending);
+    }
+
+    [Fact]
+    public void B3_ProgressTextShowsTheGamePercentage()
+    {
+        TestGame.Boot();
+        Unlock(EndingTypes.StayAfk);
+        var go = MenuScene.Inactive("Progress");
+        var text = MenuScene.Set(go.AddComponent<ProgressText>(), "endingsUnlocked", MenuScene.Text(go.transform));
+        go.SetActive(true);
+        var percentage = Core.Get<IProgressionService>().GameProgressionPercentaje;
+        Assert.True(percentage > 0);
+        Assert.Equal(percentage + "%", ((TextMeshProUGUI)MenuScene.Get(text, "endingsUnlocked")).text);
+    }
+}
