@@ -74,7 +74,7 @@ public class MenusTests
         Assert.False(s.languages.gameObject.activeSelf);
         Assert.True(s.screamers.gameObject.activeSelf);
 
-        MenuScene.Relaunch();
+        TestGame.Boot(sameData: true);
         Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
         var next = BuildInitialScreen();
         Engine.Step();
@@ -101,7 +101,7 @@ public class MenusTests
         MenuScene.Wait(1f);
         Assert.Equal("2.Title", MenuScene.Scene);
 
-        MenuScene.Relaunch();
+        TestGame.Boot(sameData: true);
         Assert.False(Core.Get<IMainDatabaseOptionsService>().ScreamersAllowed);
         BuildInitialScreen();
         Engine.Step();
@@ -234,7 +234,7 @@ public class MenusTests
         Assert.Equal("4.Loading", MenuScene.Scene);
         Assert.Equal(0, Core.Get<ISaveSlotService>().CurrentSlot);
         Assert.True(Saved(0, "TimeAttack", false));
-        MenuScene.Relaunch();
+        TestGame.Boot(sameData: true);
         Assert.Equal(0, Core.Get<ISaveSlotService>().CurrentSlot);
     }
 

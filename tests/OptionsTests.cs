@@ -90,7 +90,7 @@ public class OptionsTests
         Core.Get<ISaveSlotService>().Load(0, "textSpeedScale", 0f).Done(s => speed = s);
         Assert.Equal(2f, speed);
 
-        MenuScene.Relaunch();
+        TestGame.Boot(sameData: true);
         Assert.Equal(index - 1, Core.Get<IOptionsService>().ResolutionIndex);
         Assert.False(Core.Get<IOptionsService>().Fullscreen);
     }
@@ -110,7 +110,7 @@ public class OptionsTests
         Engine.Step();
         Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
         Assert.Equal("Español", ((TMPro.TextMeshProUGUI)MenuScene.Get(language, "optionSelectedText")).text);
-        MenuScene.Relaunch();
+        TestGame.Boot(sameData: true);
         Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
     }
 
@@ -188,7 +188,7 @@ public class OptionsTests
         Assert.True(saved.twitchSuscribersOnly);
         Assert.False(saved.twitchPersistentJoin);
         Assert.Equal("somechannel", saved.twitchChannel);
-        MenuScene.Relaunch();
+        TestGame.Boot(sameData: true);
         Assert.True(Core.Get<IOptionsService>().TwitchEnabled);
         Assert.Equal("somechannel", Core.Get<IOptionsService>().TwitchChannel);
     }
