@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Atto;
 using TMPro;
@@ -158,5 +159,38 @@ public class GalleryTests
         var percentage = Core.Get<IProgressionService>().GameProgressionPercentaje;
         Assert.True(percentage > 0);
         Assert.Equal(percentage + "%", ((TextMeshProUGUI)MenuScene.Get(text, "endingsUnlocked")).text);
+    }
+
+    [Fact]
+    public void K1_ChooseAHeroSkinInTheGallery()
+    {
+        TestGame.Boot();
+        Unlock(EndingTypes.StayAfk);
+        Core.Get<ISceneService>().StartGame();
+        var g = BuildGallery();
+        Engine.Step();
+        var skins = Core.Get<IHeroSkinsService>();
+        // The skins' sprite sheets are the skin system's data (issue 8); one blank "Lonk_Stand" stands for each here.
+        skins.AllAvailable.Done(all =>
+        {
+            foreach (var skin in all)
+                skin.ObservableSprites.Value = new Dictionary<string, Sprite> { ["Lonk_Stand"] = Sprite.Create(new Texture2D(12, 12), new Rect(0, 0, 12, 12), Vector2.zero) };
+        });
+
+        MenuScene.Click(g.charactersButton);
+        Engine.Step();
+        Assert.True(g.characters.Visible);
+        var slots = g.characters.GetComponentsInChildren<HeroSlot>();
+        Assert.Equal(new[] { "Normal", "Old" }, slots.Select(s => s.name));
+        slots[1].OnPointerDown(new PointerEventData(EventSystem.current));
+        Assert.Equal(HeroSkinTypes.Old, skins.Current.HeroSkinTypesID);
+        Assert.Equal("Old", g.heroTitle.text);
+
+        MenuScene.Press("Cancel");
+        MenuScene.Wait(0.5f);
+        Assert.False(g.characters.Visible);
+        Assert.Equal("3.Gallery", MenuScene.Scene);
+        TestGame.Boot(sameData: true);
+        Assert.Equal(HeroSkinTypes.Old, Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
     }
 }
