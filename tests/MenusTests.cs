@@ -337,4 +337,58 @@ public class MenusTests
         Engine.Step();
         Assert.Equal("v" + Application.version, text.text);
     }
+
+    [Fact]
+    public void A8_PauseTheRunAndLeaveIt()
+    {
+        TestGame.Boot();
+        Core.Get<ISceneService>().GoToGamePlay();
+        MenuScene.Events();
+        var hero = MenuScene.Inactive("Hero");
+        hero.AddComponent<PlatformerPro.Character>();
+        MenuScene.Child<PlatformerPro.GroundMovement_Digital>(hero.transform, "Movement").gameObject.AddComponent<PlatformerPro.AirMovement_Variable>();
+        MenuScene.Child<SpriteRenderer>(hero.transform, "Sprite");
+        hero.AddComponent<Hero>();
+        hero.SetActive(true);
+        new GameObject("Minimap").AddComponent<MinimapManager>().minimapTexture = new Texture2D(64, 64);
+
+        var root = MenuScene.Inactive("Gameplay");
+        MenuScene.EndCameraTransitions(root);
+        var pause = MenuScene.Node(root.transform, "PauseMenu").gameObject.AddComponent<PauseMenuController>();
+        var menu = MenuScene.Child<Button>(pause.transform, "Menu").gameObject;
+        var buttons = MenuScene.Node(menu.transform, "Popup");
+        var hints = MenuScene.Inactive("Hints", pause.transform).AddComponent<HintList>();
+        MenuScene.Set(hints, "hintsParent", MenuScene.Child<Image>(hints.transform, "List").transform, "backButton", MenuScene.Child<Button>(hints.transform, "Back"),
+            "controller", pause, "grid", MenuScene.Child<Image>(hints.transform, "Grid").gameObject.AddComponent<GridLayoutGroup>());
+        var info = MenuScene.Child<PauseProgressionInfoController>(buttons, "Progression");
+        MenuScene.Set(info, "endingsUnlocked", MenuScene.Text(info.transform, "Endings"), "timePlaying", MenuScene.Text(info.transform, "Time"));
+        var exit = MenuScene.Child<Button>(buttons, "Exit");
+        MenuScene.Set(pause, "progressionController", info, "minimap", MenuScene.Inactive("Minimap", buttons).AddComponent<MinimapController>(),
+            "background", MenuScene.Child<Image>(pause.transform, "Background"), "popup", buttons, "pauseMenu", menu, "hintList", hints,
+            "canvasGroup", pause.gameObject.AddComponent<CanvasGroup>(), "mapSection", MenuScene.Node(buttons, "Map").gameObject,
+            "rawMapImage", MenuScene.Child<RawImage>(buttons, "MapImage"), "continuePlayingButton", MenuScene.Child<Button>(buttons, "Continue"),
+            "exitButton", exit, "hintsButton", MenuScene.Child<Button>(buttons, "HintsButton"), "optionsButton", MenuScene.Child<Button>(buttons, "OptionsButton"));
+        root.AddComponent<FTUXComponent>();
+        MenuScene.Set(root.AddComponent<GameplayDirector>(), "pauseMenu", pause);
+        var paused = 0;
+        Core.Get<IEventService>().Suscribe<E_OnGamePaused>(root, e => paused++);
+        root.SetActive(true);
+        Engine.Step();
+        Assert.False(menu.activeSelf);
+
+        MenuScene.Wait(2f);
+        Input.SetAxis("Pause", 1);
+        Engine.Step();
+        Input.SetAxis("Pause", 0);
+        Engine.Step();
+        Assert.True(menu.activeSelf);
+        Assert.True(pause.Paused);
+        Assert.Equal(1, paused);
+        Assert.Equal(HeroInputState.Disabled, Hero.instance.InputState);
+        Assert.Equal("0/17", ((TextMeshProUGUI)MenuScene.Get(info, "endingsUnlocked")).text);
+
+        MenuScene.Click(exit);
+        Assert.Equal("2.Title", MenuScene.Scene);
+        Assert.True(Saved(0, "TimePlaying", 0f) >= 2f);
+    }
 }
