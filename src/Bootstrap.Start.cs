@@ -35,6 +35,7 @@ public static partial class Bootstrap
         Core.Register<IHeroSkinsService>(new HeroSkinsModProvider());
         Core.Register<IResourceService>(new ResourceProvider());
         Core.Register<IStatisticService>(new SimulatedStatisticProvider());
+        Core.Register(new GameObject(nameof(TwitchService)).AddComponent<TwitchService>());
 
         Core.Get<ISceneService>().GoToInitialScreen();
     }
