@@ -11,6 +11,11 @@ public class LinearCalulatedTimeReadingChatDataWithEmotes : LinearCalulatedTimeR
     public LinearCalulatedTimeReadingChatDataWithEmotes(GameObject requester, string message = "") : base(requester, message) { }
 
     /// <summary>
+    /// A chat message as it arrives, hidden once read.
+    /// </summary>
+    public LinearCalulatedTimeReadingChatDataWithEmotes(GameObject requester, TwitchChatMessage msg) : base(requester, msg.text, hideAutomatically: true) { this.msg = msg; }
+
+    /// <summary>
     /// Returns true so callers may call GetMessage, which here returns msg instead of throwing.
     /// </summary>
     public override bool IsTwitchMessage()

@@ -1,3 +1,4 @@
+using System;
 using Atto;
 using TMPro;
 using TwitchChatter;
@@ -32,7 +33,13 @@ public class TwitchService : MonoBehaviour
         options = Core.Get<IOptionsService>();
         events = Core.Get<IEventService>();
         events.Suscribe<E_OnOptionsClosed>(gameObject, e => FollowOptions());
+        TwitchChatClient.MessageReceived += OnMessage;
         FollowOptions();
+    }
+
+    private void OnDestroy()
+    {
+        TwitchChatClient.MessageReceived -= OnMessage;
     }
 
     /// <summary>
@@ -59,6 +66,15 @@ public class TwitchService : MonoBehaviour
     {
         UserChating = userName;
         Core.Get<ILocalizationParametersService>().SetParameterByString(LocalizationParameterKeys.hero, userName);
+    }
+
+    /// <summary>
+    /// The chatting viewer's messages are said by the hero, emotes and all.
+    /// </summary>
+    private void OnMessage(TwitchChatMessage message)
+    {
+        if (enabled && Hero.instance != null && string.Equals(message.userName, UserChating, StringComparison.OrdinalIgnoreCase))
+            ChatManager.DisplayMessage(new LinearCalulatedTimeReadingChatDataWithEmotes(Hero.instance.gameObject, message));
     }
 
     private void OnEnable()
