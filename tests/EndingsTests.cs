@@ -66,4 +66,25 @@ public class EndingsTests
         Assert.Equal("4.Loading", Scene);
         Assert.Equal("5.Gameplay", Atto.Core.Get<ISceneService>().CurrentScene);
     }
+
+    /// <summary>
+    /// C5: after the lava ending the next run starts with its days passed, its skin and, once the
+    /// intro names the hero, its prefix.
+    /// </summary>
+    [Fact]
+    public void NextRunCarriesTheEndingsSkinNameAndDays()
+    {
+        TestGame.Boot();
+        Gameplay();
+        GameplayDirector.LoadEnding(EndingTypes.FallIntoLava);
+        Wait(2);
+
+        Gameplay();
+        GameplayDirector.instance.SetNewRunName();
+
+        Assert.Equal(1, Progression.TotalDaysPassed);
+        Assert.Equal(HeroSkinTypes.Burnt, Atto.Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
+        Assert.Equal("burnt", Saved("hero_prefixKey", ""));
+        Assert.Equal("Hero the Burnt", Atto.Core.Get<ILocalizationParametersService>()[LocalizationParameterKeys.hero]);
+    }
 }
