@@ -1,6 +1,8 @@
 // Jobs C1, C2, C5, C7, J1, J2: reaching an ending, watching it, what carries over, the final ending.
 using System.Collections.Generic;
 using System.Linq;
+using I2.Loc;
+using TMPro;
 using UnityEngine;
 using Xunit;
 using static EndingScene;
@@ -86,5 +88,84 @@ public class EndingsTests
         Assert.Equal(HeroSkinTypes.Burnt, Atto.Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
         Assert.Equal("burnt", Saved("hero_prefixKey", ""));
         Assert.Equal("Hero the Burnt", Atto.Core.Get<ILocalizationParametersService>()[LocalizationParameterKeys.hero]);
+    }
+
+    /// <summary>
+    /// C7: the ultimate door rises one step per unlocked ending and its tiles mark them; the final
+    /// ending's camera path narrates its steps (the variant the picker chose) and launches the
+    /// ultimate ending without a transition.
+    /// </summary>
+    [Fact]
+    public void UltimateDoorAndFinalEnding()
+    {
+        TestGame.Boot();
+        Progression.UnlockEnding(EndingTypes.CrushedByOwnStuff);
+        Progression.UnlockEnding(EndingTypes.FallIntoLava);
+        var hero = Gameplay();
+
+        var doorObject = Inactive("UltimateDoor");
+        var door = doorObject.AddComponent<UltimateDoor>();
+        door.raisingAudioSource = doorObject.AddComponent<AudioSource>();
+        var tiles = new GameObject("Tiles").transform;
+        for (int i = 0; i < 3; i++)
+            Child<UltimateDoorTile>(tiles).unlockedMarker = Inactive("Marker");
+        var doorSwitch = Inactive("Switch");
+        doorSwitch.AddComponent<BoxCollider2D>();
+        doorSwitch.AddComponent<UltimateDoorSwitch>().ultimateDoor = door;
+        doorObject.SetActive(true);
+        doorSwitch.SetActive(true);
+        Engine.Step();
+        for (int i = 0; i < 120; i++)
+        {
+            Touch(doorSwitch.transform, hero, "OnTriggerStay2D");
+            Engine.Step();
+        }
+
+        Assert.Equal(11.5f * 2 / 99, doorObject.transform.position.y, 3);
+        Assert.Equal(new[] { true, false, true }, tiles.Cast<Transform>().Select(t => t.GetComponent<UltimateDoorTile>().unlockedMarker.activeSelf));
+
+        new GameObject("Ambient").AddComponent<AmbientManager>();
+        new GameObject("Background").AddComponent<DarkBgController>();
+        var narrative = Inactive("Narrative");
+        narrative.AddComponent<CanvasGroup>();
+        var narration = Child<TextMeshProUGUI>(narrative.transform, "Text");
+        Set(narrative.AddComponent<EndGameNarrativeManager>(), "TMComponent", narration, "textSpeed", 60f, "startDelay", 0.5f);
+        narrative.SetActive(true);
+        var title = Inactive("Title");
+        title.AddComponent<CanvasGroup>();
+        var titleText = Child<TextMeshProUGUI>(title.transform, "Text");
+        Set(title.AddComponent<EndGameTitleManager>(), "text", titleText.gameObject.AddComponent<Localize>());
+        title.SetActive(true);
+
+        var path = Inactive("FinalEnding");
+        path.AddComponent<AudioSource>();
+        path.AddComponent<EndLauncher>().ending = EndingTypes.UltimateEnding;
+        var cameraPath = path.AddComponent<CameraEndingPath>();
+        cameraPath.firstGameobjectActive = Inactive("FirstScene");
+        cameraPath.endingSequenceSteps = new List<EndingSequenceStep>
+        {
+            new EndingSequenceStep { seqTarget = new GameObject("Kingdom").transform, seqTime = 2, narrations = new[] { new LocalizedString { mTerm = "finalending/0/0" } },
+                useNarrativeMessage = true, narrativeMessage = new LocalizedString { mTerm = "finalending/title" }, narrativeTime = 2 },
+            new EndingSequenceStep { seqTarget = new GameObject("Castle").transform, seqTime = 2, setDarkBg = true,
+                narrations = new[] { new LocalizedString { mTerm = "finalending/1/0" }, new LocalizedString { mTerm = "finalending/1/1" } } },
+        };
+        Set(path.AddComponent<EndNarrativePicker>(), "cameraEndingPath", cameraPath);
+        path.SetActive(true);
+        Engine.Step();
+
+        path.GetComponent<EndNarrativePicker>().OnKillPrincess();
+        cameraPath.Prepare();
+        cameraPath.Run();
+        Wait(2);
+        Assert.Equal("The darkness is gone from the kingdom.", narration.text);
+        Wait(2);
+        Assert.Equal("The End", titleText.text);
+        Wait(6);
+
+        Assert.True(cameraPath.Complete);
+        Assert.Equal("The janitor mopped the castle alone.", narration.text);
+        Assert.True(DarkBgController.instance.IsDark);
+        Assert.Equal("6.Ending", Scene);
+        Assert.Contains(EndingTypes.UltimateEnding, Saved("unlockedEndingsList", new List<EndingTypes>()));
     }
 }
