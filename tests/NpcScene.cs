@@ -4,8 +4,11 @@ using System;
 using System.Reflection;
 using Com.LuisPedroFonseca.ProCamera2D;
 using PlatformerPro;
+using DG.Tweening;
+using I2.Loc;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class NpcScene
@@ -48,6 +51,14 @@ public static class NpcScene
         return go.AddComponent<T>();
     }
 
+    /// <summary>Boots the game and opens the gameplay scene, as the loading screen does.</summary>
+    public static void Boot()
+    {
+        TestGame.Boot();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("5.Gameplay");
+        Engine.Step();
+    }
+
     public static IEventService Events => Atto.Core.Get<IEventService>();
 
     public static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
@@ -65,9 +76,9 @@ public static class NpcScene
 
     /// <summary>
     /// The gameplay scene's frame: the camera with its letterbox, the camera zone, the hero and the
-    /// director, started. The camera's transitions end at once.
+    /// director, started after the given scene objects wake up. The camera's transitions end at once.
     /// </summary>
-    public static Hero Gameplay()
+    public static Hero Gameplay(params GameObject[] sceneObjects)
     {
         var camera = Inactive("Main Camera");
         camera.AddComponent<Camera>();
@@ -87,6 +98,8 @@ public static class NpcScene
         Set(heroComponent, "exclamationMark", Inactive("Exclamation", hero.transform),
             "manualInput", hero.AddComponent<StandardInput>(), "automaticInput", hero.AddComponent<AutomaticInput>());
         hero.SetActive(true);
+        foreach (var sceneObject in sceneObjects)
+            sceneObject.SetActive(true);
 
         var director = Inactive("GameplayDirector");
         var zone = Child<CameraZoneController>(director.transform, "CameraZone");
@@ -112,5 +125,34 @@ public static class NpcScene
         go.SetActive(true);
         Engine.Step();
         return chat;
+    }
+
+    /// <summary>
+    /// The narration box of the gameplay UI, with its header, text, background and footer; inactive
+    /// until the scene starts (it needs the camera).
+    /// </summary>
+    public static NarrativeController NarrationBox()
+    {
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        var box = Inactive("Narration");
+        box.AddComponent<DOTweenAnimation>().duration = 0.3f;
+        box.AddComponent<FTUXComponent>();
+
+        var footer = Inactive("Footer", box.transform);
+        footer.AddComponent<CanvasGroup>().alpha = 0;
+        var prompt = Child<TextMeshProUGUI>(footer.transform, "Prompt").gameObject.AddComponent<Localize>();
+        var options = Child<NarrativeInteractionOptionsController>(footer.transform, "Options");
+        var template = Child<Button>(options.transform, "Option");
+        Child<TextMeshProUGUI>(template.transform, "Label").gameObject.AddComponent<Localize>();
+        Set(options, "optionTemplate", template);
+        Set(footer.AddComponent<FooterController>(), "playerInteractionMessajeKey", prompt, "options", options);
+
+        var background = Child<Image>(box.transform, "Background");
+        background.color = new Color(0, 0, 0, 0.8f);
+        var narration = box.AddComponent<NarrativeController>();
+        Set(narration, "header", Child<TextMeshProUGUI>(box.transform, "Header"),
+            "narrativeText", Child<TextMeshProUGUI>(box.transform, "Text"),
+            "footer", footer.GetComponent<FooterController>(), "background", background);
+        return narration;
     }
 }

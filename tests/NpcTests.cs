@@ -8,7 +8,7 @@ public class NpcTests
     [Fact]
     public void NpcSpeechBubbleShowsItsLocalizedLine()
     {
-        TestGame.Boot();
+        NpcScene.Boot();
         var hero = NpcScene.Gameplay();
         var chat = NpcScene.Chat();
         var king = NpcScene.Inactive("King");
@@ -49,7 +49,7 @@ public class NpcTests
     [Fact]
     public void StabbingAnNpcUnlocksItsMilestoneAndEnding()
     {
-        TestGame.Boot();
+        NpcScene.Boot();
         NpcScene.Gameplay();
         NpcScene.Chat();
         var narrations = new System.Collections.Generic.List<string>();
@@ -79,7 +79,7 @@ public class NpcTests
     [Fact]
     public void HuggingAnNpcLoadsItsEndingOrNarratesItsCredits()
     {
-        TestGame.Boot();
+        NpcScene.Boot();
         NpcScene.Gameplay();
         var narrations = new System.Collections.Generic.List<string>();
         NpcScene.Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));

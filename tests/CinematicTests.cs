@@ -1,0 +1,164 @@
+using System.Collections.Generic;
+using I2.Loc;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class CinematicTests
+{
+    /// <summary>A step that notes its name and the time it ran.</summary>
+    static UnityEventCinematicStep Mark(List<string> log, string name)
+    {
+        var events = new UnityEvent();
+        events.AddListener(() => log.Add(name));
+        return NpcScene.Set(new UnityEventCinematicStep(), "events", events);
+    }
+
+    static UnityEventCinematicStep Call(UnityAction action)
+    {
+        var events = new UnityEvent();
+        events.AddListener(action);
+        return NpcScene.Set(new UnityEventCinematicStep(), "events", events);
+    }
+
+    static SkipCinematicButton SkipButton() => NpcScene.Child<SkipCinematicButton>(null, "Skip");
+
+    /// <summary>
+    /// E4: the hero enters a cinematic area and its steps run in order (parallel input and mark,
+    /// narration, iterative steps, hiding the hero) under the letterbox, then control comes back.
+    /// </summary>
+    [Fact]
+    public void CinematicAreaPlaysItsStepsInOrder()
+    {
+        NpcScene.Boot();
+        var area = NpcScene.Inactive("CinematicArea");
+        area.AddComponent<BoxCollider2D>();
+        var log = new List<string>();
+        var manager = area.AddComponent<CinematicManager>();
+        manager.cinematicStepList = new List<CinematicStepBase>
+        {
+            NpcScene.Set(new ParallelCinematicStep(), "cinematicSteps", new CinematicStepBase[] { new InputCinematicStep { stepKey = AutomaticInputKey.Right, duration = 1 }, Mark(log, "walk") }),
+            NpcScene.Set(new NarrativeCinematiStep(), "text", "The king waits."),
+            NpcScene.Set(new IterativeCinematicStep(), "cinematicSteps", new CinematicStepBase[] { Mark(log, "bow"), new DelayCinematicStep { delay = 1 }, Mark(log, "leave") }),
+            new HideHeroCinematicStep(),
+        };
+        area.AddComponent<CinematicArea>();
+        var box = NpcScene.NarrationBox();
+        var hero = NpcScene.Gameplay(area, box.gameObject);
+        var skip = SkipButton();
+        var letterbox = Camera.main.GetComponent<LetterboxController>();
+
+        area.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+        NpcScene.Wait(0.5f);
+        Assert.Equal(new[] { "walk" }, log);
+        Assert.True(hero.transform.position.x > 0);
+        Assert.True(letterbox.Amount > 0);
+        Assert.True(skip.Visible);
+        Assert.True(GameplayDirector.instance.PauseDisabled);
+
+        NpcScene.Wait(3f);
+        Assert.Equal("The king waits.", ((TextMeshProUGUI)NpcScene.Get(box, "narrativeText")).text);
+        Assert.Equal(new[] { "walk", "bow" }, log);
+        NpcScene.Wait(1.5f);
+        Assert.Equal(new[] { "walk", "bow", "leave" }, log);
+        Assert.False(hero.spriteRenderer.enabled);
+        Assert.Equal(0f, letterbox.Amount);
+        Assert.False(skip.Visible);
+        Assert.False(GameplayDirector.instance.PauseDisabled);
+    }
+
+    /// <summary>E4: the skip button ends a skippable cinematic at once, still applying its later steps.</summary>
+    [Fact]
+    public void SkipButtonSkipsTheCinematic()
+    {
+        NpcScene.Boot();
+        var owner = NpcScene.Inactive("Cinematic");
+        var log = new List<string>();
+        var manager = owner.AddComponent<CinematicManager>();
+        manager.cinematicStepList = new List<CinematicStepBase> { Mark(log, "start"), new DelayCinematicStep { delay = 100 }, Mark(log, "end") };
+        NpcScene.Gameplay(owner);
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        var skip = SkipButton();
+        var revealed = NpcScene.Count<E_CameraTransitionEnter>();
+        var finished = false;
+
+        manager.PlayCinematic(() => finished = true);
+        NpcScene.Wait(1f);
+        Assert.Equal(new[] { "start" }, log);
+        skip.OnPointerClick(new PointerEventData(EventSystem.current));
+        NpcScene.Wait(0.1f);
+        Assert.True(manager.Skipped);
+        Assert.True(finished);
+        Assert.Equal(new[] { "start", "end" }, log);
+        Assert.Equal(1, revealed());
+        Assert.False(skip.Visible);
+    }
+
+    /// <summary>The intro: a bed, an ambience area and the cinematic that wakes the hero up.</summary>
+    static InitialCinematicReferences Intro(List<string> log)
+    {
+        var go = NpcScene.Inactive("InitialCinematic");
+        var manager = go.AddComponent<CinematicManager>();
+        var intro = go.AddComponent<InitialCinematicReferences>();
+        NpcScene.Set(intro, "kingdomAmbient", NpcScene.Child<BoxCollider2D>(null, "KingdomAmbient"), "fullBed", NpcScene.Inactive("FullBed"));
+        manager.cinematicStepList = new List<CinematicStepBase>
+        {
+            NpcScene.Set(new LonkAwakenCinematicStep(), "timePassedKey", new LocalizedString { mTerm = "narrations/initial/timepassed" },
+                "pressAnyKey", new LocalizedString { mTerm = "narrations/initial/pressanykey" }),
+            new WaitInputCinematicStep(),
+            Call(intro.CancelEndingCounter),
+            Call(() => GameplayDirector.instance.SetInitialCinematicEnded()),
+            Mark(log, "awake"),
+        };
+        return intro;
+    }
+
+    /// <summary>C6: on a first run the intro cannot be skipped, and idling in bed for 300 s takes the day off.</summary>
+    [Fact]
+    public void IdlingThroughTheIntroTakesTheDayOff()
+    {
+        NpcScene.Boot();
+        var log = new List<string>();
+        var intro = Intro(log);
+        var box = NpcScene.NarrationBox();
+        NpcScene.Gameplay(box.gameObject, intro.gameObject);
+        NpcScene.Wait(4f);
+        Assert.Equal("Year 1, day 1", ((TextMeshProUGUI)NpcScene.Get(box, "header")).text);
+        Assert.True(((GameObject)NpcScene.Get(intro, "fullBed")).activeSelf);
+        Assert.False(intro.enabled);
+
+        Engine.Run(300, 1f);
+        Assert.Empty(log);
+        Assert.True(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.TakeTheDayOff));
+        Assert.Equal("6.Ending", NpcScene.Scene);
+    }
+
+    /// <summary>C6: once the intro text has been read, any key skips the intro and the day-off counter stops.</summary>
+    [Fact]
+    public void AnyKeySkipsAnIntroAlreadyRead()
+    {
+        NpcScene.Boot();
+        var lastEnding = Atto.Core.Get<IProgressionService>().EndingUnlockedInLastRun.endingType;
+        Atto.Core.Get<ISessionService>().SetCinematicTextReaded(lastEnding);
+        var log = new List<string>();
+        var intro = Intro(log);
+        NpcScene.Gameplay(NpcScene.NarrationBox().gameObject, intro.gameObject);
+        var ended = NpcScene.Count<E_InitialCinematicEnded>();
+        NpcScene.Wait(0.2f);
+        Assert.True(intro.enabled);
+
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Step();
+        Input.SetKey(KeyCode.Space, false);
+        NpcScene.Wait(0.5f);
+        Assert.Equal(new[] { "awake" }, log);
+        Assert.Equal(1, ended());
+        Assert.False(intro.enabled);
+
+        Engine.Run(300, 1f);
+        Assert.False(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.TakeTheDayOff));
+        Assert.Equal("5.Gameplay", NpcScene.Scene);
+    }
+}
