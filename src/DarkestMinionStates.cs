@@ -8,5 +8,9 @@ public enum DarkestMinionStates
     Died,
     Dash,
     Jump,
-    EarthQuake
+    EarthQuake,
+    /// <summary>
+    /// Dummy_DarkestMinionState's key: the boss waits, doing nothing, until its fight begins.
+    /// </summary>
+    Dummy
 }

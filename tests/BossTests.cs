@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Com.LuisPedroFonseca.ProCamera2D;
+using PlatformerPro;
+using UnityEngine;
+using Xunit;
+
+public class BossTests
+{
+    static T Part<T>(Transform parent, string name) where T : Component => NpcScene.Child<T>(parent, name);
+
+    static Transform Point(string name, float x, float y)
+    {
+        var point = new GameObject(name).transform;
+        point.position = new Vector3(x, y, 0);
+        return point;
+    }
+
+    /// <summary>An array of a private nested type, each element with one field set.</summary>
+    static Array Nested(Type owner, string typeName, string field, params object[] values)
+    {
+        var type = owner.GetNestedType(typeName, BindingFlags.NonPublic);
+        var array = Array.CreateInstance(type, values.Length);
+        for (int i = 0; i < values.Length; i++)
+            array.SetValue(NpcScene.Set(Activator.CreateInstance(type, true), field, values[i]), i);
+        return array;
+    }
+
+    static int Hurts() => Array.FindAll(UnityEngine.Object.FindObjectsOfType<ParticleSystem>(), p => p.name.StartsWith("HurtParticles(Clone)")).Length;
+
+    static DarkestMinionStates State(DarkestMinion boss) => ((Atto.StateMachine<DarkestMinionStates>)NpcScene.Get(boss, "stateMachine")).CurrentState;
+
+    /// <summary>The boss arena: the Darkest Minion with its states, waypoints, hazards, health pips and death cinematic.</summary>
+    static DarkestMinion Boss(Sprite deathSprite)
+    {
+        var shake = ScriptableObject.CreateInstance<ShakePreset>();
+        Transform left = Point("Left", -5, 0), right = Point("Right", 5, 0), middle = Point("Middle", 0, 0), top = Point("Top", 0, 4);
+        var go = NpcScene.Inactive("DarkestMinion");
+        go.AddComponent<Enemy>().health = 3;
+        var boss = go.AddComponent<DarkestMinion>();
+
+        var sprite = NpcScene.Inactive("Sprite", go.transform);
+        sprite.AddComponent<SpriteRenderer>();
+        sprite.AddComponent<Animator>();
+        var darkstone = new GameObject("Darkstone").transform;
+        darkstone.SetParent(sprite.transform, false);
+        darkstone.localScale = Vector3.zero;
+        var animations = sprite.AddComponent<DarkestMinionAnimations>();
+        var death = new GameObject("DeathCinematic");
+        death.transform.SetParent(go.transform, false);
+        death.AddComponent<CinematicManager>().cinematicStepList = new List<CinematicStepBase>
+        {
+            NpcScene.Set(new DarkestMinionExplosionCinematicStep(), "shake", shake, "animations", animations, "putInCenterTime", 0.5f),
+        };
+        NpcScene.Set(animations, "scaleTarget", 2f, "timeToScale", 0.3f, "shakePreset", shake, "scaleSound", Part<AudioSource>(go.transform, "ScaleSound"),
+            "darkstone", darkstone, "darkStoneOffsetTarget", 1f, "showingTime", 0.1f, "scalingTimeProportion", 0.5f,
+            "shiningParticles", Part<ParticleSystem>(go.transform, "Shine"), "showDarkstoneSound", Part<AudioSource>(go.transform, "ShowSound"),
+            "middlePoint", middle, "deathCinematic", death.GetComponent<CinematicManager>(), "deathSprite", deathSprite,
+            "bloodExplosionParticles", Part<ParticleSystem>(go.transform, "Explosion"), "bloodParticles", Part<ParticleSystem>(go.transform, "Blood"),
+            "damageSound", Part<AudioSource>(go.transform, "DamageSound"), "crashParticles", Part<ParticleSystem>(go.transform, "Crash"),
+            "crashSound", Part<AudioSource>(go.transform, "CrashSound"));
+
+        var hazards = new Collider2D[2];
+        for (int i = 0; i < 2; i++)
+        {
+            hazards[i] = Part<BoxCollider2D>(go.transform, i == 0 ? "JumpHazard" : "DashHazard");
+            hazards[i].gameObject.AddComponent<DarkestMinionHitBox>();
+        }
+        var health = NpcScene.Inactive("Health", go.transform);
+        health.AddComponent<CanvasGroup>();
+        var pips = new GameObject("Pips").transform;
+        pips.SetParent(health.transform, false);
+        for (int i = 0; i < 3; i++)
+            new GameObject("Pip").transform.SetParent(pips, false);
+        health.AddComponent<HealthDisplay>().enemy = go.GetComponent<Enemy>();
+        health.SetActive(true);
+        sprite.SetActive(true);
+
+        var dummy = NpcScene.Inactive("DummyBouncer").AddComponent<Rigidbody2D>();
+        object[] damaged = { "dummyBouncer", dummy, "particles", Part<ParticleSystem>(go.transform, "Hit"), "sound", Part<AudioSource>(go.transform, "HitSound"), "timeDamaged", 0.5f };
+        object[] landing = { "landingParticles", Part<ParticleSystem>(go.transform, "Landing"), "landingSound", Part<AudioSource>(go.transform, "LandingSound") };
+        var jump = NpcScene.Set(NpcScene.Set(new Jump_Attack_DarkestMinionState(), landing), "state", DarkestMinionStates.Jump, "shakePreset", shake, "jumpTime", 0.5f,
+            "paths", Nested(typeof(Jump_Attack_DarkestMinionState), "JumpPath", "path", new[] { middle, left }, new[] { middle, right }));
+        var earthquake = NpcScene.Set(NpcScene.Set(new Earthquake_Attack_DarkestMinionState(), landing), "state", DarkestMinionStates.EarthQuake,
+            "topMidlePoint", top, "midlePoint", middle, "jumpShake", shake, "dashShake", shake);
+        NpcScene.Set(boss, "relaxState", NpcScene.Set(new Relax_DarkestMinionState(), "relaxingTime", 1f),
+            "initialState", DarkestMinionStates.Dummy, "basicStates", new IDarkestMinionState[]
+            {
+                NpcScene.Set(new Dummy_DarkestMinionState(), "state", DarkestMinionStates.Dummy),
+                NpcScene.Set(NpcScene.Set(new Damage_DarkestMinionState(), damaged), "state", DarkestMinionStates.Damaged),
+                NpcScene.Set(NpcScene.Set(new Die_DarkestMinionState(), damaged), "state", DarkestMinionStates.Died, "restoreTimeTweenTime", 1f, "soundDelay", 0.5f),
+            },
+            "attackStates", Nested(typeof(DarkestMinion), "AttackStateElement", "state",
+                NpcScene.Set(new Dash_Attack_DarkestMinionState(), "state", DarkestMinionStates.Dash, "shakePreset", shake, "timeToReachPoint", 0.5f), jump, earthquake),
+            "animations", animations, "leftWaypoint", left, "rightWaypoint", right, "middleWaypoint", middle,
+            "hurtBox", Part<BoxCollider2D>(go.transform, "HurtBox"), "jumpHazard", hazards[0], "dashHazard", hazards[1],
+            "health", health.GetComponent<HealthDisplay>());
+        return boss;
+    }
+
+    /// <summary>
+    /// F1: the minion transforms, cycles from Relax through its attacks (each shaking the camera),
+    /// hurts the hero on contact at most every 0.5 s, takes one point per hit with a window of
+    /// invulnerability, and dies into its explosion cinematic.
+    /// </summary>
+    [Fact]
+    public void DarkestMinionFightRunsFromTransformationToDeath()
+    {
+        NpcScene.Boot();
+        UnityEngine.Random.InitState(7);
+        var deathSprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
+        var boss = Boss(deathSprite);
+        var intro = NpcScene.Inactive("BossIntro");
+        intro.AddComponent<CinematicManager>().cinematicStepList = new List<CinematicStepBase> { new TransformIntoDarkestMinionCinematicStep() };
+        var hero = NpcScene.Gameplay(boss.gameObject, intro);
+        hero.hurtParticles = Part<ParticleSystem>(null, "HurtParticles");
+        hero.bounceDummyPrefab = NpcScene.Inactive("BounceDummy").AddComponent<Rigidbody2D>();
+        hero.maxBounceTime = 0.5f;
+        var shakes = NpcScene.Count<E_CameraShake>();
+        var animations = boss.GetAnimationBehaviour();
+        NpcScene.Wait(2f);
+        Assert.Equal(DarkestMinionStates.Dummy, State(boss));
+        Assert.Equal(0, shakes());
+
+        intro.GetComponent<CinematicManager>().Play();
+        NpcScene.Wait(3f);
+        Assert.Equal(2f, animations.transform.localScale.x, 3);
+        Assert.Equal(1, shakes());
+        Assert.Equal(DarkestMinionStates.Relax, State(boss));
+
+        var visited = new HashSet<DarkestMinionStates>();
+        for (int i = 0; i < 60 * 20; i++)
+        {
+            Engine.Step();
+            visited.Add(State(boss));
+        }
+        Assert.Subset(visited, new HashSet<DarkestMinionStates> { DarkestMinionStates.Relax, DarkestMinionStates.Dash, DarkestMinionStates.Jump, DarkestMinionStates.EarthQuake });
+        Assert.True(shakes() > 4);
+
+        var hazard = boss.transform.Find("DashHazard").gameObject;
+        hazard.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+        hazard.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+        Assert.Equal(1, Hurts());
+        NpcScene.Wait(1f);
+        hazard.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+        Assert.Equal(2, Hurts());
+
+        var enemy = boss.GetComponent<Enemy>();
+        boss.SendMessage("OnDamage", new Damage { amount = 1 });
+        boss.SendMessage("OnDamage", new Damage { amount = 1 });
+        Assert.Equal(DarkestMinionStates.Damaged, State(boss));
+        Assert.Equal(2, enemy.health);
+        Assert.Equal(0f, Time.timeScale);
+        NpcScene.Wait(3f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.NotEqual(DarkestMinionStates.Damaged, State(boss));
+        boss.SendMessage("OnDamage", new Damage { amount = 1 });
+        NpcScene.Wait(3f);
+        boss.SendMessage("OnDamage", new Damage { amount = 1 });
+        Assert.Equal(DarkestMinionStates.Died, State(boss));
+        Assert.Equal(0, enemy.health);
+
+        NpcScene.Wait(6f);
+        Assert.Same(deathSprite, animations.GetComponent<SpriteRenderer>().sprite);
+        Assert.False(animations.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(Vector3.zero, ((Transform)NpcScene.Get(animations, "darkstone")).position);
+    }
+}
