@@ -43,7 +43,7 @@ public class SkinComponent : MonoBehaviour
     {
         ulong currentSkin = skinService.Current.ID;
         // Any lookup miss falls back to the first skin.
-        int index = Array.IndexOf(availableSkins, currentSkin);
+        int index = Array.FindIndex(availableSkins, skin => skin.ID == currentSkin);
         if (index < 0)
         {
             currentSkinIndex = 0;
