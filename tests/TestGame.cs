@@ -7,11 +7,13 @@ using UnityEngine;
 
 public static class TestGame
 {
-    /// <summary>A fresh data folder and engine, then the game's own start, then one frame.</summary>
-    public static void Boot()
+    /// <summary>A fresh data folder (or the same one, as when the game is opened again) and engine,
+    /// then the game's own start, then one frame.</summary>
+    public static void Boot(bool sameData = false)
     {
-        Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH",
-            Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+        if (!sameData)
+            Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH",
+                Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         Engine.Reset();
         Atto.Core.Clear();
         Bootstrap.Start();
