@@ -1,6 +1,7 @@
 // Test helper: the gameplay scene's standing objects (camera, tilemap, item text, director with its
 // pause menu, the hero), built as the scene holds them, and the hero's controls.
 using Com.LuisPedroFonseca.ProCamera2D;
+using System.Reflection;
 using PlatformerPro;
 using TMPro;
 using UnityEngine;
@@ -17,6 +18,7 @@ public static class WorldScene
     public static Hero Build()
     {
         TestGame.Boot();
+        ForgetCachedServices();
         prefabs = null;
         SceneManager.LoadScene("5.Gameplay");
         Engine.Step();
@@ -68,6 +70,15 @@ public static class WorldScene
         var hero = Hero(Vector3.zero);
         Engine.Step();
         return hero;
+    }
+
+    /// <summary>
+    /// The cannons cache the progression service in a static field, which a new process starts
+    /// without; a boot in the same test process must drop it too.
+    /// </summary>
+    static void ForgetCachedServices()
+    {
+        typeof(Cannon).GetField("progression", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
     /// <summary>The hero as its prefab holds it: body, movements, inputs, feedback objects.</summary>
