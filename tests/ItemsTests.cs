@@ -38,4 +38,117 @@ public class ItemsTests
         Wait(1);
         Assert.True(hero.HasItem(ItemTypes.Map));
     }
+
+    [Fact]
+    public void MainActionDigsWithTheShovelOverDirtAndSlashesWithTheSwordElsewhere()
+    {
+        var hero = Build();
+        var sword = Prefab<CharacterItem_Sword>(ItemTypes.Sword);
+        sword.damagePoint = sword.transform;
+        hero.ActivateSkill(sword);
+        hero.ActivateSkill(Prefab<CharacterItem_Shovel>(ItemTypes.Shovel));
+        var ground = TilemapManager.instance.solidGroundTilemap;
+        var dirt = ScriptableObject.CreateInstance<UnityEngine.Tilemaps.Tile>();
+        dirt.name = "Dirt";
+        var below = ground.WorldToCell(hero.transform.position + Vector3.down);
+        ground.SetTile(below, dirt);
+        var pots = new[] { Pot(), Pot() };
+
+        Action();
+        Wait(0.5f);
+        Assert.Null(ground.GetTile(below));
+        Assert.Contains(below, TilemapManager.GetCurrentRemovedTiles());
+
+        Action();
+        Enter(hero.GetItem(ItemTypes.Sword), pots[0].transform);
+        Engine.Step();
+        Assert.False(pots[0].GetComponent<SpriteRenderer>().enabled);
+        Assert.Null(pots[0].GetComponent<PotBraker>());
+        Assert.False(Unlocked(EndingTypes.DestroyAllPots));
+    }
+
+    static GameObject Pot()
+    {
+        var pot = Inactive("Pot");
+        pot.AddComponent<SpriteRenderer>();
+        pot.AddComponent<BoxCollider2D>();
+        pot.AddComponent<AudioSource>();
+        pot.AddComponent<PotBraker>();
+        pot.SetActive(true);
+        return pot;
+    }
+
+    [Fact]
+    public void PizzaDeliveredInTimeOrSpoiledWithANarration()
+    {
+        var hero = Build();
+        var narrations = Narrations();
+        hero.ActivateSkill(Pizza());
+        Engine.Step();
+        var pizza = (CharacterItem_Pizza)hero.GetItem(ItemTypes.Pizza);
+        var customer = Inactive("Customer").transform;
+        bool delivered = false;
+        pizza.Give(customer).Then(() => delivered = true);
+        Wait(2.5f);
+        Assert.True(delivered);
+        Assert.False(hero.HasItem(ItemTypes.Pizza));
+        Wait(5);
+        Assert.Empty(narrations);
+
+        hero = Build();
+        narrations = Narrations();
+        hero.ActivateSkill(Pizza());
+        Engine.Step();
+        Assert.Equal("UICanvas", Object.FindObjectOfType<UITimer>().transform.parent.parent.name);
+        Wait(5);
+        Assert.False(hero.HasItem(ItemTypes.Pizza));
+        Assert.Equal(new[] { "The pizza went bad. Nobody will eat that now." }, narrations);
+    }
+
+    [Fact]
+    public void MapMarksTheFirstHintedEndingAndTheCompassPointsAtIt()
+    {
+        var hero = Build();
+        var progression = Atto.Core.Get<IProgressionService>();
+        progression.CollectHint(0);
+        var markerObject = Inactive("Marker");
+        markerObject.transform.position = new Vector3(0, 11, 0);
+        var marker = markerObject.AddComponent<EndingPositionMarker>();
+        marker.endingType = progression.GetAllEndings()[0].endingType;
+        markerObject.SetActive(true);
+        var marks = new System.Collections.Generic.List<EndingPositionMarker>();
+        Atto.Core.Get<IEventService>().Suscribe<E_NewEndingMark>(null, e => marks.Add(e.marker));
+
+        hero.ActivateSkill(Prefab<CharacterItem_Map>(ItemTypes.Map));
+        Engine.Step();
+        Assert.Equal(new[] { marker }, marks);
+
+        var compass = Prefab<CharacterItem_Compass>(ItemTypes.Compass);
+        var background = Child<Transform>(compass.transform, "Background");
+        var arrow = Child<Transform>(background, "Arrow");
+        hero.ActivateSkill(Set(compass, "compassBg", background, "arrow", arrow));
+        Wait(3);
+        compass = (CharacterItem_Compass)hero.GetItem(ItemTypes.Compass);
+        Assert.Same(marker, compass.currentTarget);
+        Assert.Equal(Vector3.one, compass.transform.Find("Background").localScale);
+        Assert.Equal(90f, compass.transform.Find("Background/Arrow").eulerAngles.z, 1);
+    }
+
+    static System.Collections.Generic.List<string> Narrations()
+    {
+        var texts = new System.Collections.Generic.List<string>();
+        Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => texts.Add(e.text));
+        return texts;
+    }
+
+    static CharacterItem_Pizza Pizza()
+    {
+        var rotten = Prefab("RottenPizza");
+        rotten.AddComponent<Rigidbody2D>();
+        var pizza = Prefab<CharacterItem_Pizza>(ItemTypes.Pizza);
+        var container = Child<RectTransform>(pizza.transform, "TimerContainer");
+        var timer = Child<UITimer>(container, "Timer");
+        Set(timer, "timerImage", timer.gameObject.AddComponent<UnityEngine.UI.Image>());
+        return Set(pizza, "time", 4f, "pizzaTimer", timer, "timerContainer", container, "rottenPizzaPrefab", rotten, "throwForce", new Vector2(2, 3));
+    }
 }

@@ -1,0 +1,104 @@
+using UnityEngine;
+using Xunit;
+using static MenuScene;
+using static WorldScene;
+
+public class HeroFormsTests
+{
+    [Fact]
+    public void TheFourGemsLetTheAltarTurnTheHeroIntoSuperLonk()
+    {
+        var hero = Build();
+        var gems = new[] { MilestoneTypes.GotEarthGem, MilestoneTypes.GotWindGem, MilestoneTypes.GotWaterGem, MilestoneTypes.GotFireGem };
+        var trigger = Transformation(gems);
+        Enter(trigger, hero);
+        Wait(1);
+        Assert.False(hero.isSuperLonk);
+
+        foreach (var milestone in gems)
+        {
+            var gem = Inactive("Gem");
+            gem.AddComponent<SpriteRenderer>();
+            gem.AddComponent<TetraGemPart>().milestoneToUnlock = milestone;
+            gem.SetActive(true);
+            Enter(gem.transform, hero);
+        }
+        Wait(5);
+        Enter(trigger, hero);
+        Wait(60);
+        Assert.True(hero.isSuperLonk);
+        Assert.Equal(HeroSkinTypes.Super, Atto.Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
+        Assert.Equal("SUPER HERO!", TreasureTextManager.instance.text.text);
+        Assert.Equal(HeroInputState.Enabled, hero.InputState);
+        Assert.Same(hero.manualInput, hero.inputManipulator.Input);
+
+        GameplayDirector.LoadEnding(EndingTypes.FallIntoLava, 0);
+        Wait(1);
+        Assert.False(Unlocked(EndingTypes.FallIntoLava));
+    }
+
+    [Fact]
+    public void TheAltarTakesTheItemsBurnsTheDarkstoneAndEndsWithThePrincess()
+    {
+        var hero = Build();
+        var narrations = new System.Collections.Generic.List<string>();
+        Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        var background = Inactive("Background").AddComponent<DarkBgController>();
+        background.gameObject.SetActive(true);
+        background.SetDarkBg();
+        var altarObject = Inactive("Altar");
+        var emblem = Child<Transform>(altarObject.transform, "Emblem");
+        for (int i = 0; i < 4; i++)
+            Child<Transform>(emblem, "Marker");
+        var altar = Set(altarObject.AddComponent<SacrificeAltar>(), "sacrificeEmblem", emblem,
+            "destroyedDarkstoneNarration", new LocalizeString { key = "narrations/darkstonedestroyed" });
+        altarObject.SetActive(true);
+        var resources = Atto.Core.Get<IResourceService>();
+        hero.ActivateSkill(resources.GetItem(ItemTypes.Sword));
+        hero.ActivateSkill(resources.GetItem(ItemTypes.DarkStone));
+        Engine.Step();
+
+        Enter(altar, hero);
+        Wait(6);
+        Assert.Empty(hero.currentItems);
+        Assert.Equal(2, CountActive(emblem));
+        Assert.True(GameplayDirector.instance.isDarkStoneDestroyed);
+        Assert.False(background.IsDark);
+        Assert.Equal(new[] { "The darkstone crumbles to dust. The sky clears up." }, narrations);
+
+        hero.ActivateSkill(resources.GetItem(ItemTypes.Princess));
+        Engine.Step();
+        Enter(altar, hero);
+        Wait(8);
+        Assert.True(Unlocked(EndingTypes.SacrificePrincess));
+        Assert.Equal("6.Ending", Scene);
+    }
+
+    static int CountActive(Transform parent)
+    {
+        int n = 0;
+        foreach (Transform child in parent)
+            n += child.gameObject.activeSelf ? 1 : 0;
+        return n;
+    }
+
+    static SuperLonkTransformationTrigger Transformation(MilestoneTypes[] gems)
+    {
+        var go = Inactive("SuperLonkAltar");
+        go.transform.position = new Vector3(-2, 0, 0);
+        var t = go.AddComponent<SuperLonkTransformationTrigger>();
+        t.triggerRequirement = new MilestoneRequirement { milestones = gems };
+        t.groundAltar = t.leftTrapTransform = t.rightTrapTransform = t.transformationPosition = t.tetraForceWallEmblem = go.transform;
+        t.tetraForceDummy = Child<Transform>(go.transform, "TetraForce").gameObject;
+        t.swordSpriteRenderer = Child<SpriteRenderer>(go.transform, "Sword");
+        t.haloSpriteRenderer = Child<SpriteRenderer>(go.transform, "Halo");
+        t.tetragemDummies = new TetraGemAnimation[0];
+        t.ultimateGearParts = new[] { Child<SpriteRenderer>(go.transform, "Armor") };
+        t.transformationParticles = go.AddComponent<ParticleSystem>();
+        var sound = go.AddComponent<AudioSource>();
+        sound.clip = new AudioClip { length = 3 };
+        t.earthquakeSound = t.miniearthquakeSound = t.upAltarSound = t.showPartsSound = t.fusionPartsSound = t.itemPickedSound = sound;
+        go.SetActive(true);
+        return t;
+    }
+}
