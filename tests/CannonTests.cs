@@ -10,7 +10,7 @@ public class CannonTests
     public void RupeesInTheBagBuyTheCannonThatFiresTheHero()
     {
         var hero = Build();
-        hero.ActivateSkill(Prefab<CharacterItem_Bag>(ItemTypes.Bag));
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Bag));
         Engine.Step();
         var bag = (CharacterItem_Bag)hero.GetItem(ItemTypes.Bag);
 

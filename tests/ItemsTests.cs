@@ -46,7 +46,7 @@ public class ItemsTests
         var sword = Prefab<CharacterItem_Sword>(ItemTypes.Sword);
         sword.damagePoint = sword.transform;
         hero.ActivateSkill(sword);
-        hero.ActivateSkill(Prefab<CharacterItem_Shovel>(ItemTypes.Shovel));
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Shovel));
         var ground = TilemapManager.instance.solidGroundTilemap;
         var dirt = ScriptableObject.CreateInstance<UnityEngine.Tilemaps.Tile>();
         dirt.name = "Dirt";
