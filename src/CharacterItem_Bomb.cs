@@ -4,6 +4,10 @@ using DG.Tweening;
 public class CharacterItem_Bomb : CharacterItem
 {
     public GameObject bombPrefab;
+    /// <summary>
+    /// Seconds from placing the bomb to the boulder it was placed by exploding.
+    /// </summary>
+    public float fuseTime = 2f;
     bool bombPlaced;
 
     #region CharacterItem
@@ -24,7 +28,16 @@ public class CharacterItem_Bomb : CharacterItem
         if (bombPlaced == false && Hero.instance.currentBomb != null)
         {
             bombPlaced = true;
+            var boulder = Hero.instance.currentBomb;
             var bomb = Instantiate(bombPrefab, Hero.instance.transform.position, Quaternion.identity);
+
+            DOTween.Sequence()
+            .AppendInterval(fuseTime)
+            .AppendCallback(() =>
+            {
+                Destroy(bomb);
+                boulder.Explode();
+            });
 
             DOTween.Sequence()
             .AppendInterval(5)

@@ -122,6 +122,41 @@ public class ScriptedEndingsTests
             }
         });
 
+        // A bomb placed by a boulder blows it up when the fuse burns out.
+        Reaches(EndingTypes.CrushedByOwnStuff, hero =>
+        {
+            hero.ActivateSkill(Prefab<CharacterItem_Bomb>(ItemTypes.Bomb, "bombPrefab", Prefab("PlacedBomb")));
+            var rocks = Inactive("Rocks");
+            var boulder = Child<Boulder>(rocks.transform, "Boulder");
+            boulder.endingOnExplode = EndingTypes.CrushedByOwnStuff;
+            rocks.SetActive(true);
+            Engine.Step();
+            Enter(boulder, hero);
+            Action();
+        });
+
+        // Healing back to full health in the fairies' fountain.
+        Reaches(EndingTypes.OverhealByFairies, hero =>
+        {
+            var fountain = Component<HealArea>("Fountain");
+            Wait(3.5f);
+            hero.GetComponent<PlatformerPro.CharacterHealth>().Damage(new PlatformerPro.DamageInfo(1, PlatformerPro.DamageType.Normal, Vector2.zero));
+            fountain.SendMessage("OnTriggerStay2D", hero.GetComponent<Collider2D>());
+        });
+
+        // Hugs (what Mr. Hugs does to the one it reaches): a minion's own ending, or the fake
+        // princess' bite.
+        Reaches(EndingTypes.KillAllFairies, hero => Component<HuggableMinion>("Minion", "hugEndingType", EndingTypes.KillAllFairies).Hug());
+        Reaches(EndingTypes.UltimateEnding, hero =>
+        {
+            var princess = Component<FakePrincess>("FakePrincess", EndingTypes.UltimateEnding);
+            princess.gameObject.AddComponent<Animator>();
+            Set(princess, "noScreamSource", princess.GetComponent<AudioSource>(), "screamSource", princess.GetComponent<AudioSource>());
+            Engine.Step();
+            princess.Hug();
+            Assert.False(hero.gameObject.activeSelf);
+        });
+
         // Standing still in cold water.
         Reaches(EndingTypes.StayInTheWater, hero =>
         {

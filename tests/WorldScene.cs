@@ -107,6 +107,7 @@ public static class WorldScene
         hero.headbuttCollider = headbutt.gameObject;
         hero.superLonkPortrait = Child<Transform>(go.transform, "SuperPortrait").gameObject;
         hero.darkLordPortrait = Child<Transform>(go.transform, "DarkPortrait").gameObject;
+        hero.hurtParticles = Child<ParticleSystem>(go.transform, "Hurt");
         hero.fireTrinketSphere = Inactive("FireTrinketSphere");
         hero.fireTrinketRespawnEffect = go.AddComponent<ParticleSystem>();
         hero.humanSuperGoreParticles = hero.minionSuperGoreParticles = Child<Transform>(go.transform, "Gore").gameObject;
