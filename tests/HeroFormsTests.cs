@@ -74,6 +74,27 @@ public class HeroFormsTests
         Assert.Equal("6.Ending", Scene);
     }
 
+    [Fact]
+    public void LeavingTheDarkstoneAreaDestroysTheDarkstone()
+    {
+        var hero = Build();
+        var narrations = new System.Collections.Generic.List<string>();
+        Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.DarkStone));
+        var areaObject = Inactive("DarkstoneArea");
+        areaObject.AddComponent<BoxCollider2D>();
+        var area = Set(areaObject.AddComponent<DarkstoneArea>(), "messageKey", new I2.Loc.LocalizedString { mTerm = "narrations/darkstonedestroyed" },
+            "destroyedDarkstoneParticlesPrefab", Prefab("DarkstoneDust"));
+        areaObject.SetActive(true);
+        Engine.Step();
+
+        Exit(area, hero);
+        Engine.Step();
+        Assert.False(hero.HasItem(ItemTypes.DarkStone));
+        Assert.True(GameplayDirector.instance.isDarkStoneDestroyed);
+        Assert.Equal(new[] { "The darkstone crumbles to dust. The sky clears up." }, narrations);
+    }
+
     static int CountActive(Transform parent)
     {
         int n = 0;
