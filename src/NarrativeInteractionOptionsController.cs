@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The narration box's choice list: one button per option, cloned from a template and labelled with
-/// the option's term between its prefix and suffix. Choosing an option closes the narration and
-/// reports it finished.
+/// the option's term between its prefix and suffix. Choosing an option closes the narration, reports
+/// it finished and runs the option's event.
 /// </summary>
 public class NarrativeInteractionOptionsController : MonoBehaviour
 {
@@ -29,7 +29,7 @@ public class NarrativeInteractionOptionsController : MonoBehaviour
             label.TermPrefix = interaction.prefix;
             label.TermSuffix = interaction.suffix;
             label.Term = interaction.textKey.mTerm;
-            option.onClick.AddListener(Choose);
+            option.onClick.AddListener(() => Choose(interaction));
             options.Add(option);
         }
     }
@@ -40,10 +40,11 @@ public class NarrativeInteractionOptionsController : MonoBehaviour
             options[0].Select();
     }
 
-    private void Choose()
+    private void Choose(NarrationInteractionData interaction)
     {
         var events = Atto.Core.Get<IEventService>();
         events.Trigger<E_VanishNarration>();
         events.Trigger<E_NarrationFinished>();
+        interaction.onChosen?.Invoke();
     }
 }

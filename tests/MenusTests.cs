@@ -42,11 +42,11 @@ public class MenusTests
         var warning = new GameObject("ScreamerWarning");
         warning.transform.SetParent(root.transform, false);
         s.screamers = warning.AddComponent<ScreamerWarningTextController>();
-        MenuScene.Set(warning.GetComponent<NarrationOptionLauncher>(), "narrationText", MenuScene.Term("ui/screamers/warning"), "options", new[]
-        {
-            new NarrationInteractionData { textKey = MenuScene.Term("ui/screamers/allow") },
-            new NarrationInteractionData { textKey = MenuScene.Term("ui/screamers/deny") },
-        });
+        var allow = new NarrationInteractionData { textKey = MenuScene.Term("ui/screamers/allow"), onChosen = new UnityEngine.Events.UnityEvent() };
+        var deny = new NarrationInteractionData { textKey = MenuScene.Term("ui/screamers/deny"), onChosen = new UnityEngine.Events.UnityEvent() };
+        allow.onChosen.AddListener(s.screamers.ActivateScreamers);
+        deny.onChosen.AddListener(s.screamers.DeactivateScreamers);
+        MenuScene.Set(warning.GetComponent<NarrationOptionLauncher>(), "narrationText", MenuScene.Term("ui/screamers/warning"), "options", new[] { allow, deny });
 
         s.director = MenuScene.Set(root.AddComponent<InitialScreenDirector>(), "transition", transition);
         var panels = (IDictionary)MenuScene.Get(s.director, "panels");
@@ -97,7 +97,7 @@ public class MenusTests
         Assert.True(narration.forceOptions);
         Assert.Equal(2, narration.narrationInteraction.GetInteractions().Length);
 
-        s.screamers.DeactivateScreamers();
+        narration.narrationInteraction.GetInteractions()[1].onChosen.Invoke();
         MenuScene.Wait(1f);
         Assert.Equal("2.Title", MenuScene.Scene);
 

@@ -19,11 +19,12 @@ public class NarrationTests
         NpcScene.Gameplay(box.gameObject);
         var finished = NpcScene.Count<E_NarrationFinished>();
         var launcher = NpcScene.Inactive("Launcher").AddComponent<NarrationOptionLauncher>();
-        NpcScene.Set(launcher, "narrationText", new LocalizedString { mTerm = "narrations/options/question" }, "options", new[]
-        {
-            new NarrationInteractionData { prefix = "[", suffix = "]", textKey = new LocalizedString { mTerm = "narrations/options/yes" } },
-            new NarrationInteractionData { prefix = "[", suffix = "]", textKey = new LocalizedString { mTerm = "narrations/options/no" } },
-        });
+        string chosen = null;
+        var yes = new NarrationInteractionData { prefix = "[", suffix = "]", textKey = new LocalizedString { mTerm = "narrations/options/yes" }, onChosen = new UnityEngine.Events.UnityEvent() };
+        var no = new NarrationInteractionData { prefix = "[", suffix = "]", textKey = new LocalizedString { mTerm = "narrations/options/no" }, onChosen = new UnityEngine.Events.UnityEvent() };
+        yes.onChosen.AddListener(() => chosen = "yes");
+        no.onChosen.AddListener(() => chosen = "no");
+        NpcScene.Set(launcher, "narrationText", new LocalizedString { mTerm = "narrations/options/question" }, "options", new[] { yes, no });
 
         launcher.TriggerOptions();
         NpcScene.Wait(0.7f);
@@ -41,6 +42,7 @@ public class NarrationTests
         ExecuteEvents.Execute(EventSystem.current.currentSelectedGameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
         NpcScene.Wait(1f);
         Assert.Equal(1, finished());
+        Assert.Equal("no", chosen);
         Assert.False(footer.Visible);
         Assert.Equal(0f, ((Image)NpcScene.Get(box, "background")).color.a);
     }
