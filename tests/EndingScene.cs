@@ -8,6 +8,7 @@ using PlatformerPro;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.Tilemaps;
 using Input = UnityEngine.Input;
 
 public static class EndingScene
@@ -112,7 +113,15 @@ public static class EndingScene
     {
         Atto.Core.Get<ISceneService>().GoToGamePlay();
         SceneManager.LoadScene("5.Gameplay");
+        return Level(items);
+    }
+
+    /// <summary>The gameplay scene's camera, tilemap, hero and director, started in the scene already loaded.</summary>
+    public static Hero Level(params ItemTypes[] items)
+    {
         Camera();
+        var tiles = new GameObject("Tilemaps");
+        tiles.AddComponent<TilemapManager>().solidGroundTilemap = Child<Tilemap>(tiles.transform, "Ground");
 
         var hero = Inactive("Hero");
         hero.AddComponent<BoxCollider2D>();
@@ -134,6 +143,15 @@ public static class EndingScene
         director.SetActive(true);
         Engine.Step();
         return heroComponent;
+    }
+
+    /// <summary>Holds a key for one frame, then releases it.</summary>
+    public static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
     }
 
     /// <summary>Sends a 2D trigger message to the object, as the physics engine would.</summary>
@@ -175,9 +193,7 @@ public static class EndingScene
         for (int i = 0; i < 5000 && !director.pressAnyButtonText.gameObject.activeSelf; i++)
             Engine.Step();
         Engine.Step();
-        Input.SetKey(KeyCode.Space, true);
-        Engine.Step();
-        Input.SetKey(KeyCode.Space, false);
+        Press(KeyCode.Space);
         Wait(1);
     }
 }
