@@ -123,16 +123,8 @@ public static class EndingScene
         var tiles = new GameObject("Tilemaps");
         tiles.AddComponent<TilemapManager>().solidGroundTilemap = Child<Tilemap>(tiles.transform, "Ground");
 
-        var hero = Inactive("Hero");
-        hero.AddComponent<BoxCollider2D>();
-        Child<SpriteRenderer>(hero.transform, "Sprite").gameObject.AddComponent<Animator>();
-        Child<GroundMovement_Digital>(hero.transform, "Movement");
-        hero.AddComponent<Character>();
-        hero.AddComponent<CharacterHealth>();
-        var heroComponent = hero.AddComponent<Hero>();
-        Set(heroComponent, "exclamationMark", Inactive("Exclamation", hero.transform), "headbuttCollider", Inactive("Headbutt", hero.transform),
-            "manualInput", hero.AddComponent<StandardInput>(), "automaticInput", hero.AddComponent<AutomaticInput>());
-        hero.SetActive(true);
+        var heroComponent = WorldScene.Hero(Vector3.zero);
+        heroComponent.headbuttCollider = Inactive("Headbutt", heroComponent.transform);
         foreach (var item in items)
             heroComponent.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(item));
 
