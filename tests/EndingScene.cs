@@ -129,7 +129,7 @@ public static class EndingScene
             heroComponent.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(item));
 
         var director = Inactive("GameplayDirector");
-        director.AddComponent<FTUXComponent>();
+        Set(director.AddComponent<FTUXComponent>(), "eventType", FTUXEventTypes.GameplayLoaded);
         Set(director.AddComponent<GameplayDirector>(), "cameraZone", Child<CameraZoneController>(director.transform, "CameraZone"),
             "pauseMenu", Inactive("PauseMenu").AddComponent<PauseMenuController>());
         director.SetActive(true);
