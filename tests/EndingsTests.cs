@@ -11,7 +11,8 @@ public class EndingsTests
 {
     /// <summary>
     /// C1 and J2: the hero walks into an ending trigger; the ending is saved in the slot, the
-    /// analytics event is sent before the unlock, and the game goes to the ending scene.
+    /// analytics event is sent before the unlock (only the first time), and the game goes to the
+    /// ending scene.
     /// </summary>
     [Fact]
     public void EndTriggerReachesTheEndingAndSavesIt()
@@ -35,6 +36,24 @@ public class EndingsTests
         // Sent before the unlock: it counts this ending as the first one unlocked.
         Assert.Single(log, l => l.StartsWith("[Analytics] EndingUnlocked {ending_type=FallIntoLava, endings_unlocked=1,"));
         Assert.Equal(EndingTypes.FallIntoLava, Atto.Core.Get<IEndingService>().CinematicConfiguration.ending);
+
+        // The next run reaches it again by acting on an ending area: no second analytics event.
+        log = Log();
+        hero = Gameplay();
+        var area = Inactive("LavaEdge");
+        area.AddComponent<BoxCollider2D>();
+        area.AddComponent<EndLauncher>().ending = EndingTypes.FallIntoLava;
+        var actionable = area.AddComponent<ActionableEnding>();
+        area.SetActive(true);
+        Engine.Step();
+        Touch(actionable, hero);
+        Assert.Same(actionable, hero.Interactable);
+        Press(KeyCode.Z);
+        Wait(2);
+
+        Assert.Equal("6.Ending", Scene);
+        Assert.True(Atto.Core.Get<IEndingService>().CinematicConfiguration.skippable);
+        Assert.DoesNotContain(log, l => l.StartsWith("[Analytics] EndingUnlocked"));
     }
 
     /// <summary>

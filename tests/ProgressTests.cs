@@ -1,6 +1,8 @@
 // Jobs B4, B5: world objects that change with endings, milestones, items and restrictions; unlocking a milestone.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static EndingScene;
 
@@ -15,8 +17,8 @@ public class ProgressTests
     }
 
     /// <summary>
-    /// B4: objects show, hide or go with the slot's endings, milestones, the items the hero comes
-    /// back with, and restrictions (checked again over time, and in every scene).
+    /// B4: objects show, hide or go with the slot's endings, the items the hero comes back with and
+    /// restrictions (checked again over time, and in every scene); a star lights per ending.
     /// </summary>
     [Fact]
     public void WorldObjectsFollowProgress()
@@ -40,6 +42,9 @@ public class ProgressTests
         Set(banner.AddComponent<AlterWithRestrictionsInEachScene>(),
             "restrictions", new ITriggerRequirement[] { new SceneRequirement { comparator = ComparatorType.NotEquals, sceneName = "6.Ending" } });
         banner.SetActive(true);
+        var stars = new GameObject("Stars").transform;
+        for (int i = 0; i < 3; i++)
+            Child<Image>(stars, "Star" + i).gameObject.AddComponent<ProgressStar>().GetComponent<Image>().color = Color.gray;
         Engine.Step();
 
         Assert.True(shownWithLava.gameObject.activeSelf);
@@ -50,6 +55,8 @@ public class ProgressTests
         Assert.False(whistleShrine.gameObject.activeSelf);
         Assert.False(twoEndingsDoor.gameObject.activeSelf);
         Assert.True(banner.activeSelf);
+        Wait(1);
+        Assert.Equal(new[] { Color.gray, Color.gray, Color.white }, stars.Cast<Transform>().Select(t => t.GetComponent<Image>().color));
 
         hero.Respawn(Vector2.zero, new List<ItemTypes> { ItemTypes.Whistle });
         Progression.UnlockEnding(EndingTypes.StayAfk);
