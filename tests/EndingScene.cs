@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Com.LuisPedroFonseca.ProCamera2D;
-using PlatformerPro;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
