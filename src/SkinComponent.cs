@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
@@ -44,7 +43,7 @@ public class SkinComponent : MonoBehaviour
     {
         ulong currentSkin = skinService.Current.ID;
         // Any lookup miss falls back to the first skin.
-        int index = Array.IndexOf(availableSkins, currentSkin);
+        int index = Array.FindIndex(availableSkins, skin => skin.ID == currentSkin);
         if (index < 0)
         {
             currentSkinIndex = 0;
@@ -59,7 +58,7 @@ public class SkinComponent : MonoBehaviour
     {
         switch (skinnableType)
         {
-            case SkinnableTypes.hero:
+            case SkinnableTypes.Hero:
                 return skinService.Current.Sprites;
         }
         return null;
