@@ -1,6 +1,7 @@
 // Test helper: the gameplay scene's standing objects (camera, tilemap, item text, director with its
 // pause menu, the hero), built as the scene holds them, and the hero's controls.
 using Com.LuisPedroFonseca.ProCamera2D;
+using System.Reflection;
 using PlatformerPro;
 using TMPro;
 using UnityEngine;
@@ -17,6 +18,7 @@ public static class WorldScene
     public static Hero Build()
     {
         TestGame.Boot();
+        ForgetCachedServices();
         prefabs = null;
         SceneManager.LoadScene("5.Gameplay");
         Engine.Step();
@@ -70,6 +72,15 @@ public static class WorldScene
         return hero;
     }
 
+    /// <summary>
+    /// The cannons cache the progression service in a static field, which a new process starts
+    /// without; a boot in the same test process must drop it too.
+    /// </summary>
+    static void ForgetCachedServices()
+    {
+        typeof(Cannon).GetField("progression", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+    }
+
     /// <summary>The hero as its prefab holds it: body, movements, inputs, feedback objects.</summary>
     public static Hero Hero(Vector3 position)
     {
@@ -96,6 +107,9 @@ public static class WorldScene
         hero.headbuttCollider = headbutt.gameObject;
         hero.superLonkPortrait = Child<Transform>(go.transform, "SuperPortrait").gameObject;
         hero.darkLordPortrait = Child<Transform>(go.transform, "DarkPortrait").gameObject;
+        hero.hurtParticles = Child<ParticleSystem>(go.transform, "Hurt");
+        hero.fireTrinketSphere = Inactive("FireTrinketSphere");
+        hero.fireTrinketRespawnEffect = go.AddComponent<ParticleSystem>();
         hero.humanSuperGoreParticles = hero.minionSuperGoreParticles = Child<Transform>(go.transform, "Gore").gameObject;
         Set(hero, "FTUXPickupItem", go.AddComponent<FTUXComponent>(), "FTUXUseItem", go.AddComponent<FTUXComponent>());
         go.SetActive(true);
