@@ -3,9 +3,27 @@ using Atto;
 using TwitchChatter;
 using UnityEngine;
 using Xunit;
+using static MenuScene;
 
 public class StreamingTests
 {
+    /// <summary>The speech bubble with its plain and emote texts.</summary>
+    static ChatManager Chat()
+    {
+        var go = Inactive("ChatManager");
+        var chat = go.AddComponent<ChatManager>();
+        chat.lineRenderer = Child<LineRenderer>(go.transform);
+        chat.lineRendererBack = Child<LineRenderer>(go.transform);
+        chat.chatImage = Child<UnityEngine.UI.Image>(go.transform);
+        chat.chatPortrait = Child<UnityEngine.UI.Image>(go.transform);
+        chat.text = Text(go.transform);
+        var emotes = Inactive("EmoteText", go.transform);
+        chat.emoteText = Set(emotes.AddComponent<TwitchEmoteText>(), "text", emotes.AddComponent<TMPro.TextMeshProUGUI>());
+        emotes.SetActive(true);
+        go.SetActive(true);
+        return chat;
+    }
+
     static void SetTwitchOptions(bool enabled, bool persistentJoin = false)
     {
         var options = Core.Get<IOptionsService>();
@@ -44,9 +62,7 @@ public class StreamingTests
 
         SetTwitchOptions(true, persistentJoin: true);
         Core.Get<IOptionsService>().Save();
-        Engine.Reset();
-        Core.Clear();
-        Bootstrap.Start();
+        Relaunch();
         Assert.True(Core.Get<TwitchService>().enabled);
         Assert.Equal("streamer", TwitchChatClient.Channel);
     }
@@ -54,20 +70,19 @@ public class StreamingTests
     [Fact]
     public void L2_L3_L4_RaffleWinnerSpeaksThroughTheHeroAndKeepsTheName()
     {
-        TestGame.Boot();
+        var hero = WorldScene.Build();
         SetTwitchOptions(true);
-        var hero = PlayScene.Gameplay();
-        var chat = PlayScene.Chat();
+        var chat = Chat();
         var emotes = ScriptableObject.CreateInstance<TMPro.TMP_SpriteAsset>();
-        var catcher = PlayScene.Inactive("EmoteSprites");
-        PlayScene.Set(catcher.AddComponent<EmoteSpriteAssetCatcher>(), "emoteSpriteAssetBase", emotes);
+        var catcher = Inactive("EmoteSprites");
+        Set(catcher.AddComponent<EmoteSpriteAssetCatcher>(), "emoteSpriteAssetBase", emotes);
         catcher.SetActive(true);
         var twitch = Core.Get<TwitchService>();
         Assert.Same(emotes, twitch.SpriteAsset);
         new GameObject("TwitchRaffle").AddComponent<TwitchRaffleController>();
-        var booth = PlayScene.Inactive("TelephoneCabin");
+        var booth = Inactive("TelephoneCabin");
         booth.AddComponent<SpriteRenderer>();
-        var cabin = PlayScene.Set(booth.AddComponent<TelephoneCabin>(), "background", PlayScene.Child<SpriteRenderer>(booth.transform));
+        var cabin = Set(booth.AddComponent<TelephoneCabin>(), "background", Child<SpriteRenderer>(booth.transform));
         booth.SetActive(true);
         Engine.Run(130);
         Assert.Null(TwitchChatClient.Channel);
