@@ -33,7 +33,9 @@ public static class WorldScene
         cam.SetActive(true);
 
         var tiles = Inactive("Tilemaps");
-        tiles.AddComponent<TilemapManager>().solidGroundTilemap = Child<Tilemap>(tiles.transform, "Ground");
+        var covers = Child<TilemapCoversManager>(tiles.transform, "Covers");
+        covers.gameObject.AddComponent<Renderer>();
+        Set(tiles.AddComponent<TilemapManager>(), "solidGroundTilemap", Child<Tilemap>(tiles.transform, "Ground"), "transparentCoversTilemap", covers);
         tiles.SetActive(true);
 
         var canvas = Inactive("Canvas");
@@ -50,10 +52,12 @@ public static class WorldScene
         Set(element, "mark", Child<Image>(element.transform, "Mark"), "number", Text(element.transform, "Number"), "description", Text(element.transform));
         var pauseMenu = pause.AddComponent<PauseMenuController>();
         Set(list, "hintElementBase", element, "hintsParent", Child<RectTransform>(hints.transform, "Parent"), "backButton", Child<Button>(hints.transform, "Back"),
-            "controller", pauseMenu, "scrollTransform", hints.transform, "scrollTweener", new VerticalScrollTweener(), "grid", Child<GridLayoutGroup>(hints.transform, "Grid"));
+            "controller", pauseMenu, "scrollTransform", Child<RectTransform>(hints.transform, "Scroll"), "scrollTweener", new VerticalScrollTweener(),
+            "grid", Child<RectTransform>(hints.transform, "Grid").gameObject.AddComponent<GridLayoutGroup>());
         Set(pauseMenu, "background", Child<Image>(pause.transform, "Background"), "pauseMenu", menu, "hintList", list, "canvasGroup", pause.AddComponent<CanvasGroup>(),
             "continuePlayingButton", Child<Button>(pause.transform, "Continue"), "exitButton", Child<Button>(pause.transform, "Exit"),
             "hintsButton", Child<Button>(pause.transform, "HintsButton"), "optionsButton", Child<Button>(pause.transform, "Options"));
+        pause.SetActive(true);
         canvas.SetActive(true);
 
         var director = Inactive("GameplayDirector");
@@ -78,6 +82,7 @@ public static class WorldScene
         body.gameObject.AddComponent<Animator>();
         Child<GroundMovement_Digital>(go.transform, "Ground");
         Child<AirMovement_Variable>(go.transform, "Air");
+        Set(go.AddComponent<HeroLaunchable>(), "dummy", new GameObject("HeroDummy").AddComponent<SpriteRenderer>().gameObject);
         var hero = go.AddComponent<Hero>();
         hero.manualInput = go.AddComponent<StandardInput>();
         hero.automaticInput = go.AddComponent<AutomaticInput>();
@@ -86,6 +91,11 @@ public static class WorldScene
         hero.jumpAudioSource = go.AddComponent<AudioSource>();
         hero.healSound = hero.jumpAudioSource;
         hero.heavyLandingSound = hero.jumpAudioSource;
+        var headbutt = Child<BoxCollider2D>(go.transform, "Headbutt");
+        headbutt.gameObject.AddComponent<SuperLonkHeadbutts>();
+        hero.headbuttCollider = headbutt.gameObject;
+        hero.superLonkPortrait = Child<Transform>(go.transform, "SuperPortrait").gameObject;
+        hero.darkLordPortrait = Child<Transform>(go.transform, "DarkPortrait").gameObject;
         hero.humanSuperGoreParticles = hero.minionSuperGoreParticles = Child<Transform>(go.transform, "Gore").gameObject;
         Set(hero, "FTUXPickupItem", go.AddComponent<FTUXComponent>(), "FTUXUseItem", go.AddComponent<FTUXComponent>());
         go.SetActive(true);

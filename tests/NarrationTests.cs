@@ -1,0 +1,49 @@
+using DG.Tweening;
+using I2.Loc;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class NarrationTests
+{
+    static string Text(NarrativeController box, string field) => ((TextMeshProUGUI)NpcScene.Get(box, field)).text;
+
+    /// <summary>E2: a narration with choices is written out, offers its options, and closes on the one chosen.</summary>
+    [Fact]
+    public void NarrationOffersItsOptionsAndClosesOnTheChosenOne()
+    {
+        NpcScene.Boot();
+        var box = NpcScene.NarrationBox();
+        NpcScene.Gameplay(box.gameObject);
+        var finished = NpcScene.Count<E_NarrationFinished>();
+        var launcher = NpcScene.Inactive("Launcher").AddComponent<NarrationOptionLauncher>();
+        string chosen = null;
+        var yes = new NarrationInteractionData { prefix = "[", suffix = "]", textKey = new LocalizedString { mTerm = "narrations/options/yes" }, onChosen = new UnityEngine.Events.UnityEvent() };
+        var no = new NarrationInteractionData { prefix = "[", suffix = "]", textKey = new LocalizedString { mTerm = "narrations/options/no" }, onChosen = new UnityEngine.Events.UnityEvent() };
+        yes.onChosen.AddListener(() => chosen = "yes");
+        no.onChosen.AddListener(() => chosen = "no");
+        NpcScene.Set(launcher, "narrationText", new LocalizedString { mTerm = "narrations/options/question" }, "options", new[] { yes, no });
+
+        launcher.TriggerOptions();
+        NpcScene.Wait(0.7f);
+        Assert.NotEqual("Will you help the king?", Text(box, "narrativeText"));
+        NpcScene.Wait(3f);
+        Assert.Equal("Will you help the king?", Text(box, "narrativeText"));
+        var footer = (FooterController)NpcScene.Get(box, "footer");
+        Assert.True(footer.Visible);
+        var options = footer.GetComponentsInChildren<Button>();
+        Assert.Equal(new[] { "[Yes]", "[No]" }, System.Array.ConvertAll(options, o => o.GetComponentInChildren<TextMeshProUGUI>().text));
+        Assert.Same(options[0].gameObject, EventSystem.current.currentSelectedGameObject);
+        Assert.Equal(0, finished());
+
+        EventSystem.current.SetSelectedGameObject(options[1].gameObject);
+        ExecuteEvents.Execute(EventSystem.current.currentSelectedGameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+        NpcScene.Wait(1f);
+        Assert.Equal(1, finished());
+        Assert.Equal("no", chosen);
+        Assert.False(footer.Visible);
+        Assert.Equal(0f, ((Image)NpcScene.Get(box, "background")).color.a);
+    }
+}
