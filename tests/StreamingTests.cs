@@ -62,7 +62,7 @@ public class StreamingTests
 
         SetTwitchOptions(true, persistentJoin: true);
         Core.Get<IOptionsService>().Save();
-        Relaunch();
+        TestGame.Boot(sameData: true);
         Assert.True(Core.Get<TwitchService>().enabled);
         Assert.Equal("streamer", TwitchChatClient.Channel);
     }
