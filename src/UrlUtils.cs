@@ -39,7 +39,7 @@ public static class UrlUtils
     {
         Task<string> download = Uri.TryCreate(address, UriKind.Absolute, out Uri uri) && !uri.IsFile
             ? client.GetStringAsync(uri)
-            : File.ReadAllTextAsync(uri != null ? uri.LocalPath : address);
+            : ReadFile(uri != null ? uri.LocalPath : address);
         while (!download.IsCompleted)
             yield return null;
 
@@ -47,5 +47,20 @@ public static class UrlUtils
             promise.Reject(download.Exception.GetBaseException());
         else
             promise.Resolve(JsonConvert.DeserializeObject<T>(download.Result));
+    }
+
+    /// <summary>
+    /// A file on this machine is read at once.
+    /// </summary>
+    private static Task<string> ReadFile(string path)
+    {
+        try
+        {
+            return Task.FromResult(File.ReadAllText(path));
+        }
+        catch (Exception e)
+        {
+            return Task.FromException<string>(e);
+        }
     }
 }
