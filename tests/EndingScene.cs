@@ -4,10 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Com.LuisPedroFonseca.ProCamera2D;
-using PlatformerPro;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.Tilemaps;
 using Input = UnityEngine.Input;
 
 public static class EndingScene
@@ -112,28 +112,37 @@ public static class EndingScene
     {
         Atto.Core.Get<ISceneService>().GoToGamePlay();
         SceneManager.LoadScene("5.Gameplay");
-        Camera();
+        return Level(items);
+    }
 
-        var hero = Inactive("Hero");
-        hero.AddComponent<BoxCollider2D>();
-        Child<SpriteRenderer>(hero.transform, "Sprite").gameObject.AddComponent<Animator>();
-        Child<GroundMovement_Digital>(hero.transform, "Movement");
-        hero.AddComponent<Character>();
-        hero.AddComponent<CharacterHealth>();
-        var heroComponent = hero.AddComponent<Hero>();
-        Set(heroComponent, "exclamationMark", Inactive("Exclamation", hero.transform), "headbuttCollider", Inactive("Headbutt", hero.transform),
-            "manualInput", hero.AddComponent<StandardInput>(), "automaticInput", hero.AddComponent<AutomaticInput>());
-        hero.SetActive(true);
+    /// <summary>The gameplay scene's camera, tilemap, hero and director, started in the scene already loaded.</summary>
+    public static Hero Level(params ItemTypes[] items)
+    {
+        Camera();
+        var tiles = new GameObject("Tilemaps");
+        tiles.AddComponent<TilemapManager>().solidGroundTilemap = Child<Tilemap>(tiles.transform, "Ground");
+
+        var heroComponent = WorldScene.Hero(Vector3.zero);
+        heroComponent.headbuttCollider = Inactive("Headbutt", heroComponent.transform);
         foreach (var item in items)
             heroComponent.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(item));
 
         var director = Inactive("GameplayDirector");
-        director.AddComponent<FTUXComponent>();
+        Set(director.AddComponent<FTUXComponent>(), "eventType", FTUXEventTypes.GameplayLoaded);
         Set(director.AddComponent<GameplayDirector>(), "cameraZone", Child<CameraZoneController>(director.transform, "CameraZone"),
             "pauseMenu", Inactive("PauseMenu").AddComponent<PauseMenuController>());
         director.SetActive(true);
         Engine.Step();
         return heroComponent;
+    }
+
+    /// <summary>Holds a key for one frame, then releases it.</summary>
+    public static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
     }
 
     /// <summary>Sends a 2D trigger message to the object, as the physics engine would.</summary>
@@ -175,9 +184,7 @@ public static class EndingScene
         for (int i = 0; i < 5000 && !director.pressAnyButtonText.gameObject.activeSelf; i++)
             Engine.Step();
         Engine.Step();
-        Input.SetKey(KeyCode.Space, true);
-        Engine.Step();
-        Input.SetKey(KeyCode.Space, false);
+        Press(KeyCode.Space);
         Wait(1);
     }
 }
