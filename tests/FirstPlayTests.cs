@@ -45,7 +45,10 @@ public class FirstPlayTests
             log.Where(l => l.StartsWith("[Analytics] FTUX")).Select(l => l.Substring("[Analytics] FTUX {id=".Length).TrimEnd('}')));
         Assert.Null(Object.FindObjectOfType<FTUXController>());
 
-        MenuScene.Relaunch();
+        // The next launch, on the same save folder.
+        Engine.Reset();
+        Atto.Core.Clear();
+        Bootstrap.Start();
         log = Log();
         Controller();
         Gameplay();
