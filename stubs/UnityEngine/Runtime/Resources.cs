@@ -64,8 +64,20 @@ namespace UnityEngine
             return cache[file] = list;
         }
 
-        /// <summary>Builds a prefab asset: inactive in no scene, no Awake until instantiated.</summary>
+        /// <summary>Builds a prefab asset: inactive in no scene, no Awake until instantiated. Fields are
+        /// filled once the whole hierarchy exists, so that "./Child/Path" can point into it.</summary>
         static GameObject Prefab(JObject j, Transform parent)
+        {
+            var fields = new List<(Component, JObject)>();
+            var go = Build(j, parent, fields);
+            var outer = Serializer.prefabRoot;
+            Serializer.prefabRoot = go.transform;
+            try { foreach (var (comp, f) in fields) Serializer.Populate(comp, f); }
+            finally { Serializer.prefabRoot = outer; }
+            return go;
+        }
+
+        static GameObject Build(JObject j, Transform parent, List<(Component, JObject)> fields)
         {
             var go = new GameObject((string)j["name"] ?? "", true) { m_ActiveSelf = (bool?)j["active"] ?? true, layer = (int?)j["layer"] ?? 0 };
             if (parent != null) { go.transform.m_Parent = parent; parent.m_Children.Add(go.transform); }
@@ -74,10 +86,10 @@ namespace UnityEngine
                 var t = FindType((string)c["type"]);
                 if (t == null) { Debug.LogWarning($"Unknown component type {c["type"]} in prefab {go.name}"); continue; }
                 var comp = go.GetComponent(t) is Component e && e.GetType() == t ? e : go.AddComponent(t);
-                if (c["fields"] is JObject f) Serializer.Populate(comp, f);
+                if (c["fields"] is JObject f) fields.Add((comp, f));
                 if (comp is Behaviour b && c["enabled"] != null) b.m_Enabled = (bool)c["enabled"];
             }
-            foreach (JObject ch in j["children"] as JArray ?? new JArray()) Prefab(ch, go.transform);
+            foreach (JObject ch in j["children"] as JArray ?? new JArray()) Build(ch, go.transform, fields);
             return go;
         }
 

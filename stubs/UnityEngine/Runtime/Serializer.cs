@@ -103,6 +103,9 @@ namespace UnityEngine
             return c;
         }
 
+        /// <summary>The prefab being filled: "./Child/Path" (or ".") in an Object field points into it.</summary>
+        [ThreadStatic] internal static Transform prefabRoot;
+
         /// <summary>Reads/writes serialized fields only; a string where an Object is expected is a Resources path.</summary>
         class Resolver : DefaultContractResolver
         {
@@ -121,6 +124,12 @@ namespace UnityEngine
             public override bool CanConvert(Type t) => typeof(Object).IsAssignableFrom(t);
             public override object ReadJson(JsonReader r, Type t, object existing, JsonSerializer s)
             {
+                if (r.TokenType == JsonToken.String && ((string)r.Value).StartsWith("."))
+                {
+                    var at = ((string)r.Value).Length > 2 ? prefabRoot?.Find(((string)r.Value).Substring(2)) : prefabRoot;
+                    if (at == null) return null;
+                    return t == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(t);
+                }
                 if (r.TokenType == JsonToken.String) return Resources.Load((string)r.Value, t);
                 if (r.TokenType != JsonToken.StartObject || !typeof(ScriptableObject).IsAssignableFrom(t)) { r.Skip(); return null; }
                 var o = New(t);
