@@ -151,4 +151,44 @@ public class ItemsTests
         Set(timer, "timerImage", timer.gameObject.AddComponent<UnityEngine.UI.Image>());
         return Set(pizza, "time", 4f, "pizzaTimer", timer, "timerContainer", container, "rottenPizzaPrefab", rotten, "throwForce", new Vector2(2, 3));
     }
+
+    /// <summary>Every item as the game loads it: its own class where it has one, named like its type, its parts set.</summary>
+    [Fact]
+    public void EveryItemPrefabLoadsAsItsClassWithItsParts()
+    {
+        TestGame.Boot();
+        var resources = Atto.Core.Get<IResourceService>();
+        foreach (ItemTypes type in System.Enum.GetValues(typeof(ItemTypes)))
+        {
+            if (type == ItemTypes.None)
+                continue;
+            var item = resources.GetItem(type);
+            Assert.Equal(typeof(CharacterItem).Assembly.GetType("CharacterItem_" + type) ?? typeof(CharacterItem), item.GetType());
+            Assert.Equal(type.ToString(), item.name);
+            Assert.Equal(type, item.ItemType);
+        }
+        Parts(resources.GetItem(ItemTypes.Sword), "damagePoint", "DamagePoint");
+        Parts(resources.GetItem(ItemTypes.Compass), "compassBg", "Background", "arrow", "Background/Arrow");
+        Parts(resources.GetItem(ItemTypes.Pizza), "timerContainer", "TimerContainer", "pizzaTimer", "TimerContainer/Timer", "rottenPizzaPrefab", null);
+        Parts(resources.GetItem(ItemTypes.Shotgun), "activeGameObject", "Gun", "shootParticles", "Gun/ShootParticles");
+        Parts(resources.GetItem(ItemTypes.MrHugs), "failedHugSound", "FailedHugSound", "validHugSound", "ValidHugSound", "hearthParticle", null);
+        Parts(resources.GetItem(ItemTypes.Bomb), "bombPrefab", null);
+        Assert.NotNull(resources.GetItem(ItemTypes.Sword).GetComponent<BoxCollider2D>());
+        Assert.NotNull(resources.GetItem(ItemTypes.SuperSword).GetComponent<BoxCollider2D>());
+    }
+
+    /// <summary>Each named field is set: to the item's child at the path, or (null path) to an asset.</summary>
+    static void Parts(CharacterItem item, params string[] fieldsAndPaths)
+    {
+        for (int i = 0; i < fieldsAndPaths.Length; i += 2)
+        {
+            System.Reflection.FieldInfo field = null;
+            for (var t = item.GetType(); field == null; t = t.BaseType)
+                field = t.GetField(fieldsAndPaths[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            var value = field.GetValue(item);
+            Assert.True(value is Object o && o != null, item.name + "." + fieldsAndPaths[i]);
+            if (fieldsAndPaths[i + 1] != null)
+                Assert.Same(item.transform.Find(fieldsAndPaths[i + 1]).gameObject, value as GameObject ?? ((Component)value).gameObject);
+        }
+    }
 }
