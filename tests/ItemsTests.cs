@@ -43,10 +43,9 @@ public class ItemsTests
     public void MainActionDigsWithTheShovelOverDirtAndSlashesWithTheSwordElsewhere()
     {
         var hero = Build();
-        var sword = Prefab<CharacterItem_Sword>(ItemTypes.Sword);
-        sword.damagePoint = sword.transform;
-        hero.ActivateSkill(sword);
-        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Shovel));
+        var resources = Atto.Core.Get<IResourceService>();
+        hero.ActivateSkill(resources.GetItem(ItemTypes.Sword));
+        hero.ActivateSkill(resources.GetItem(ItemTypes.Shovel));
         var ground = TilemapManager.instance.solidGroundTilemap;
         var dirt = ScriptableObject.CreateInstance<UnityEngine.Tilemaps.Tile>();
         dirt.name = "Dirt";
@@ -83,7 +82,7 @@ public class ItemsTests
     {
         var hero = Build();
         var narrations = Narrations();
-        hero.ActivateSkill(Pizza());
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Pizza));
         Engine.Step();
         var pizza = (CharacterItem_Pizza)hero.GetItem(ItemTypes.Pizza);
         var customer = Inactive("Customer").transform;
@@ -92,15 +91,15 @@ public class ItemsTests
         Wait(2.5f);
         Assert.True(delivered);
         Assert.False(hero.HasItem(ItemTypes.Pizza));
-        Wait(5);
+        Wait(30);
         Assert.Empty(narrations);
 
         hero = Build();
         narrations = Narrations();
-        hero.ActivateSkill(Pizza());
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Pizza));
         Engine.Step();
         Assert.Equal("UICanvas", Object.FindObjectOfType<UITimer>().transform.parent.parent.name);
-        Wait(5);
+        Wait(30);
         Assert.False(hero.HasItem(ItemTypes.Pizza));
         Assert.Equal(new[] { "The pizza went bad. Nobody will eat that now." }, narrations);
     }
@@ -123,12 +122,9 @@ public class ItemsTests
         Engine.Step();
         Assert.Equal(new[] { marker }, marks);
 
-        var compass = Prefab<CharacterItem_Compass>(ItemTypes.Compass);
-        var background = Child<Transform>(compass.transform, "Background");
-        var arrow = Child<Transform>(background, "Arrow");
-        hero.ActivateSkill(Set(compass, "compassBg", background, "arrow", arrow));
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Compass));
         Wait(3);
-        compass = (CharacterItem_Compass)hero.GetItem(ItemTypes.Compass);
+        var compass = (CharacterItem_Compass)hero.GetItem(ItemTypes.Compass);
         Assert.Same(marker, compass.currentTarget);
         Assert.Equal(Vector3.one, compass.transform.Find("Background").localScale);
         Assert.Equal(90f, compass.transform.Find("Background/Arrow").eulerAngles.z, 1);
@@ -139,17 +135,6 @@ public class ItemsTests
         var texts = new System.Collections.Generic.List<string>();
         Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => texts.Add(e.text));
         return texts;
-    }
-
-    static CharacterItem_Pizza Pizza()
-    {
-        var rotten = Prefab("RottenPizza");
-        rotten.AddComponent<Rigidbody2D>();
-        var pizza = Prefab<CharacterItem_Pizza>(ItemTypes.Pizza);
-        var container = Child<RectTransform>(pizza.transform, "TimerContainer");
-        var timer = Child<UITimer>(container, "Timer");
-        Set(timer, "timerImage", timer.gameObject.AddComponent<UnityEngine.UI.Image>());
-        return Set(pizza, "time", 4f, "pizzaTimer", timer, "timerContainer", container, "rottenPizzaPrefab", rotten, "throwForce", new Vector2(2, 3));
     }
 
     /// <summary>Every item as the game loads it: its own class where it has one, named like its type, its parts set.</summary>

@@ -57,10 +57,7 @@ public class NpcTests
         var npc = Npc("Juan");
         npc.onKillMilestone = MilestoneTypes.KillJuan;
         npc.lutDisplayName = "Spectre";
-        var sword = NpcScene.Inactive("Sword");
-        sword.AddComponent<SpriteRenderer>();
-        var swordItem = sword.AddComponent<CharacterItem>();
-        sword.SetActive(true);
+        var swordItem = Object.Instantiate(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Sword));
 
         npc.SendMessage("OnDamage", new Damage { amount = 1, item = ItemTypes.Sword, itemObject = swordItem });
         var progression = Atto.Core.Get<IProgressionService>();

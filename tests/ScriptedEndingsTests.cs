@@ -125,7 +125,7 @@ public class ScriptedEndingsTests
         // A bomb placed by a boulder blows it up when the fuse burns out.
         Reaches(EndingTypes.CrushedByOwnStuff, hero =>
         {
-            hero.ActivateSkill(Prefab<CharacterItem_Bomb>(ItemTypes.Bomb, "bombPrefab", Prefab("PlacedBomb")));
+            hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Bomb));
             var rocks = Inactive("Rocks");
             var boulder = Child<Boulder>(rocks.transform, "Boulder");
             boulder.endingOnExplode = EndingTypes.CrushedByOwnStuff;

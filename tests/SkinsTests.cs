@@ -187,7 +187,7 @@ public class SkinsTests
         rope.ropeFX = Child<AudioSource>(rope.transform, "FX").gameObject;
         rope.ropeFX.AddComponent<ParticleSystem>();
         rope.target = hung.gameObject;
-        rope.SendMessage("OnDamage", new Damage { item = ItemTypes.Sword, itemObject = WorldScene.Prefab<CharacterItem>(ItemTypes.Sword) });
+        rope.SendMessage("OnDamage", new Damage { item = ItemTypes.Sword, itemObject = Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Sword) });
         Engine.Run(3);
 
         Assert.True(rope == null);

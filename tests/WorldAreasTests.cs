@@ -70,7 +70,7 @@ public class WorldAreasTests
         Assert.True(rooms.AutomaticRoomActivation);
 
         Exit(portal, hero);
-        hero.ActivateSkill(Prefab<CharacterItem_Shotgun>(ItemTypes.Shotgun));
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Shotgun));
         Engine.Step();
         portal.SendMessage("OnTriggerStay2D", hero.GetComponent<Collider2D>());
         Assert.False(portal.IsInteractionAvailable);
