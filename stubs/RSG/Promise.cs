@@ -18,7 +18,6 @@ namespace RSG
         /// <summary>The returned promise resolves once onRejected has handled a rejection.</summary>
         IPromise Then(Action<T> onResolved, Action<Exception> onRejected);
         IPromise<R> Then<R>(Func<T, R> transform);
-        IPromise<R> Then<R>(Func<T, IPromise<R>> onResolved);
         /// <summary>A rejection runs onRejected, then rejects the returned promise with the same exception.</summary>
         IPromise<R> Then<R>(Func<T, IPromise<R>> onResolved, Action<Exception> onRejected);
         void Done(Action<T> onResolved);
@@ -147,8 +146,6 @@ namespace RSG
             s.Pipe(next.s, next.Reject, () => { var result = transform(value); next.Resolve(result); }, next.Reject);
             return next;
         }
-
-        public IPromise<R> Then<R>(Func<T, IPromise<R>> onResolved) => Then(onResolved, null);
 
         public IPromise<R> Then<R>(Func<T, IPromise<R>> onResolved, Action<Exception> onRejected)
         {
