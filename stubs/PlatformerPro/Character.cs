@@ -9,8 +9,7 @@ namespace PlatformerPro
         idle = 0, Idle = 1, running = 2, falling = 3, FALL = 4, FALLING = 5, JUMP = 6, hurt = 7, fallDown = 8,
         paralized = 9, Dash = 10, FACEPLANT = 11, Grabbed = 12, Hook = 13, Hugging = 14, LONK_MORPH = 15,
         LONK_SUPER_AWAKE = 16, LONK_SUPER_POSTMORPH = 17, PICKING = 18, Persistentpose = 19, START_DIALOG = 20,
-        VICTORY_POSE = 21, interactGround = 22, openChest = 23,
-        superLonkSwordUp = 100, superLonkHoldUp = 101, superLonkHoldDown = 102
+        VICTORY_POSE = 21, interactGround = 22, openChest = 23
     }
 
     public interface IMob { }

@@ -5,7 +5,7 @@ namespace PlatformerPro
 {
     public enum ButtonState { NONE, DOWN, HELD, UP }
 
-    public enum KeyType { UP, DOWN, LEFT, RIGHT, JUMP, RUN, PAUSE, ACTION }
+    public enum KeyType { UP, DOWN }
 
     public class StandardInputData { }
 
