@@ -55,7 +55,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public Transform TargetTransform;
     }
 
-    public enum EaseType { EaseInOut, EaseOut, EaseIn, Linear }
+    public enum EaseType { EaseInOut, Linear = 3 }
 
     [Serializable]
     public class Room
