@@ -28,7 +28,7 @@ namespace UnityEngine.EventSystems
     public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
-    public enum MoveDirection { Left, Up, Right, Down, None }
+    public enum MoveDirection { Left, Right = 2 }
 
     public struct RaycastResult
     {

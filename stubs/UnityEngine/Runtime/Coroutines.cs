@@ -59,8 +59,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -95,13 +93,6 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     /// <summary>A scene load in progress; stops at progress 0.9 while allowSceneActivation is false.</summary>
     public class AsyncOperation : YieldInstruction
     {
@@ -110,11 +101,6 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value?.Invoke(this); else onCompleted += value; }
-            remove { onCompleted -= value; }
-        }
         internal void Complete()
         {
             progress = 1f;

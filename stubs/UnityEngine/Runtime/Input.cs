@@ -44,31 +44,15 @@ namespace UnityEngine
         public static bool GetButton(string name) => buttons.Contains(name);
         public static bool GetButtonDown(string name) => buttonsDown.Contains(name);
         public static bool GetButtonUp(string name) => buttonsUp.Contains(name);
-        public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
         public static float GetAxisRaw(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-        public static bool anyKey => keys.Count > 0 || buttons.Count > 0;
         public static bool anyKeyDown => keysDown.Count > 0 || buttonsDown.Count > 0;
         public static int touchCount => 0;
-        public static Vector3 mousePosition => Vector3.zero;
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-        Exclaim = 33, DoubleQuote = 34, Hash = 35, Dollar = 36, Ampersand = 38, Quote = 39, LeftParen = 40, RightParen = 41,
-        Asterisk = 42, Plus = 43, Comma = 44, Minus = 45, Period = 46, Slash = 47,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Colon = 58, Semicolon = 59, Less = 60, Equals = 61, Greater = 62, Question = 63, At = 64,
-        LeftBracket = 91, Backslash = 92, RightBracket = 93, Caret = 94, Underscore = 95, BackQuote = 96,
+        None = 0, Return = 13, Escape = 27, Space = 32, Minus = 45,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2,
-        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         /// <summary>The first asset of the type in &lt;path&gt;.json (a prefab's component, a sprite, a texture), or null.</summary>
         public static Object Load(string path, Type type)
         {
@@ -34,8 +33,6 @@ namespace UnityEngine
                 : new string[0];
             return files.SelectMany(Assets).Select(a => Match(a, type)).Where(a => a != null).ToArray();
         }
-
-        public static void UnloadUnusedAssets() { }
         internal static void ClearCache() => cache.Clear();
 
         static Object Match(Object asset, Type type) =>

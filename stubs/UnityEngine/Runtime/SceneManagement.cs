@@ -6,21 +6,14 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene : IEquatable<Scene>
     {
         readonly int handle;
         internal Scene(int handle) { this.handle = handle; }
-        internal int Handle => handle;
         public string name => SceneManager.names.TryGetValue(handle, out var n) ? n : null;
-        public int buildIndex => handle == SceneManager.DontDestroyHandle || name == null ? -1 : SceneManager.order.IndexOf(name);
-        public bool isLoaded => IsValid();
         public bool IsValid() => handle != 0 && SceneManager.names.ContainsKey(handle);
-        public int rootCount => Engine.Roots(handle).Count;
-        public GameObject[] GetRootGameObjects() => Engine.Roots(handle).Select(t => t.gameObject).ToArray();
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public bool Equals(Scene o) => handle == o.handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => handle;
@@ -40,9 +33,7 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>Raised after a scene load has replaced the objects.</summary>
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => 1;
         public static Scene GetActiveScene() => new Scene(ActiveHandle);
-        public static Scene GetSceneAt(int index) => GetActiveScene();
 
         /// <summary>Loads at the end of the current frame, or at once when called between frames.</summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)

@@ -5,16 +5,12 @@ using BigGustave;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGBA32 = 4 }
 
     public class Texture : Object
     {
         public int width { get; internal set; }
         public int height { get; internal set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     /// <summary>Pixels kept row by row from the bottom, as Unity returns them.</summary>
@@ -29,8 +25,6 @@ namespace UnityEngine
             this.width = width; this.height = height; format = textureFormat;
             pixels = new Color[width * height];
         }
-
-        public bool isReadable => true;
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
@@ -94,11 +88,9 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         /// <summary>The pivot in pixels from the rect's bottom-left corner.</summary>
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
-        public Bounds bounds => new Bounds((rect.size * 0.5f - pivot) / pixelsPerUnit, rect.size / pixelsPerUnit);
 
         /// <summary>pivot is normalized (0..1) over the rect.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>

@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 m_LocalPosition;
@@ -33,7 +31,6 @@ namespace UnityEngine
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -45,16 +42,7 @@ namespace UnityEngine
             if (m_Parent != null) p = m_Parent.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition), m_LocalScale);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         static Vector3 Div(Vector3 a, Vector3 s) => new Vector3(s.x == 0 ? 0 : a.x / s.x, s.y == 0 ? 0 : a.y / s.y, s.z == 0 ? 0 : a.z / s.z);
-
-        public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.World ? t : TransformDirection(t);
-        public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.Euler(euler);
-            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q; else rotation = q * rotation;
-        }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
@@ -92,8 +80,6 @@ namespace UnityEngine
             l.RemoveAll(t => ReferenceEquals(t, this));
             l.Insert(Mathf.Clamp(index, 0, l.Count), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         /// <summary>Finds a child by name, or by a path of names separated by '/'; inactive children too.</summary>
         public Transform Find(string n)
@@ -147,21 +133,6 @@ namespace UnityEngine
             get => (Vector2)m_LocalPosition - AnchorPoint;
             set { var a = value + AnchorPoint; m_LocalPosition = new Vector3(a.x, a.y, m_LocalPosition.z); }
         }
-        public Vector3 anchoredPosition3D
-        {
-            get { var a = anchoredPosition; return new Vector3(a.x, a.y, m_LocalPosition.z); }
-            set { anchoredPosition = value; m_LocalPosition.z = value.z; }
-        }
-        public Vector2 offsetMin => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-        public Vector2 offsetMax => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            var p = m_Parent is RectTransform rp ? rp.Size : Vector2.zero;
-            var d = anchorMax - anchorMin;
-            if (axis == Axis.Horizontal) sizeDelta.x = size - p.x * d.x; else sizeDelta.y = size - p.y * d.y;
-        }
-        public void ForceUpdateRectTransforms() { }
-        public enum Axis { Horizontal = 0, Vertical = 1 }
 
         internal override void CopyFrom(Transform o)
         {
