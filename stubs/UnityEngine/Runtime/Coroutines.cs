@@ -100,7 +100,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         internal void Complete()
         {
             progress = 1f;

@@ -157,7 +157,6 @@ namespace UnityEngine
     {
         static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null };
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
         /// <summary>Built-in layers keep their index; any other name gets the next free one (8..31) on first use.</summary>
