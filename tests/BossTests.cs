@@ -5,10 +5,11 @@ using Com.LuisPedroFonseca.ProCamera2D;
 using PlatformerPro;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 public class BossTests
 {
-    static T Part<T>(Transform parent, string name) where T : Component => NpcScene.Child<T>(parent, name);
+    static T Part<T>(Transform parent, string name) where T : Component => Child<T>(parent, name);
 
     static Transform Point(string name, float x, float y)
     {
@@ -23,24 +24,24 @@ public class BossTests
         var type = owner.GetNestedType(typeName, BindingFlags.NonPublic);
         var array = Array.CreateInstance(type, values.Length);
         for (int i = 0; i < values.Length; i++)
-            array.SetValue(NpcScene.Set(Activator.CreateInstance(type, true), field, values[i]), i);
+            array.SetValue(Set(Activator.CreateInstance(type, true), field, values[i]), i);
         return array;
     }
 
     static int Hurts() => Array.FindAll(UnityEngine.Object.FindObjectsOfType<ParticleSystem>(), p => p.name.StartsWith("HurtParticles(Clone)")).Length;
 
-    static DarkestMinionStates State(DarkestMinion boss) => ((Atto.StateMachine<DarkestMinionStates>)NpcScene.Get(boss, "stateMachine")).CurrentState;
+    static DarkestMinionStates State(DarkestMinion boss) => ((Atto.StateMachine<DarkestMinionStates>)Get(boss, "stateMachine")).CurrentState;
 
     /// <summary>The boss arena: the Darkest Minion with its states, waypoints, hazards, health pips and death cinematic.</summary>
     static DarkestMinion Boss(Sprite deathSprite)
     {
         var shake = ScriptableObject.CreateInstance<ShakePreset>();
         Transform left = Point("Left", -5, 0), right = Point("Right", 5, 0), middle = Point("Middle", 0, 0), top = Point("Top", 0, 4);
-        var go = NpcScene.Inactive("DarkestMinion");
+        var go = Inactive("DarkestMinion");
         go.AddComponent<Enemy>().health = 3;
         var boss = go.AddComponent<DarkestMinion>();
 
-        var sprite = NpcScene.Inactive("Sprite", go.transform);
+        var sprite = Inactive("Sprite", go.transform);
         sprite.AddComponent<SpriteRenderer>();
         sprite.AddComponent<Animator>();
         var darkstone = new GameObject("Darkstone").transform;
@@ -51,9 +52,9 @@ public class BossTests
         death.transform.SetParent(go.transform, false);
         death.AddComponent<CinematicManager>().cinematicStepList = new List<CinematicStepBase>
         {
-            NpcScene.Set(new DarkestMinionExplosionCinematicStep(), "shake", shake, "animations", animations, "putInCenterTime", 0.5f),
+            Set(new DarkestMinionExplosionCinematicStep(), "shake", shake, "animations", animations, "putInCenterTime", 0.5f),
         };
-        NpcScene.Set(animations, "scaleTarget", 2f, "timeToScale", 0.3f, "shakePreset", shake, "scaleSound", Part<AudioSource>(go.transform, "ScaleSound"),
+        Set(animations, "scaleTarget", 2f, "timeToScale", 0.3f, "shakePreset", shake, "scaleSound", Part<AudioSource>(go.transform, "ScaleSound"),
             "darkstone", darkstone, "darkStoneOffsetTarget", 1f, "showingTime", 0.1f, "scalingTimeProportion", 0.5f,
             "shiningParticles", Part<ParticleSystem>(go.transform, "Shine"), "showDarkstoneSound", Part<AudioSource>(go.transform, "ShowSound"),
             "middlePoint", middle, "deathCinematic", death.GetComponent<CinematicManager>(), "deathSprite", deathSprite,
@@ -67,7 +68,7 @@ public class BossTests
             hazards[i] = Part<BoxCollider2D>(go.transform, i == 0 ? "JumpHazard" : "DashHazard");
             hazards[i].gameObject.AddComponent<DarkestMinionHitBox>();
         }
-        var health = NpcScene.Inactive("Health", go.transform);
+        var health = Inactive("Health", go.transform);
         health.AddComponent<CanvasGroup>();
         var pips = new GameObject("Pips").transform;
         pips.SetParent(health.transform, false);
@@ -77,22 +78,22 @@ public class BossTests
         health.SetActive(true);
         sprite.SetActive(true);
 
-        var dummy = NpcScene.Inactive("DummyBouncer").AddComponent<Rigidbody2D>();
+        var dummy = Inactive("DummyBouncer").AddComponent<Rigidbody2D>();
         object[] damaged = { "dummyBouncer", dummy, "particles", Part<ParticleSystem>(go.transform, "Hit"), "sound", Part<AudioSource>(go.transform, "HitSound"), "timeDamaged", 0.5f };
         object[] landing = { "landingParticles", Part<ParticleSystem>(go.transform, "Landing"), "landingSound", Part<AudioSource>(go.transform, "LandingSound") };
-        var jump = NpcScene.Set(NpcScene.Set(new Jump_Attack_DarkestMinionState(), landing), "state", DarkestMinionStates.Jump, "shakePreset", shake, "jumpTime", 0.5f,
+        var jump = Set(Set(new Jump_Attack_DarkestMinionState(), landing), "state", DarkestMinionStates.Jump, "shakePreset", shake, "jumpTime", 0.5f,
             "paths", Nested(typeof(Jump_Attack_DarkestMinionState), "JumpPath", "path", new[] { middle, left }, new[] { middle, right }));
-        var earthquake = NpcScene.Set(NpcScene.Set(new Earthquake_Attack_DarkestMinionState(), landing), "state", DarkestMinionStates.EarthQuake,
+        var earthquake = Set(Set(new Earthquake_Attack_DarkestMinionState(), landing), "state", DarkestMinionStates.EarthQuake,
             "topMidlePoint", top, "midlePoint", middle, "jumpShake", shake, "dashShake", shake);
-        NpcScene.Set(boss, "relaxState", NpcScene.Set(new Relax_DarkestMinionState(), "relaxingTime", 1f),
+        Set(boss, "relaxState", Set(new Relax_DarkestMinionState(), "relaxingTime", 1f),
             "initialState", DarkestMinionStates.Dummy, "basicStates", new IDarkestMinionState[]
             {
-                NpcScene.Set(new Dummy_DarkestMinionState(), "state", DarkestMinionStates.Dummy),
-                NpcScene.Set(NpcScene.Set(new Damage_DarkestMinionState(), damaged), "state", DarkestMinionStates.Damaged),
-                NpcScene.Set(NpcScene.Set(new Die_DarkestMinionState(), damaged), "state", DarkestMinionStates.Died, "restoreTimeTweenTime", 1f, "soundDelay", 0.5f),
+                Set(new Dummy_DarkestMinionState(), "state", DarkestMinionStates.Dummy),
+                Set(Set(new Damage_DarkestMinionState(), damaged), "state", DarkestMinionStates.Damaged),
+                Set(Set(new Die_DarkestMinionState(), damaged), "state", DarkestMinionStates.Died, "restoreTimeTweenTime", 1f, "soundDelay", 0.5f),
             },
             "attackStates", Nested(typeof(DarkestMinion), "AttackStateElement", "state",
-                NpcScene.Set(new Dash_Attack_DarkestMinionState(), "state", DarkestMinionStates.Dash, "shakePreset", shake, "timeToReachPoint", 0.5f), jump, earthquake),
+                Set(new Dash_Attack_DarkestMinionState(), "state", DarkestMinionStates.Dash, "shakePreset", shake, "timeToReachPoint", 0.5f), jump, earthquake),
             "animations", animations, "leftWaypoint", left, "rightWaypoint", right, "middleWaypoint", middle,
             "hurtBox", Part<BoxCollider2D>(go.transform, "HurtBox"), "jumpHazard", hazards[0], "dashHazard", hazards[1],
             "health", health.GetComponent<HealthDisplay>());
@@ -107,24 +108,24 @@ public class BossTests
     [Fact]
     public void DarkestMinionFightRunsFromTransformationToDeath()
     {
-        NpcScene.Boot();
+        Boot();
         UnityEngine.Random.InitState(7);
         var deathSprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
         var boss = Boss(deathSprite);
-        var intro = NpcScene.Inactive("BossIntro");
+        var intro = Inactive("BossIntro");
         intro.AddComponent<CinematicManager>().cinematicStepList = new List<CinematicStepBase> { new TransformIntoDarkestMinionCinematicStep() };
-        var hero = NpcScene.Gameplay(boss.gameObject, intro);
+        var hero = Gameplay(boss.gameObject, intro);
         hero.hurtParticles = Part<ParticleSystem>(null, "HurtParticles");
-        hero.bounceDummyPrefab = NpcScene.Inactive("BounceDummy").AddComponent<Rigidbody2D>();
+        hero.bounceDummyPrefab = Inactive("BounceDummy").AddComponent<Rigidbody2D>();
         hero.maxBounceTime = 0.5f;
-        var shakes = NpcScene.Count<E_CameraShake>();
+        var shakes = Count<E_CameraShake>();
         var animations = boss.GetAnimationBehaviour();
-        NpcScene.Wait(2f);
+        Wait(2f);
         Assert.Equal(DarkestMinionStates.Dummy, State(boss));
         Assert.Equal(0, shakes());
 
         intro.GetComponent<CinematicManager>().Play();
-        NpcScene.Wait(3f);
+        Wait(3f);
         Assert.Equal(2f, animations.transform.localScale.x, 3);
         Assert.Equal(1, shakes());
         Assert.Equal(DarkestMinionStates.Relax, State(boss));
@@ -142,7 +143,7 @@ public class BossTests
         hazard.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
         hazard.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
         Assert.Equal(1, Hurts());
-        NpcScene.Wait(1f);
+        Wait(1f);
         hazard.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
         Assert.Equal(2, Hurts());
 
@@ -152,18 +153,18 @@ public class BossTests
         Assert.Equal(DarkestMinionStates.Damaged, State(boss));
         Assert.Equal(2, enemy.health);
         Assert.Equal(0f, Time.timeScale);
-        NpcScene.Wait(3f);
+        Wait(3f);
         Assert.Equal(1f, Time.timeScale);
         Assert.NotEqual(DarkestMinionStates.Damaged, State(boss));
         boss.SendMessage("OnDamage", new Damage { amount = 1 });
-        NpcScene.Wait(3f);
+        Wait(3f);
         boss.SendMessage("OnDamage", new Damage { amount = 1 });
         Assert.Equal(DarkestMinionStates.Died, State(boss));
         Assert.Equal(0, enemy.health);
 
-        NpcScene.Wait(6f);
+        Wait(6f);
         Assert.Same(deathSprite, animations.GetComponent<SpriteRenderer>().sprite);
         Assert.False(animations.GetComponent<SpriteRenderer>().enabled);
-        Assert.Equal(Vector3.zero, ((Transform)NpcScene.Get(animations, "darkstone")).position);
+        Assert.Equal(Vector3.zero, ((Transform)Get(animations, "darkstone")).position);
     }
 }

@@ -1,15 +1,14 @@
 using DG.Tweening;
 using UnityEngine;
 using Xunit;
-using static MenuScene;
-using static WorldScene;
+using static Scene;
 
 public class CannonTests
 {
     [Fact]
     public void RupeesInTheBagBuyTheCannonThatFiresTheHero()
     {
-        var hero = Build();
+        var hero = World();
         hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Bag));
         Engine.Step();
         var bag = (CharacterItem_Bag)hero.GetItem(ItemTypes.Bag);
@@ -35,20 +34,20 @@ public class CannonTests
         // Each rupee the bag passes over (the bag's overlap query plays this part).
         for (int i = 0; i < 3; i++)
             Inactive("Rupee").AddComponent<Rupee>().Pick(bag);
-        Enter(shop, hero);
+        Touch(shop, hero);
         Assert.False(CannonsManager.instance.IsCannonAvailable(CannonType.Default));
         Assert.False(cannonObject.activeSelf);
 
         for (int i = 0; i < 2; i++)
             Inactive("Rupee").AddComponent<Rupee>().Pick(bag);
-        Enter(shop, hero);
+        Touch(shop, hero);
         Assert.True(CannonsManager.instance.IsCannonAvailable(CannonType.Default));
         Assert.True(cannonObject.activeSelf);
         Assert.Equal(0, bag.CurrentAmount);
 
         Engine.Step();
         hero.transform.position = cannonObject.transform.position;
-        Enter(cannon, hero);
+        Touch(cannon, hero);
         Wait(5);
         Assert.Equal(new Vector3(12, 0, 0), hero.transform.position);
         Assert.True(Atto.Core.Get<IProgressionService>().IsMilestoneUnlocked(MilestoneTypes.CannonUsed));

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Scene;
 
 public class CinematicTests
 {
@@ -13,17 +14,17 @@ public class CinematicTests
     {
         var events = new UnityEvent();
         events.AddListener(() => log.Add(name));
-        return NpcScene.Set(new UnityEventCinematicStep(), "events", events);
+        return Set(new UnityEventCinematicStep(), "events", events);
     }
 
     static UnityEventCinematicStep Call(UnityAction action)
     {
         var events = new UnityEvent();
         events.AddListener(action);
-        return NpcScene.Set(new UnityEventCinematicStep(), "events", events);
+        return Set(new UnityEventCinematicStep(), "events", events);
     }
 
-    static SkipCinematicButton SkipButton() => NpcScene.Child<SkipCinematicButton>(null, "Skip");
+    static SkipCinematicButton SkipButton() => Child<SkipCinematicButton>(null, "Skip");
 
     /// <summary>
     /// E4: the hero enters a cinematic area and its steps run in order (parallel input and mark,
@@ -32,36 +33,36 @@ public class CinematicTests
     [Fact]
     public void CinematicAreaPlaysItsStepsInOrder()
     {
-        NpcScene.Boot();
-        var area = NpcScene.Inactive("CinematicArea");
+        Boot();
+        var area = Inactive("CinematicArea");
         area.AddComponent<BoxCollider2D>();
         var log = new List<string>();
         var manager = area.AddComponent<CinematicManager>();
         manager.cinematicStepList = new List<CinematicStepBase>
         {
-            NpcScene.Set(new ParallelCinematicStep(), "cinematicSteps", new CinematicStepBase[] { new InputCinematicStep { stepKey = AutomaticInputKey.Right, duration = 1 }, Mark(log, "walk") }),
-            NpcScene.Set(new NarrativeCinematiStep(), "text", "The king waits."),
-            NpcScene.Set(new IterativeCinematicStep(), "cinematicSteps", new CinematicStepBase[] { Mark(log, "bow"), new DelayCinematicStep { delay = 1 }, Mark(log, "leave") }),
+            Set(new ParallelCinematicStep(), "cinematicSteps", new CinematicStepBase[] { new InputCinematicStep { stepKey = AutomaticInputKey.Right, duration = 1 }, Mark(log, "walk") }),
+            Set(new NarrativeCinematiStep(), "text", "The king waits."),
+            Set(new IterativeCinematicStep(), "cinematicSteps", new CinematicStepBase[] { Mark(log, "bow"), new DelayCinematicStep { delay = 1 }, Mark(log, "leave") }),
             new HideHeroCinematicStep(),
         };
         area.AddComponent<CinematicArea>();
-        var box = NpcScene.NarrationBox();
-        var hero = NpcScene.Gameplay(area, box.gameObject);
+        var box = NarrationBox();
+        var hero = Gameplay(area, box.gameObject);
         var skip = SkipButton();
         var letterbox = Camera.main.GetComponent<LetterboxController>();
 
         area.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
-        NpcScene.Wait(0.5f);
+        Wait(0.5f);
         Assert.Equal(new[] { "walk" }, log);
         Assert.True(hero.transform.position.x > 0);
         Assert.True(letterbox.Amount > 0);
         Assert.True(skip.Visible);
         Assert.True(GameplayDirector.instance.PauseDisabled);
 
-        NpcScene.Wait(3f);
-        Assert.Equal("The king waits.", ((TextMeshProUGUI)NpcScene.Get(box, "narrativeText")).text);
+        Wait(3f);
+        Assert.Equal("The king waits.", ((TextMeshProUGUI)Get(box, "narrativeText")).text);
         Assert.Equal(new[] { "walk", "bow" }, log);
-        NpcScene.Wait(1.5f);
+        Wait(1.5f);
         Assert.Equal(new[] { "walk", "bow", "leave" }, log);
         Assert.False(hero.spriteRenderer.enabled);
         Assert.Equal(0f, letterbox.Amount);
@@ -73,22 +74,22 @@ public class CinematicTests
     [Fact]
     public void SkipButtonSkipsTheCinematic()
     {
-        NpcScene.Boot();
-        var owner = NpcScene.Inactive("Cinematic");
+        Boot();
+        var owner = Inactive("Cinematic");
         var log = new List<string>();
         var manager = owner.AddComponent<CinematicManager>();
         manager.cinematicStepList = new List<CinematicStepBase> { Mark(log, "start"), new DelayCinematicStep { delay = 100 }, Mark(log, "end") };
-        NpcScene.Gameplay(owner);
+        Gameplay(owner);
         new GameObject("EventSystem").AddComponent<EventSystem>();
         var skip = SkipButton();
-        var revealed = NpcScene.Count<E_CameraTransitionEnter>();
+        var revealed = Count<E_CameraTransitionEnter>();
         var finished = false;
 
         manager.PlayCinematic(() => finished = true);
-        NpcScene.Wait(1f);
+        Wait(1f);
         Assert.Equal(new[] { "start" }, log);
         skip.OnPointerClick(new PointerEventData(EventSystem.current));
-        NpcScene.Wait(0.1f);
+        Wait(0.1f);
         Assert.True(manager.Skipped);
         Assert.True(finished);
         Assert.Equal(new[] { "start", "end" }, log);
@@ -99,13 +100,13 @@ public class CinematicTests
     /// <summary>The intro: a bed, an ambience area and the cinematic that wakes the hero up.</summary>
     static InitialCinematicReferences Intro(List<string> log)
     {
-        var go = NpcScene.Inactive("InitialCinematic");
+        var go = Inactive("InitialCinematic");
         var manager = go.AddComponent<CinematicManager>();
         var intro = go.AddComponent<InitialCinematicReferences>();
-        NpcScene.Set(intro, "kingdomAmbient", NpcScene.Child<BoxCollider2D>(null, "KingdomAmbient"), "fullBed", NpcScene.Inactive("FullBed"));
+        Set(intro, "kingdomAmbient", Child<BoxCollider2D>(null, "KingdomAmbient"), "fullBed", Inactive("FullBed"));
         manager.cinematicStepList = new List<CinematicStepBase>
         {
-            NpcScene.Set(new LonkAwakenCinematicStep(), "timePassedKey", new LocalizedString { mTerm = "narrations/initial/timepassed" },
+            Set(new LonkAwakenCinematicStep(), "timePassedKey", new LocalizedString { mTerm = "narrations/initial/timepassed" },
                 "pressAnyKey", new LocalizedString { mTerm = "narrations/initial/pressanykey" }),
             new WaitInputCinematicStep(),
             Call(intro.CancelEndingCounter),
@@ -119,46 +120,46 @@ public class CinematicTests
     [Fact]
     public void IdlingThroughTheIntroTakesTheDayOff()
     {
-        NpcScene.Boot();
+        Boot();
         var log = new List<string>();
         var intro = Intro(log);
-        var box = NpcScene.NarrationBox();
-        NpcScene.Gameplay(box.gameObject, intro.gameObject);
-        NpcScene.Wait(4f);
-        Assert.Equal("Year 1, day 1", ((TextMeshProUGUI)NpcScene.Get(box, "header")).text);
-        Assert.True(((GameObject)NpcScene.Get(intro, "fullBed")).activeSelf);
+        var box = NarrationBox();
+        Gameplay(box.gameObject, intro.gameObject);
+        Wait(4f);
+        Assert.Equal("Year 1, day 1", ((TextMeshProUGUI)Get(box, "header")).text);
+        Assert.True(((GameObject)Get(intro, "fullBed")).activeSelf);
         Assert.False(intro.enabled);
 
         Engine.Run(300, 1f);
         Assert.Empty(log);
         Assert.True(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.TakeTheDayOff));
-        Assert.Equal("6.Ending", NpcScene.Scene);
+        Assert.Equal("6.Ending", Current);
     }
 
     /// <summary>C6: once the intro text has been read, any key skips the intro and the day-off counter stops.</summary>
     [Fact]
     public void AnyKeySkipsAnIntroAlreadyRead()
     {
-        NpcScene.Boot();
+        Boot();
         var lastEnding = Atto.Core.Get<IProgressionService>().EndingUnlockedInLastRun.endingType;
         Atto.Core.Get<ISessionService>().SetCinematicTextReaded(lastEnding);
         var log = new List<string>();
         var intro = Intro(log);
-        NpcScene.Gameplay(NpcScene.NarrationBox().gameObject, intro.gameObject);
-        var ended = NpcScene.Count<E_InitialCinematicEnded>();
-        NpcScene.Wait(0.2f);
+        Gameplay(NarrationBox().gameObject, intro.gameObject);
+        var ended = Count<E_InitialCinematicEnded>();
+        Wait(0.2f);
         Assert.True(intro.enabled);
 
         Input.SetKey(KeyCode.Space, true);
         Engine.Step();
         Input.SetKey(KeyCode.Space, false);
-        NpcScene.Wait(0.5f);
+        Wait(0.5f);
         Assert.Equal(new[] { "awake" }, log);
         Assert.Equal(1, ended());
         Assert.False(intro.enabled);
 
         Engine.Run(300, 1f);
         Assert.False(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.TakeTheDayOff));
-        Assert.Equal("5.Gameplay", NpcScene.Scene);
+        Assert.Equal("5.Gameplay", Current);
     }
 }

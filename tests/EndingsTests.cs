@@ -5,7 +5,7 @@ using I2.Loc;
 using TMPro;
 using UnityEngine;
 using Xunit;
-using static EndingScene;
+using static Scene;
 
 public class EndingsTests
 {
@@ -18,7 +18,7 @@ public class EndingsTests
     public void EndTriggerReachesTheEndingAndSavesIt()
     {
         TestGame.Boot();
-        var hero = Gameplay();
+        var hero = Play();
         var log = Log();
 
         var trigger = Inactive("Lava");
@@ -30,7 +30,7 @@ public class EndingsTests
         Touch(endTrigger, hero);
         Wait(2);
 
-        Assert.Equal("6.Ending", Scene);
+        Assert.Equal("6.Ending", Current);
         Assert.Equal(new List<EndingTypes> { EndingTypes.FallIntoLava }, Saved("unlockedEndingsList", new List<EndingTypes>()));
         Assert.Equal((int)EndingTypes.FallIntoLava, Saved("EndingUnlockedInLastRun", 0));
         // Sent before the unlock: it counts this ending as the first one unlocked.
@@ -39,7 +39,7 @@ public class EndingsTests
 
         // The next run reaches it again by acting on an ending area: no second analytics event.
         log = Log();
-        hero = Gameplay();
+        hero = Play();
         var area = Inactive("LavaEdge");
         area.AddComponent<BoxCollider2D>();
         area.AddComponent<EndLauncher>().ending = EndingTypes.FallIntoLava;
@@ -51,7 +51,7 @@ public class EndingsTests
         Press(KeyCode.Z);
         Wait(2);
 
-        Assert.Equal("6.Ending", Scene);
+        Assert.Equal("6.Ending", Current);
         Assert.True(Atto.Core.Get<IEndingService>().CinematicConfiguration.skippable);
         Assert.DoesNotContain(log, l => l.StartsWith("[Analytics] EndingUnlocked"));
     }
@@ -65,7 +65,7 @@ public class EndingsTests
     public void EndingSceneRecordsTheAchievementAndLeaves()
     {
         TestGame.Boot();
-        Gameplay();
+        Play();
         GameplayDirector.LoadEnding(EndingTypes.StayAfk);
         Wait(2);
         var director = Ending();
@@ -75,16 +75,16 @@ public class EndingsTests
         Assert.StartsWith("Ending 11 of ", director.endIndexText.text);
         Steamworks.SteamUserStats.GetAchievement("ACH_STAY_AFK", out bool achieved);
         Assert.True(achieved);
-        Assert.Equal("3.Gallery", Scene);
+        Assert.Equal("3.Gallery", Current);
         Assert.True(Atto.Core.Get<ISceneService>().GalleryOnlyView);
 
         Session.SetDiscovered(EndingTypes.StayAfk);
-        Gameplay();
+        Play();
         GameplayDirector.LoadEnding(EndingTypes.StayAfk);
         Wait(2);
         WatchEnding(Ending());
 
-        Assert.Equal("4.Loading", Scene);
+        Assert.Equal("4.Loading", Current);
         Assert.Equal("5.Gameplay", Atto.Core.Get<ISceneService>().CurrentScene);
     }
 
@@ -96,11 +96,11 @@ public class EndingsTests
     public void NextRunCarriesTheEndingsSkinNameAndDays()
     {
         TestGame.Boot();
-        Gameplay();
+        Play();
         GameplayDirector.LoadEnding(EndingTypes.FallIntoLava);
         Wait(2);
 
-        Gameplay();
+        Play();
         GameplayDirector.instance.SetNewRunName();
 
         Assert.Equal(1, Progression.TotalDaysPassed);
@@ -120,7 +120,7 @@ public class EndingsTests
         TestGame.Boot();
         Progression.UnlockEnding(EndingTypes.CrushedByOwnStuff);
         Progression.UnlockEnding(EndingTypes.FallIntoLava);
-        var hero = Gameplay();
+        var hero = Play();
 
         var doorObject = Inactive("UltimateDoor");
         var door = doorObject.AddComponent<UltimateDoor>();
@@ -184,7 +184,7 @@ public class EndingsTests
         Assert.True(cameraPath.Complete);
         Assert.Equal("The janitor mopped the castle alone.", narration.text);
         Assert.True(DarkBgController.instance.IsDark);
-        Assert.Equal("6.Ending", Scene);
+        Assert.Equal("6.Ending", Current);
         Assert.Contains(EndingTypes.UltimateEnding, Saved("unlockedEndingsList", new List<EndingTypes>()));
     }
 }

@@ -2,7 +2,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static EndingScene;
+using static Scene;
 
 public class FirstPlayTests
 {
@@ -24,7 +24,7 @@ public class FirstPlayTests
         TestGame.Boot();
         var log = Log();
         Controller();
-        var hero = Gameplay();
+        var hero = Play();
         var area = Inactive("ThroneRoom");
         area.AddComponent<BoxCollider2D>();
         Set(area.AddComponent<FTUXComponent>(), "eventType", FTUXEventTypes.EnterThroneRoom);
@@ -51,7 +51,7 @@ public class FirstPlayTests
         Bootstrap.Start();
         log = Log();
         Controller();
-        Gameplay();
+        Play();
         Assert.DoesNotContain(log, l => l.StartsWith("[Analytics] FTUX"));
     }
 }

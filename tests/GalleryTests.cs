@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 /// <summary>The gallery hub: endings grid, replay, progress text, hero skins.</summary>
 public class GalleryTests
@@ -26,36 +27,36 @@ public class GalleryTests
     static Gallery BuildGallery()
     {
         var g = new Gallery();
-        MenuScene.Events();
-        var root = MenuScene.Inactive("Gallery");
+        NewEventSystem();
+        var root = Inactive("Gallery");
         root.AddComponent<CanvasGroup>();
         root.AddComponent<AudioSource>();
         root.AddComponent<PitchTester>();
 
-        var scroll = MenuScene.Child<Image>(root.transform, "Scroll").gameObject;
+        var scroll = Child<Image>(root.transform, "Scroll").gameObject;
         g.grid = scroll.AddComponent<EndingsGridController>();
-        var layout = MenuScene.Child<Image>(scroll.transform, "Grid").gameObject.AddComponent<GridLayoutGroup>();
-        MenuScene.Set(g.grid, "gridLayout", layout);
-        var cell = MenuScene.Node(layout.transform, "Cell").gameObject.AddComponent<EndingCellController>();
+        var layout = Child<Image>(scroll.transform, "Grid").gameObject.AddComponent<GridLayoutGroup>();
+        Set(g.grid, "gridLayout", layout);
+        var cell = Node(layout.transform, "Cell").gameObject.AddComponent<EndingCellController>();
         foreach (var image in new[] { "highlighter", "preview", "background", "hintIcon", "hintIconAnimated", "frame", "nail", "shadow" })
-            MenuScene.Set(cell, image, MenuScene.Child<Image>(cell.transform, image));
+            Set(cell, image, Child<Image>(cell.transform, image));
 
         g.characters = BuildCharactersPanel(root.transform, out g.heroTitle);
-        g.options = MenuScene.Options(root.transform);
-        g.optionsButton = MenuScene.Child<Button>(root.transform, "OptionsButton");
-        g.charactersButton = MenuScene.Child<Button>(root.transform, "CharactersButton");
-        g.gallery = MenuScene.Set(root.AddComponent<GalleryController>(), "endingsUnlockedText", g.count = MenuScene.Text(root.transform, "Count"),
+        g.options = Options(root.transform);
+        g.optionsButton = Child<Button>(root.transform, "OptionsButton");
+        g.charactersButton = Child<Button>(root.transform, "CharactersButton");
+        g.gallery = Set(root.AddComponent<GalleryController>(), "endingsUnlockedText", g.count = Text(root.transform, "Count"),
             "optionsButton", g.optionsButton, "charactersButton", g.charactersButton, "characterPanel", g.characters, "charactersPanel", g.characters,
-            "endingTitle", g.title = MenuScene.Text(root.transform, "Title"), "endingHint", g.hint = MenuScene.Text(root.transform, "Hint"),
-            "scrollController", g.grid, "endingTitleBase", MenuScene.Term("ui/gallery/endingtitle"),
-            "endingHintBase", MenuScene.Term("ui/gallery/endinghint"), "comingSoonMessage", MenuScene.Term("ui/gallery/comingsoon"));
+            "endingTitle", g.title = Text(root.transform, "Title"), "endingHint", g.hint = Text(root.transform, "Hint"),
+            "scrollController", g.grid, "endingTitleBase", Term("ui/gallery/endingtitle"),
+            "endingHintBase", Term("ui/gallery/endinghint"), "comingSoonMessage", Term("ui/gallery/comingsoon"));
 
-        var menu = MenuScene.Node(root.transform, "Menu").gameObject;
-        g.rightPanel = MenuScene.Node(root.transform, "RightPanel").gameObject;
-        g.menu = MenuScene.Set(menu.AddComponent<MainMenuDirector>(), "FTUXGalleryLoaded", menu.AddComponent<FTUXComponent>(),
+        var menu = Node(root.transform, "Menu").gameObject;
+        g.rightPanel = Node(root.transform, "RightPanel").gameObject;
+        g.menu = Set(menu.AddComponent<MainMenuDirector>(), "FTUXGalleryLoaded", menu.AddComponent<FTUXComponent>(),
             "FTUXPressPlayInGallery", menu.AddComponent<FTUXComponent>(), "rightPanel", g.rightPanel, "charactersPanel", g.characters);
-        g.menu.playButton = MenuScene.Child<Button>(root.transform, "Play");
-        MenuScene.EndCameraTransitions(root);
+        g.menu.playButton = Child<Button>(root.transform, "Play");
+        EndCameraTransitions(root);
         root.SetActive(true);
         return g;
     }
@@ -63,15 +64,15 @@ public class GalleryTests
     /// <summary>The characters panel starts hidden; its list shows one slot per available skin.</summary>
     static CharactersPanelController BuildCharactersPanel(Transform parent, out TextMeshProUGUI heroTitle)
     {
-        var go = MenuScene.Inactive("CharactersPanel", parent);
+        var go = Inactive("CharactersPanel", parent);
         go.AddComponent<AppLauncher>();
-        var list = MenuScene.Child<CharacterListUIController>(go.transform, "List");
-        var prefabs = MenuScene.Inactive("Prefabs", go.transform);
-        var slot = MenuScene.Child<HeroSlot>(prefabs.transform, "HeroSlot");
-        slot.characterPreviewImage = MenuScene.Child<Image>(slot.transform, "Preview");
-        return MenuScene.Set(go.AddComponent<CharactersPanelController>(), "heroTitle", heroTitle = MenuScene.Text(go.transform, "HeroTitle"),
-            "characterListUI", list, "heroCreatorButton", MenuScene.Child<Button>(go.transform, "HeroCreator"), "panelTransform", MenuScene.Node(go.transform, "Panel"),
-            "heroListTransform", MenuScene.Node(list.transform, "Slots"), "heroSlotPrefab", slot, "backgroundGroup", go.AddComponent<CanvasGroup>());
+        var list = Child<CharacterListUIController>(go.transform, "List");
+        var prefabs = Inactive("Prefabs", go.transform);
+        var slot = Child<HeroSlot>(prefabs.transform, "HeroSlot");
+        slot.characterPreviewImage = Child<Image>(slot.transform, "Preview");
+        return Set(go.AddComponent<CharactersPanelController>(), "heroTitle", heroTitle = Text(go.transform, "HeroTitle"),
+            "characterListUI", list, "heroCreatorButton", Child<Button>(go.transform, "HeroCreator"), "panelTransform", Node(go.transform, "Panel"),
+            "heroListTransform", Node(list.transform, "Slots"), "heroSlotPrefab", slot, "backgroundGroup", go.AddComponent<CanvasGroup>());
     }
 
     static void Unlock(params EndingTypes[] endings)
@@ -89,30 +90,30 @@ public class GalleryTests
         Unlock(EndingTypes.StayAfk);
         var scenes = Core.Get<ISceneService>();
         scenes.StartGame();
-        Assert.Equal("3.Gallery", MenuScene.Scene);
+        Assert.Equal("3.Gallery", Current);
         var g = BuildGallery();
         Engine.Step();
         Assert.True(g.rightPanel.activeSelf);
-        MenuScene.Click(g.optionsButton);
+        Click(g.optionsButton);
         Assert.True(g.options.Visible);
-        MenuScene.Press("Cancel");
+        Press("Cancel");
         Assert.False(g.options.Visible);
-        Assert.Equal("3.Gallery", MenuScene.Scene);
-        MenuScene.Press("Cancel");
-        Assert.Equal("2.Title", MenuScene.Scene);
+        Assert.Equal("3.Gallery", Current);
+        Press("Cancel");
+        Assert.Equal("2.Title", Current);
 
         scenes.StartGame();
         g = BuildGallery();
         Engine.Step();
-        MenuScene.Click(g.menu.playButton);
-        Assert.Equal("4.Loading", MenuScene.Scene);
+        Click(g.menu.playButton);
+        Assert.Equal("4.Loading", Current);
 
         scenes.GoToGallery(true);
         g = BuildGallery();
         Engine.Step();
         Assert.False(g.rightPanel.activeSelf);
-        MenuScene.Wait(2f);
-        Assert.Equal("4.Loading", MenuScene.Scene);
+        Wait(2f);
+        Assert.Equal("4.Loading", Current);
 
         scenes.GoToGallery(false);
         BuildGallery().menu.Exit();
@@ -134,7 +135,7 @@ public class GalleryTests
         Assert.Equal(17, cells.Length);
         Assert.True(session.IsDiscovered(EndingTypes.StayAfk));
         Assert.False(session.IsDiscovered(EndingTypes.Recursion));
-        MenuScene.Wait(3f);
+        Wait(3f);
 
         EventSystem.current.SetSelectedGameObject(cells.First(c => c.Ending == EndingTypes.Recursion).gameObject);
         Assert.Equal($"#{progression.GetEndingNumber(EndingTypes.Recursion)} ???", g.title.text);
@@ -143,8 +144,8 @@ public class GalleryTests
         Assert.Equal($"#{progression.GetEndingNumber(EndingTypes.StayAfk)} Taking a Break", g.title.text);
         Assert.Equal("Hint: Sometimes the best move is no move at all.", g.hint.text);
 
-        MenuScene.Press("Submit");
-        Assert.Equal("6.Ending", MenuScene.Scene);
+        Press("Submit");
+        Assert.Equal("6.Ending", Current);
         Assert.Equal(EndingTypes.StayAfk, Core.Get<IEndingService>().CinematicConfiguration.ending);
     }
 
@@ -153,12 +154,12 @@ public class GalleryTests
     {
         TestGame.Boot();
         Unlock(EndingTypes.StayAfk);
-        var go = MenuScene.Inactive("Progress");
-        var text = MenuScene.Set(go.AddComponent<ProgressText>(), "endingsUnlocked", MenuScene.Text(go.transform));
+        var go = Inactive("Progress");
+        var text = Set(go.AddComponent<ProgressText>(), "endingsUnlocked", Text(go.transform));
         go.SetActive(true);
         var percentage = Core.Get<IProgressionService>().GameProgressionPercentaje;
         Assert.True(percentage > 0);
-        Assert.Equal(percentage + "%", ((TextMeshProUGUI)MenuScene.Get(text, "endingsUnlocked")).text);
+        Assert.Equal(percentage + "%", ((TextMeshProUGUI)Get(text, "endingsUnlocked")).text);
     }
 
     [Fact]
@@ -177,7 +178,7 @@ public class GalleryTests
                 skin.ObservableSprites.Value = new Dictionary<string, Sprite> { ["Lonk_Stand"] = Sprite.Create(new Texture2D(12, 12), new Rect(0, 0, 12, 12), Vector2.zero) };
         });
 
-        MenuScene.Click(g.charactersButton);
+        Click(g.charactersButton);
         Engine.Step();
         Assert.True(g.characters.Visible);
         var slots = g.characters.GetComponentsInChildren<HeroSlot>();
@@ -186,10 +187,10 @@ public class GalleryTests
         Assert.Equal(HeroSkinTypes.Old, skins.Current.HeroSkinTypesID);
         Assert.Equal("Old", g.heroTitle.text);
 
-        MenuScene.Press("Cancel");
-        MenuScene.Wait(0.5f);
+        Press("Cancel");
+        Wait(0.5f);
         Assert.False(g.characters.Visible);
-        Assert.Equal("3.Gallery", MenuScene.Scene);
+        Assert.Equal("3.Gallery", Current);
         TestGame.Boot(sameData: true);
         Assert.Equal(HeroSkinTypes.Old, Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
     }

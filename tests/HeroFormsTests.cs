@@ -1,17 +1,16 @@
 using UnityEngine;
 using Xunit;
-using static MenuScene;
-using static WorldScene;
+using static Scene;
 
 public class HeroFormsTests
 {
     [Fact]
     public void TheFourGemsLetTheAltarTurnTheHeroIntoSuperLonk()
     {
-        var hero = Build();
+        var hero = World();
         var gems = new[] { MilestoneTypes.GotEarthGem, MilestoneTypes.GotWindGem, MilestoneTypes.GotWaterGem, MilestoneTypes.GotFireGem };
         var trigger = Transformation(gems);
-        Enter(trigger, hero);
+        Touch(trigger, hero);
         Wait(1);
         Assert.False(hero.isSuperLonk);
 
@@ -21,10 +20,10 @@ public class HeroFormsTests
             gem.AddComponent<SpriteRenderer>();
             gem.AddComponent<TetraGemPart>().milestoneToUnlock = milestone;
             gem.SetActive(true);
-            Enter(gem.transform, hero);
+            Touch(gem.transform, hero);
         }
         Wait(5);
-        Enter(trigger, hero);
+        Touch(trigger, hero);
         Wait(60);
         Assert.True(hero.isSuperLonk);
         Assert.Equal(HeroSkinTypes.Super, Atto.Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
@@ -40,7 +39,7 @@ public class HeroFormsTests
     [Fact]
     public void TheAltarTakesTheItemsBurnsTheDarkstoneAndEndsWithThePrincess()
     {
-        var hero = Build();
+        var hero = World();
         var narrations = new System.Collections.Generic.List<string>();
         Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
         var background = Inactive("Background").AddComponent<DarkBgController>();
@@ -58,7 +57,7 @@ public class HeroFormsTests
         hero.ActivateSkill(resources.GetItem(ItemTypes.DarkStone));
         Engine.Step();
 
-        Enter(altar, hero);
+        Touch(altar, hero);
         Wait(6);
         Assert.Empty(hero.currentItems);
         Assert.Equal(2, CountActive(emblem));
@@ -68,16 +67,16 @@ public class HeroFormsTests
 
         hero.ActivateSkill(resources.GetItem(ItemTypes.Princess));
         Engine.Step();
-        Enter(altar, hero);
+        Touch(altar, hero);
         Wait(8);
         Assert.True(Unlocked(EndingTypes.SacrificePrincess));
-        Assert.Equal("6.Ending", Scene);
+        Assert.Equal("6.Ending", Current);
     }
 
     [Fact]
     public void LeavingTheDarkstoneAreaDestroysTheDarkstone()
     {
-        var hero = Build();
+        var hero = World();
         var narrations = new System.Collections.Generic.List<string>();
         Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
         hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.DarkStone));
@@ -88,7 +87,7 @@ public class HeroFormsTests
         areaObject.SetActive(true);
         Engine.Step();
 
-        Exit(area, hero);
+        Leave(area, hero);
         Engine.Step();
         Assert.False(hero.HasItem(ItemTypes.DarkStone));
         Assert.True(GameplayDirector.instance.isDarkStoneDestroyed);

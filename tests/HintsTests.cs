@@ -6,7 +6,7 @@ using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static EndingScene;
+using static Scene;
 
 public class HintsTests
 {
@@ -17,7 +17,7 @@ public class HintsTests
     [Fact]
     public void HintPaperIsCollectedIntoTheSlot()
     {
-        var hero = WorldScene.Build();
+        var hero = World();
         var papers = Inactive("HintPapers");
         for (int i = 0; i < 5; i++)
             Child<BoxCollider2D>(papers.transform, "Paper" + i).gameObject.AddComponent<HintPaper>();
@@ -49,7 +49,7 @@ public class HintsTests
     [Fact]
     public void HintListMarksAHintOnceTheMapIsPicked()
     {
-        var hero = WorldScene.Build();
+        var hero = World();
         for (int i = 0; i < 3; i++)
             Progression.CollectHint(i);
         Progression.UnlockEnding(EndingTypes.FallIntoLava);
@@ -72,7 +72,7 @@ public class HintsTests
         Set(list, "hintsParent", parent, "scrollTransform", viewport, "grid", parent.gameObject.AddComponent<GridLayoutGroup>());
         pause.gameObject.SetActive(true);
         Engine.Step();
-        MenuScene.Click((Button)Get(pause, "hintsButton"));
+        Click((Button)Get(pause, "hintsButton"));
         var hints = parent.GetComponentsInChildren<HintElement>().ToList();
 
         Assert.True(list.gameObject.activeSelf);
@@ -84,7 +84,7 @@ public class HintsTests
         hints[1].OnSubmit(null);
         Assert.Empty(marks);
 
-        hero.ActivateSkill(WorldScene.Prefab<CharacterItem_Map>(ItemTypes.Map));
+        hero.ActivateSkill(Prefab<CharacterItem_Map>(ItemTypes.Map));
         Engine.Step();
         hints[1].OnSubmit(null);
 
@@ -101,7 +101,7 @@ public class HintsTests
     [Fact]
     public void HintAreaNarratesUnlessTheHeroComesFirst()
     {
-        var hero = WorldScene.Build();
+        var hero = World();
         var narrations = Record<E_Narrate>();
         HintArea Area(int startCountingAt)
         {

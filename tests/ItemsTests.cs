@@ -1,15 +1,14 @@
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
-using static MenuScene;
-using static WorldScene;
+using static Scene;
 
 public class ItemsTests
 {
     [Fact]
     public void ChestOpensAndTheItemIsPickedWithItsName()
     {
-        var hero = Build();
+        var hero = World();
         var content = Prefab("MapTreasure");
         content.AddComponent<SpriteRenderer>();
         content.AddComponent<BoxCollider2D>();
@@ -27,12 +26,12 @@ public class ItemsTests
         chestObject.SetActive(true);
         Engine.Step();
 
-        Enter(chest, hero);
+        Touch(chest, hero);
         Action();
         Wait(2);
         Assert.True(chest.isOpen);
         var treasure = Object.FindObjectOfType<TreasureItem>();
-        Enter(treasure, hero);
+        Touch(treasure, hero);
         Wait(1.5f);
         Assert.Equal("Map", TreasureTextManager.instance.text.text);
         Wait(1);
@@ -42,7 +41,7 @@ public class ItemsTests
     [Fact]
     public void MainActionDigsWithTheShovelOverDirtAndSlashesWithTheSwordElsewhere()
     {
-        var hero = Build();
+        var hero = World();
         var resources = Atto.Core.Get<IResourceService>();
         hero.ActivateSkill(resources.GetItem(ItemTypes.Sword));
         hero.ActivateSkill(resources.GetItem(ItemTypes.Shovel));
@@ -59,28 +58,17 @@ public class ItemsTests
         Assert.Contains(below, TilemapManager.GetCurrentRemovedTiles());
 
         Action();
-        Enter(hero.GetItem(ItemTypes.Sword), pots[0].transform);
+        Touch(hero.GetItem(ItemTypes.Sword), pots[0].transform);
         Engine.Step();
         Assert.False(pots[0].GetComponent<SpriteRenderer>().enabled);
         Assert.Null(pots[0].GetComponent<PotBraker>());
         Assert.False(Unlocked(EndingTypes.DestroyAllPots));
     }
 
-    static GameObject Pot()
-    {
-        var pot = Inactive("Pot");
-        pot.AddComponent<SpriteRenderer>();
-        pot.AddComponent<BoxCollider2D>();
-        pot.AddComponent<AudioSource>();
-        pot.AddComponent<PotBraker>();
-        pot.SetActive(true);
-        return pot;
-    }
-
     [Fact]
     public void PizzaDeliveredInTimeOrSpoiledWithANarration()
     {
-        var hero = Build();
+        var hero = World();
         var narrations = Narrations();
         hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Pizza));
         Engine.Step();
@@ -94,7 +82,7 @@ public class ItemsTests
         Wait(30);
         Assert.Empty(narrations);
 
-        hero = Build();
+        hero = World();
         narrations = Narrations();
         hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Pizza));
         Engine.Step();
@@ -107,7 +95,7 @@ public class ItemsTests
     [Fact]
     public void MapMarksTheFirstHintedEndingAndTheCompassPointsAtIt()
     {
-        var hero = Build();
+        var hero = World();
         var progression = Atto.Core.Get<IProgressionService>();
         progression.CollectHint(0);
         var markerObject = Inactive("Marker");

@@ -11,6 +11,7 @@ using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 /// <summary>Boot flow and menus: first-launch panels, title, save slots, loading screen, arcade mode.</summary>
 public class MenusTests
@@ -27,29 +28,29 @@ public class MenusTests
     static FirstLaunch BuildInitialScreen()
     {
         var s = new FirstLaunch();
-        var root = MenuScene.Inactive("InitialScreen");
+        var root = Inactive("InitialScreen");
         var transition = root.AddComponent<ProCamera2DTransitionsFX>();
-        var templates = MenuScene.Inactive("Templates", root.transform);
-        var flag = MenuScene.Child<FlagCellController>(templates.transform, "Flag");
-        MenuScene.Set(flag, "flag", MenuScene.Child<Image>(flag.transform, "Picture"));
+        var templates = Inactive("Templates", root.transform);
+        var flag = Child<FlagCellController>(templates.transform, "Flag");
+        Set(flag, "flag", Child<Image>(flag.transform, "Picture"));
 
         var languages = new GameObject("LanguageSelection");
         languages.transform.SetParent(root.transform, false);
-        s.ok = MenuScene.Child<Button>(languages.transform, "OK");
-        s.languages = MenuScene.Set(languages.AddComponent<LanguageSelectionController>(), "canvasGroup", languages.AddComponent<CanvasGroup>(),
-            "languagesParent", MenuScene.Node(languages.transform, "Flags"), "flagCell", flag, "okButton", s.ok);
+        s.ok = Child<Button>(languages.transform, "OK");
+        s.languages = Set(languages.AddComponent<LanguageSelectionController>(), "canvasGroup", languages.AddComponent<CanvasGroup>(),
+            "languagesParent", Node(languages.transform, "Flags"), "flagCell", flag, "okButton", s.ok);
 
         var warning = new GameObject("ScreamerWarning");
         warning.transform.SetParent(root.transform, false);
         s.screamers = warning.AddComponent<ScreamerWarningTextController>();
-        var allow = new NarrationInteractionData { textKey = MenuScene.Term("ui/screamers/allow"), onChosen = new UnityEngine.Events.UnityEvent() };
-        var deny = new NarrationInteractionData { textKey = MenuScene.Term("ui/screamers/deny"), onChosen = new UnityEngine.Events.UnityEvent() };
+        var allow = new NarrationInteractionData { textKey = Term("ui/screamers/allow"), onChosen = new UnityEngine.Events.UnityEvent() };
+        var deny = new NarrationInteractionData { textKey = Term("ui/screamers/deny"), onChosen = new UnityEngine.Events.UnityEvent() };
         allow.onChosen.AddListener(s.screamers.ActivateScreamers);
         deny.onChosen.AddListener(s.screamers.DeactivateScreamers);
-        MenuScene.Set(warning.GetComponent<NarrationOptionLauncher>(), "narrationText", MenuScene.Term("ui/screamers/warning"), "options", new[] { allow, deny });
+        Set(warning.GetComponent<NarrationOptionLauncher>(), "narrationText", Term("ui/screamers/warning"), "options", new[] { allow, deny });
 
-        s.director = MenuScene.Set(root.AddComponent<InitialScreenDirector>(), "transition", transition);
-        var panels = (IDictionary)MenuScene.Get(s.director, "panels");
+        s.director = Set(root.AddComponent<InitialScreenDirector>(), "transition", transition);
+        var panels = (IDictionary)Get(s.director, "panels");
         var state = typeof(InitialScreenDirector).GetNestedType("InitialScreenState", BindingFlags.NonPublic);
         panels[Enum.Parse(state, "LangSelect")] = s.languages;
         panels[Enum.Parse(state, "ScreamersPreventSelection")] = s.screamers;
@@ -65,11 +66,11 @@ public class MenusTests
         Engine.Step();
         Assert.True(s.languages.gameObject.activeSelf);
         var flags = s.languages.GetComponentsInChildren<FlagCellController>();
-        Assert.Equal(new[] { "en", "es" }, flags.Select(f => ((Image)MenuScene.Get(f, "flag")).sprite.name));
+        Assert.Equal(new[] { "en", "es" }, flags.Select(f => ((Image)Get(f, "flag")).sprite.name));
 
-        MenuScene.Click(flags[1].GetComponent<ButtonContentPusher>());
-        MenuScene.Click(s.ok);
-        MenuScene.Wait(1f);
+        Click(flags[1].GetComponent<ButtonContentPusher>());
+        Click(s.ok);
+        Wait(1f);
         Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
         Assert.False(s.languages.gameObject.activeSelf);
         Assert.True(s.screamers.gameObject.activeSelf);
@@ -90,22 +91,22 @@ public class MenusTests
         E_Narrate narration = null;
         Core.Get<IEventService>().Suscribe<E_Narrate>(s.director.gameObject, e => narration = e);
         Engine.Step();
-        MenuScene.Click(s.ok);
-        MenuScene.Wait(1f);
+        Click(s.ok);
+        Wait(1f);
         Assert.True(s.screamers.gameObject.activeSelf);
         Assert.Equal("This game has screamers. Do you allow them?", narration.text);
         Assert.True(narration.forceOptions);
         Assert.Equal(2, narration.narrationInteraction.GetInteractions().Length);
 
         narration.narrationInteraction.GetInteractions()[1].onChosen.Invoke();
-        MenuScene.Wait(1f);
-        Assert.Equal("2.Title", MenuScene.Scene);
+        Wait(1f);
+        Assert.Equal("2.Title", Current);
 
         TestGame.Boot(sameData: true);
         Assert.False(Core.Get<IMainDatabaseOptionsService>().ScreamersAllowed);
         BuildInitialScreen();
         Engine.Step();
-        Assert.Equal("2.Title", MenuScene.Scene);
+        Assert.Equal("2.Title", Current);
     }
 
     class Title
@@ -121,25 +122,25 @@ public class MenusTests
     static Title BuildTitle()
     {
         var t = new Title();
-        MenuScene.Events();
-        var root = MenuScene.Inactive("Title");
+        NewEventSystem();
+        var root = Inactive("Title");
         root.AddComponent<AudioSource>();
-        t.pressStart = MenuScene.Node(root.transform, "PressStart").gameObject;
+        t.pressStart = Node(root.transform, "PressStart").gameObject;
         t.director = root.AddComponent<TitleDirector>();
-        t.director.fader = MenuScene.Child<Image>(root.transform, "Fader");
-        t.director.optionsButton = MenuScene.Child<Button>(root.transform, "OptionsButton");
+        t.director.fader = Child<Image>(root.transform, "Fader");
+        t.director.optionsButton = Child<Button>(root.transform, "OptionsButton");
         t.director.canvasGroup = root.AddComponent<CanvasGroup>();
         t.director.pressStartText = t.pressStart;
-        t.director.logoTween = MenuScene.Child<DOTweenAnimation>(root.transform, "Logo");
-        t.director.savePanelTween = MenuScene.Child<DOTweenAnimation>(root.transform, "SavePanel");
-        t.options = MenuScene.Options(root.transform);
+        t.director.logoTween = Child<DOTweenAnimation>(root.transform, "Logo");
+        t.director.savePanelTween = Child<DOTweenAnimation>(root.transform, "SavePanel");
+        t.options = Options(root.transform);
 
-        var templates = MenuScene.Inactive("Prefabs", root.transform);
+        var templates = Inactive("Prefabs", root.transform);
         t.noSave = Slot(root.transform, "NoSaveSlot", true);
-        var panel = MenuScene.Node(root.transform, "Slots").gameObject;
-        var tool = MenuScene.Child<Button>(root.transform, "HeroTool");
+        var panel = Node(root.transform, "Slots").gameObject;
+        var tool = Child<Button>(root.transform, "HeroTool");
         tool.gameObject.AddComponent<AppLauncher>();
-        t.panel = MenuScene.Set(panel.AddComponent<SavePanelController>(), "slotPrefab", Slot(templates.transform, "Slot", true),
+        t.panel = Set(panel.AddComponent<SavePanelController>(), "slotPrefab", Slot(templates.transform, "Slot", true),
             "slotWithoutSave", t.noSave, "heroToolButton", tool);
         root.SetActive(true);
         return t;
@@ -147,19 +148,19 @@ public class MenusTests
 
     static SaveSlotController Slot(Transform parent, string name, bool saveable)
     {
-        var go = MenuScene.Node(parent, name).gameObject;
+        var go = Node(parent, name).gameObject;
         go.SetActive(false);
-        MenuScene.Child<Image>(go.transform, "Frame");
+        Child<Image>(go.transform, "Frame");
         go.AddComponent<FTUXComponent>();
-        var slot = MenuScene.Set(go.AddComponent<SaveSlotController>(), "slotNumberText", MenuScene.Text(go.transform, "Number"),
-            "progressText", MenuScene.Text(go.transform, "Progress"), "dateText", MenuScene.Text(go.transform, "Date"),
-            "button", MenuScene.Child<Image>(go.transform, "Button").gameObject.AddComponent<Button>(), "newGameLabel", MenuScene.Term("ui/saveslots/newgame"),
-            "noSaveLabel", MenuScene.Term("ui/saveslots/nosave"), "isSaveableSlot", saveable);
+        var slot = Set(go.AddComponent<SaveSlotController>(), "slotNumberText", Text(go.transform, "Number"),
+            "progressText", Text(go.transform, "Progress"), "dateText", Text(go.transform, "Date"),
+            "button", Child<Image>(go.transform, "Button").gameObject.AddComponent<Button>(), "newGameLabel", Term("ui/saveslots/newgame"),
+            "noSaveLabel", Term("ui/saveslots/nosave"), "isSaveableSlot", saveable);
         go.SetActive(true);
         return slot;
     }
 
-    static string SlotText(SaveSlotController slot, string field) => ((TextMeshProUGUI)MenuScene.Get(slot, field)).text;
+    static string SlotText(SaveSlotController slot, string field) => ((TextMeshProUGUI)Get(slot, field)).text;
 
     /// <summary>Unlocks an ending in a slot, as a finished run does.</summary>
     static void PlayInSlot(int slot, EndingTypes ending)
@@ -182,26 +183,26 @@ public class MenusTests
         TestGame.Boot();
         Core.Get<ISceneService>().GoToTitle();
         var t = BuildTitle();
-        MenuScene.Wait(0.5f);
+        Wait(0.5f);
         Assert.True(t.pressStart.activeSelf);
 
-        MenuScene.Press(KeyCode.Return);
+        Press(KeyCode.Return);
         Assert.False(t.pressStart.activeSelf);
-        MenuScene.Click(t.director.optionsButton);
+        Click(t.director.optionsButton);
         Assert.True(t.options.Visible);
         Assert.False(t.director.canvasGroup.interactable);
         var closed = false;
         Core.Get<IEventService>().Suscribe<E_OnOptionsClosed>(t.director.gameObject, e => closed = true);
-        MenuScene.Press("Cancel");
+        Press("Cancel");
         Assert.True(closed);
         Assert.False(t.options.Visible);
         Assert.True(t.director.canvasGroup.interactable);
 
-        MenuScene.Press("Cancel");
-        MenuScene.Wait(0.5f);
+        Press("Cancel");
+        Wait(0.5f);
         Assert.True(t.pressStart.activeSelf);
-        MenuScene.Press("Cancel");
-        MenuScene.Wait(1f);
+        Press("Cancel");
+        Wait(1f);
         Assert.True(Engine.QuitRequested);
     }
 
@@ -212,26 +213,26 @@ public class MenusTests
         PlayInSlot(1, EndingTypes.StayAfk);
         Core.Get<ISceneService>().GoToTitle();
         var t = BuildTitle();
-        MenuScene.EndCameraTransitions(t.director.gameObject);
-        MenuScene.Wait(0.5f);
+        EndCameraTransitions(t.director.gameObject);
+        Wait(0.5f);
         var slots = t.panel.GetComponentsInChildren<SaveSlotController>();
         Assert.Equal(8, slots.Length);
         Assert.Equal("New game", SlotText(slots[0], "dateText"));
         Assert.Equal("#2: Hero", SlotText(slots[1], "slotNumberText"));
         Assert.Equal("Play without saving", SlotText(t.noSave, "dateText"));
 
-        MenuScene.Press(KeyCode.Return);
-        MenuScene.Click((Button)MenuScene.Get(slots[1], "button"));
-        Assert.Equal("3.Gallery", MenuScene.Scene);
+        Press(KeyCode.Return);
+        Click((Button)Get(slots[1], "button"));
+        Assert.Equal("3.Gallery", Current);
         Assert.False(Core.Get<ISceneService>().GalleryOnlyView);
 
         Core.Get<ISceneService>().GoToTitle();
         t = BuildTitle();
-        MenuScene.EndCameraTransitions(t.director.gameObject);
-        MenuScene.Wait(0.5f);
-        MenuScene.Press(KeyCode.Return);
-        MenuScene.Click((Button)MenuScene.Get(t.panel.GetComponentsInChildren<SaveSlotController>()[0], "button"));
-        Assert.Equal("4.Loading", MenuScene.Scene);
+        EndCameraTransitions(t.director.gameObject);
+        Wait(0.5f);
+        Press(KeyCode.Return);
+        Click((Button)Get(t.panel.GetComponentsInChildren<SaveSlotController>()[0], "button"));
+        Assert.Equal("4.Loading", Current);
         Assert.Equal(0, Core.Get<ISaveSlotService>().CurrentSlot);
         Assert.True(Saved(0, "TimeAttack", false));
         TestGame.Boot(sameData: true);
@@ -246,15 +247,15 @@ public class MenusTests
         PlayInSlot(2, EndingTypes.FallIntoLava);
         Core.Get<ISceneService>().GoToTitle();
         var t = BuildTitle();
-        MenuScene.Wait(0.5f);
-        MenuScene.Press(KeyCode.Return);
+        Wait(0.5f);
+        Press(KeyCode.Return);
         var slot = t.panel.GetComponentsInChildren<SaveSlotController>()[1];
-        EventSystem.current.SetSelectedGameObject(((Button)MenuScene.Get(slot, "button")).gameObject);
+        EventSystem.current.SetSelectedGameObject(((Button)Get(slot, "button")).gameObject);
 
         Input.SetKey(KeyCode.Delete, true);
-        MenuScene.Wait(5f);
+        Wait(5f);
         Assert.Single(Saved(1, ProgressionSaveKeys.UNLOCKED_ENDINGS, new System.Collections.Generic.List<EndingTypes>()));
-        MenuScene.Wait(5.2f);
+        Wait(5.2f);
         Input.SetKey(KeyCode.Delete, false);
         Engine.Step();
 
@@ -283,28 +284,28 @@ public class MenusTests
         Engine.Step();
         Assert.Equal("3 day(s) later...", info.timeInLastRun());
         Assert.Matches(@"^<color=#FF0000>[0-9.]+%</color> of players got this far$", info.percentage());
-        Assert.Equal("4.Loading", MenuScene.Scene);
-        MenuScene.Wait(3f);
-        Assert.Equal("5.Gameplay", MenuScene.Scene);
+        Assert.Equal("4.Loading", Current);
+        Wait(3f);
+        Assert.Equal("5.Gameplay", Current);
     }
 
     /// <summary>The 4.Loading scene: the director that loads gameplay and the statistics texts.</summary>
     static (Func<string> timeInLastRun, Func<string> percentage) BuildLoading()
     {
-        var root = MenuScene.Inactive("Loading");
+        var root = Inactive("Loading");
         root.AddComponent<FTUXComponent>();
         var director = root.AddComponent<LoadingDirector>();
-        director.fadeInAnimation = MenuScene.Child<DOTweenAnimation>(root.transform, "Fade");
+        director.fadeInAnimation = Child<DOTweenAnimation>(root.transform, "Fade");
         director.fadeInAnimation.duration = 0.5f;
         director.delayAfterLoadComplete = 1f;
         director.loadingDelayProgression = AnimationCurve.Linear(0, 1, 1, 1);
-        var time = MenuScene.Text(root.transform, "TimeInLastRun");
-        var players = MenuScene.Text(root.transform, "Players");
-        MenuScene.Set(root.AddComponent<LoadingInformationController>(), "timeInLastRun", time, "playersEndingsUnlockedPercentage", players,
-            "percentageColor", Color.red, "endingRepeatedTimeKey", MenuScene.Term("ui/loading/endingrepeated"),
-            "playersPercentageKey", MenuScene.Term("ui/loading/playerspercentage"), "yearsLaterKey", MenuScene.Term("ui/loading/yearslater"),
-            "monthsLaterKey", MenuScene.Term("ui/loading/monthslater"), "weeksLaterKey", MenuScene.Term("ui/loading/weekslater"),
-            "daysLaterKey", MenuScene.Term("ui/loading/dayslater"), "noDaysKey", MenuScene.Term("ui/loading/notime"));
+        var time = Text(root.transform, "TimeInLastRun");
+        var players = Text(root.transform, "Players");
+        Set(root.AddComponent<LoadingInformationController>(), "timeInLastRun", time, "playersEndingsUnlockedPercentage", players,
+            "percentageColor", Color.red, "endingRepeatedTimeKey", Term("ui/loading/endingrepeated"),
+            "playersPercentageKey", Term("ui/loading/playerspercentage"), "yearsLaterKey", Term("ui/loading/yearslater"),
+            "monthsLaterKey", Term("ui/loading/monthslater"), "weeksLaterKey", Term("ui/loading/weekslater"),
+            "daysLaterKey", Term("ui/loading/dayslater"), "noDaysKey", Term("ui/loading/notime"));
         root.SetActive(true);
         return (() => time.text, () => players.text);
     }
@@ -314,24 +315,24 @@ public class MenusTests
     {
         TestGame.Boot();
         Core.Get<ISceneService>().GoToGallery(false);
-        var go = MenuScene.Inactive("Arcade");
+        var go = Inactive("Arcade");
         UnityEngine.Object.DontDestroyOnLoad(go);
-        MenuScene.Set(go.AddComponent<UITimer>(), "defaultTimeout", 3f, "timerImage", MenuScene.Child<Image>(go.transform));
+        Set(go.AddComponent<UITimer>(), "defaultTimeout", 3f, "timerImage", Child<Image>(go.transform));
         go.AddComponent<ArcadeModeTimeout>();
         go.SetActive(true);
-        MenuScene.Wait(2f);
-        MenuScene.Press(KeyCode.Space);
-        MenuScene.Wait(2f);
-        Assert.Equal("3.Gallery", MenuScene.Scene);
-        MenuScene.Wait(1.5f);
-        Assert.Equal("2.Title", MenuScene.Scene);
+        Wait(2f);
+        Press(KeyCode.Space);
+        Wait(2f);
+        Assert.Equal("3.Gallery", Current);
+        Wait(1.5f);
+        Assert.Equal("2.Title", Current);
     }
 
     [Fact]
     public void A10_TitleShowsTheBuildVersion()
     {
         TestGame.Boot();
-        var text = MenuScene.Inactive("Version").AddComponent<TextMeshProUGUI>();
+        var text = Inactive("Version").AddComponent<TextMeshProUGUI>();
         text.gameObject.AddComponent<TitleVersionDisplay>();
         text.gameObject.SetActive(true);
         Engine.Step();
@@ -343,40 +344,40 @@ public class MenusTests
     {
         TestGame.Boot();
         Core.Get<ISceneService>().GoToGamePlay();
-        MenuScene.Events();
-        var hero = MenuScene.Inactive("Hero");
+        NewEventSystem();
+        var hero = Inactive("Hero");
         hero.AddComponent<PlatformerPro.Character>();
-        MenuScene.Child<PlatformerPro.GroundMovement_Digital>(hero.transform, "Movement").gameObject.AddComponent<PlatformerPro.AirMovement_Variable>();
-        MenuScene.Child<SpriteRenderer>(hero.transform, "Sprite");
+        Child<PlatformerPro.GroundMovement_Digital>(hero.transform, "Movement").gameObject.AddComponent<PlatformerPro.AirMovement_Variable>();
+        Child<SpriteRenderer>(hero.transform, "Sprite");
         hero.AddComponent<Hero>();
         hero.SetActive(true);
         new GameObject("Minimap").AddComponent<MinimapManager>().minimapTexture = new Texture2D(64, 64);
 
-        var root = MenuScene.Inactive("Gameplay");
-        MenuScene.EndCameraTransitions(root);
-        var pause = MenuScene.Node(root.transform, "PauseMenu").gameObject.AddComponent<PauseMenuController>();
-        var menu = MenuScene.Child<Button>(pause.transform, "Menu").gameObject;
-        var buttons = MenuScene.Node(menu.transform, "Popup");
-        var hints = MenuScene.Inactive("Hints", pause.transform).AddComponent<HintList>();
-        MenuScene.Set(hints, "hintsParent", MenuScene.Child<Image>(hints.transform, "List").transform, "backButton", MenuScene.Child<Button>(hints.transform, "Back"),
-            "controller", pause, "grid", MenuScene.Child<Image>(hints.transform, "Grid").gameObject.AddComponent<GridLayoutGroup>());
-        var info = MenuScene.Child<PauseProgressionInfoController>(buttons, "Progression");
-        MenuScene.Set(info, "endingsUnlocked", MenuScene.Text(info.transform, "Endings"), "timePlaying", MenuScene.Text(info.transform, "Time"));
-        var exit = MenuScene.Child<Button>(buttons, "Exit");
-        MenuScene.Set(pause, "progressionController", info, "minimap", MenuScene.Inactive("Minimap", buttons).AddComponent<MinimapController>(),
-            "background", MenuScene.Child<Image>(pause.transform, "Background"), "popup", buttons, "pauseMenu", menu, "hintList", hints,
-            "canvasGroup", pause.gameObject.AddComponent<CanvasGroup>(), "mapSection", MenuScene.Node(buttons, "Map").gameObject,
-            "rawMapImage", MenuScene.Child<RawImage>(buttons, "MapImage"), "continuePlayingButton", MenuScene.Child<Button>(buttons, "Continue"),
-            "exitButton", exit, "hintsButton", MenuScene.Child<Button>(buttons, "HintsButton"), "optionsButton", MenuScene.Child<Button>(buttons, "OptionsButton"));
+        var root = Inactive("Gameplay");
+        EndCameraTransitions(root);
+        var pause = Node(root.transform, "PauseMenu").gameObject.AddComponent<PauseMenuController>();
+        var menu = Child<Button>(pause.transform, "Menu").gameObject;
+        var buttons = Node(menu.transform, "Popup");
+        var hints = Inactive("Hints", pause.transform).AddComponent<HintList>();
+        Set(hints, "hintsParent", Child<Image>(hints.transform, "List").transform, "backButton", Child<Button>(hints.transform, "Back"),
+            "controller", pause, "grid", Child<Image>(hints.transform, "Grid").gameObject.AddComponent<GridLayoutGroup>());
+        var info = Child<PauseProgressionInfoController>(buttons, "Progression");
+        Set(info, "endingsUnlocked", Text(info.transform, "Endings"), "timePlaying", Text(info.transform, "Time"));
+        var exit = Child<Button>(buttons, "Exit");
+        Set(pause, "progressionController", info, "minimap", Inactive("Minimap", buttons).AddComponent<MinimapController>(),
+            "background", Child<Image>(pause.transform, "Background"), "popup", buttons, "pauseMenu", menu, "hintList", hints,
+            "canvasGroup", pause.gameObject.AddComponent<CanvasGroup>(), "mapSection", Node(buttons, "Map").gameObject,
+            "rawMapImage", Child<RawImage>(buttons, "MapImage"), "continuePlayingButton", Child<Button>(buttons, "Continue"),
+            "exitButton", exit, "hintsButton", Child<Button>(buttons, "HintsButton"), "optionsButton", Child<Button>(buttons, "OptionsButton"));
         root.AddComponent<FTUXComponent>();
-        MenuScene.Set(root.AddComponent<GameplayDirector>(), "pauseMenu", pause);
+        Set(root.AddComponent<GameplayDirector>(), "pauseMenu", pause);
         var paused = 0;
         Core.Get<IEventService>().Suscribe<E_OnGamePaused>(root, e => paused++);
         root.SetActive(true);
         Engine.Step();
         Assert.False(menu.activeSelf);
 
-        MenuScene.Wait(2f);
+        Wait(2f);
         Input.SetAxis("Pause", 1);
         Engine.Step();
         Input.SetAxis("Pause", 0);
@@ -385,10 +386,10 @@ public class MenusTests
         Assert.True(pause.Paused);
         Assert.Equal(1, paused);
         Assert.Equal(HeroInputState.Disabled, Hero.instance.InputState);
-        Assert.Equal("0/17", ((TextMeshProUGUI)MenuScene.Get(info, "endingsUnlocked")).text);
+        Assert.Equal("0/17", ((TextMeshProUGUI)Get(info, "endingsUnlocked")).text);
 
-        MenuScene.Click(exit);
-        Assert.Equal("2.Title", MenuScene.Scene);
+        Click(exit);
+        Assert.Equal("2.Title", Current);
         Assert.True(Saved(0, "TimePlaying", 0f) >= 2f);
     }
 }

@@ -9,7 +9,7 @@ using PlatformerPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static MenuScene;
+using static Scene;
 
 public class MiscTests
 {
@@ -18,7 +18,7 @@ public class MiscTests
     [Fact]
     public void M1_TypedCheatCodeRunsItsAction()
     {
-        WorldScene.Build();
+        World();
         var go = Inactive("Cheats");
         var actions = go.AddComponent<CheatActions>();
         Set(go.AddComponent<CheatCodes>(), "maxBufferCapacity", 6, "cheatCodes", new Dictionary<string, Action> { ["KOPU"] = actions.UnlockKopuSkin });
@@ -38,11 +38,11 @@ public class MiscTests
         Environment.SetEnvironmentVariable(UrlUtils.RootSetting, root);
         try
         {
-            var hero = WorldScene.Build();
+            var hero = World();
             new GameObject("Input").AddComponent<MultiInput>();
             var joiner = new GameObject("Discord").AddComponent<DiscordJoiner>();
-            WorldScene.Enter(joiner, hero);
-            WorldScene.Action();
+            Touch(joiner, hero);
+            Action();
             Engine.Run(5);
             Assert.Equal("https://discord.example/invite", Application.OpenedURLs.Last());
             Assert.False(joiner.IsInteractionAvailable);

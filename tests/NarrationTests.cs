@@ -5,33 +5,34 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 public class NarrationTests
 {
-    static string Text(NarrativeController box, string field) => ((TextMeshProUGUI)NpcScene.Get(box, field)).text;
+    static string Text(NarrativeController box, string field) => ((TextMeshProUGUI)Get(box, field)).text;
 
     /// <summary>E2: a narration with choices is written out, offers its options, and closes on the one chosen.</summary>
     [Fact]
     public void NarrationOffersItsOptionsAndClosesOnTheChosenOne()
     {
-        NpcScene.Boot();
-        var box = NpcScene.NarrationBox();
-        NpcScene.Gameplay(box.gameObject);
-        var finished = NpcScene.Count<E_NarrationFinished>();
-        var launcher = NpcScene.Inactive("Launcher").AddComponent<NarrationOptionLauncher>();
+        Boot();
+        var box = NarrationBox();
+        Gameplay(box.gameObject);
+        var finished = Count<E_NarrationFinished>();
+        var launcher = Inactive("Launcher").AddComponent<NarrationOptionLauncher>();
         string chosen = null;
         var yes = new NarrationInteractionData { prefix = "[", suffix = "]", textKey = new LocalizedString { mTerm = "narrations/options/yes" }, onChosen = new UnityEngine.Events.UnityEvent() };
         var no = new NarrationInteractionData { prefix = "[", suffix = "]", textKey = new LocalizedString { mTerm = "narrations/options/no" }, onChosen = new UnityEngine.Events.UnityEvent() };
         yes.onChosen.AddListener(() => chosen = "yes");
         no.onChosen.AddListener(() => chosen = "no");
-        NpcScene.Set(launcher, "narrationText", new LocalizedString { mTerm = "narrations/options/question" }, "options", new[] { yes, no });
+        Set(launcher, "narrationText", new LocalizedString { mTerm = "narrations/options/question" }, "options", new[] { yes, no });
 
         launcher.TriggerOptions();
-        NpcScene.Wait(0.7f);
+        Wait(0.7f);
         Assert.NotEqual("Will you help the king?", Text(box, "narrativeText"));
-        NpcScene.Wait(3f);
+        Wait(3f);
         Assert.Equal("Will you help the king?", Text(box, "narrativeText"));
-        var footer = (FooterController)NpcScene.Get(box, "footer");
+        var footer = (FooterController)Get(box, "footer");
         Assert.True(footer.Visible);
         var options = footer.GetComponentsInChildren<Button>();
         Assert.Equal(new[] { "[Yes]", "[No]" }, System.Array.ConvertAll(options, o => o.GetComponentInChildren<TextMeshProUGUI>().text));
@@ -40,10 +41,10 @@ public class NarrationTests
 
         EventSystem.current.SetSelectedGameObject(options[1].gameObject);
         ExecuteEvents.Execute(EventSystem.current.currentSelectedGameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
-        NpcScene.Wait(1f);
+        Wait(1f);
         Assert.Equal(1, finished());
         Assert.Equal("no", chosen);
         Assert.False(footer.Visible);
-        Assert.Equal(0f, ((Image)NpcScene.Get(box, "background")).color.a);
+        Assert.Equal(0f, ((Image)Get(box, "background")).color.a);
     }
 }

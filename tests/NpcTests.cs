@@ -1,6 +1,7 @@
 using I2.Loc;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 public class NpcTests
 {
@@ -8,34 +9,34 @@ public class NpcTests
     [Fact]
     public void NpcSpeechBubbleShowsItsLocalizedLine()
     {
-        NpcScene.Boot();
-        var hero = NpcScene.Gameplay();
-        var chat = NpcScene.Chat();
-        var king = NpcScene.Inactive("King");
+        Boot();
+        var hero = Gameplay();
+        var chat = Chat();
+        var king = Inactive("King");
         king.AddComponent<SpriteRenderer>();
         king.AddComponent<BoxCollider2D>();
         king.AddComponent<DisplayChat>().localizedString = new LocalizedString { mTerm = "chats/king/welcome" };
         king.SetActive(true);
 
         king.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
-        NpcScene.Wait(0.5f);
+        Wait(0.5f);
         Assert.Equal("Welcome to my kingdom!", chat.text.text);
         Assert.Equal(1f, chat.chatImage.fillAmount);
         Assert.True(chat.lineRenderer.enabled);
 
         Atto.Core.Get<ILocalizationService>().CurrentLanguage = "es";
-        NpcScene.Wait(0.1f);
+        Wait(0.1f);
         Assert.Equal("¡Bienvenido a mi reino!", chat.text.text);
 
         king.SendMessage("OnTriggerExit2D", hero.GetComponent<Collider2D>());
-        NpcScene.Wait(0.5f);
+        Wait(0.5f);
         Assert.Equal(0f, chat.chatImage.fillAmount);
         Assert.False(chat.lineRenderer.enabled);
     }
 
     static NPC Npc(string name)
     {
-        var go = NpcScene.Inactive(name);
+        var go = Inactive(name);
         go.AddComponent<SpriteRenderer>();
         go.AddComponent<BoxCollider2D>();
         var npc = go.AddComponent<NPC>();
@@ -49,11 +50,11 @@ public class NpcTests
     [Fact]
     public void StabbingAnNpcUnlocksItsMilestoneAndEnding()
     {
-        NpcScene.Boot();
-        NpcScene.Gameplay();
-        NpcScene.Chat();
+        Boot();
+        Gameplay();
+        Chat();
         var narrations = new System.Collections.Generic.List<string>();
-        NpcScene.Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
         var npc = Npc("Juan");
         npc.onKillMilestone = MilestoneTypes.KillJuan;
         npc.lutDisplayName = "Spectre";
@@ -66,20 +67,20 @@ public class NpcTests
         Assert.Same(npc.transform, swordItem.transform.parent);
         Assert.Equal(0.1f, Time.timeScale);
 
-        NpcScene.Wait(6f);
+        Wait(6f);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(progression.IsEndingUnlocked(EndingTypes.Recursion));
-        Assert.Equal("6.Ending", NpcScene.Scene);
+        Assert.Equal("6.Ending", Current);
     }
 
     /// <summary>E3: a hug loads the NPC's hug ending; with none, it narrates the NPC's credits text.</summary>
     [Fact]
     public void HuggingAnNpcLoadsItsEndingOrNarratesItsCredits()
     {
-        NpcScene.Boot();
-        NpcScene.Gameplay();
+        Boot();
+        Gameplay();
         var narrations = new System.Collections.Generic.List<string>();
-        NpcScene.Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
         var friend = Npc("Javi");
         friend.hugEndingType = EndingTypes.None;
         friend.creditsText = new LocalizeString { key = "narrations/credits/javi" };
@@ -87,8 +88,8 @@ public class NpcTests
         Assert.Equal(new[] { "Javi made the music of this kingdom." }, narrations);
 
         Npc("King").Hug();
-        NpcScene.Wait(0.5f);
+        Wait(0.5f);
         Assert.True(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.CrushedByOwnStuff));
-        Assert.Equal("6.Ending", NpcScene.Scene);
+        Assert.Equal("6.Ending", Current);
     }
 }

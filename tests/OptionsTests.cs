@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Scene;
 
 /// <summary>The options menu: settings applied and saved, language, unlockable options, streamer settings.</summary>
 public class OptionsTests
@@ -11,10 +12,10 @@ public class OptionsTests
     /// <summary>The options menu, not yet active, so a test can add the widgets its scene holds.</summary>
     static OptionsController BuildOptions(out Transform content)
     {
-        MenuScene.Events();
-        var go = MenuScene.Inactive("Options");
-        content = MenuScene.Node(go.transform, "Content");
-        var options = MenuScene.Set(go.AddComponent<OptionsController>(), "content", content.gameObject);
+        NewEventSystem();
+        var go = Inactive("Options");
+        content = Node(go.transform, "Content");
+        var options = Set(go.AddComponent<OptionsController>(), "content", content.gameObject);
         options.AudioMixer = new AudioMixer();
         return options;
     }
@@ -46,13 +47,13 @@ public class OptionsTests
     {
         TestGame.Boot();
         var menu = BuildOptions(out var content);
-        var resolution = MenuScene.Option<ResolutionOptionSelectable>(content, "Resolution");
-        var fullscreen = MenuScene.Option<OptionSelectable>(content, "Fullscreen", MenuScene.Values(false, true));
-        var vSync = MenuScene.Option<OptionSelectable>(content, "VSync", MenuScene.Values(false, true));
-        var master = MenuScene.Option<OptionSelectable>(content, "Master", MenuScene.Values(0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10));
-        var control = MenuScene.Option<OptionSelectable>(content, "Control", MenuScene.Values(0, 1));
-        var textSpeed = MenuScene.Option<OptionSelectable>(content, "TextSpeed", MenuScene.Values(0.5f, 1f, 2f));
-        MenuScene.Set(menu, "resolution", resolution, "fullscreen", fullscreen, "vSync", vSync, "masterVolume", master,
+        var resolution = Option<ResolutionOptionSelectable>(content, "Resolution");
+        var fullscreen = Option<OptionSelectable>(content, "Fullscreen", Values(false, true));
+        var vSync = Option<OptionSelectable>(content, "VSync", Values(false, true));
+        var master = Option<OptionSelectable>(content, "Master", Values(0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10));
+        var control = Option<OptionSelectable>(content, "Control", Values(0, 1));
+        var textSpeed = Option<OptionSelectable>(content, "TextSpeed", Values(0.5f, 1f, 2f));
+        Set(menu, "resolution", resolution, "fullscreen", fullscreen, "vSync", vSync, "masterVolume", master,
             "controlType", control, "textSpeed", textSpeed);
         var closed = 0;
         Core.Get<IEventService>().Suscribe<E_OnOptionsClosed>(menu.gameObject, e => closed++);
@@ -100,39 +101,39 @@ public class OptionsTests
     {
         TestGame.Boot();
         var menu = BuildOptions(out var content);
-        var language = MenuScene.Option<LanguageSelectable>(content, "Language");
-        MenuScene.Set(language, "languageKey", MenuScene.Term("ui/options/language"));
-        MenuScene.Set(menu, "language", language);
+        var language = Option<LanguageSelectable>(content, "Language");
+        Set(language, "languageKey", Term("ui/options/language"));
+        Set(menu, "language", language);
         Open(menu);
-        Assert.Equal("English", ((TMPro.TextMeshProUGUI)MenuScene.Get(language, "optionSelectedText")).text);
+        Assert.Equal("English", ((TMPro.TextMeshProUGUI)Get(language, "optionSelectedText")).text);
 
         Move(language);
         Engine.Step();
         Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
-        Assert.Equal("Español", ((TMPro.TextMeshProUGUI)MenuScene.Get(language, "optionSelectedText")).text);
+        Assert.Equal("Español", ((TMPro.TextMeshProUGUI)Get(language, "optionSelectedText")).text);
         TestGame.Boot(sameData: true);
         Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
     }
 
     static PaletteUnlockable Palette(MilestoneTypes milestone, string term) =>
-        MenuScene.Set(new PaletteUnlockable(), "value", milestone, "descriptionKey", MenuScene.Term(term));
+        Set(new PaletteUnlockable(), "value", milestone, "descriptionKey", Term(term));
 
     static HeroSkinUnlockable Skin(EndingTypes ending, HeroSkinTypes skin) => new HeroSkinUnlockable { endingToUnlock = ending, skin = skin };
 
-    static List<OptionElement> Elements(OptionSelectable option) => (List<OptionElement>)MenuScene.Get(option, "elements");
+    static List<OptionElement> Elements(OptionSelectable option) => (List<OptionElement>)Get(option, "elements");
 
     [Fact]
     public void G4_UnlockedPalettesSkinsAndNameCustomisationJoinTheOptions()
     {
         TestGame.Boot();
         var menu = BuildOptions(out var content);
-        var palette = MenuScene.Option<OptionUnlockable>(content, "Palette");
-        MenuScene.Set(palette.GetComponent<OptionUnlockableData>(), "data", new List<IUnlockable>
+        var palette = Option<OptionUnlockable>(content, "Palette");
+        Set(palette.GetComponent<OptionUnlockableData>(), "data", new List<IUnlockable>
         {
             Palette(MilestoneTypes.None, "ui/options/palettes/default"), Palette(MilestoneTypes.KillAllCats, "ui/options/palettes/greenboy"),
         });
-        var skin = MenuScene.Option<OptionUnlockable>(content, "HeroSkin");
-        MenuScene.Set(skin.GetComponent<OptionUnlockableData>(), "data", new List<IUnlockable>
+        var skin = Option<OptionUnlockable>(content, "HeroSkin");
+        Set(skin.GetComponent<OptionUnlockableData>(), "data", new List<IUnlockable>
         {
             Skin(EndingTypes.None, HeroSkinTypes.Normal), Skin(EndingTypes.StayAfk, HeroSkinTypes.Old),
         });
@@ -140,12 +141,12 @@ public class OptionsTests
         greenBoy.paletteType = PaletteTypes.GreenBoy;
         greenBoy.milestoneAssociated = MilestoneTypes.KillAllCats;
 
-        var tabs = MenuScene.Node(content, "Tabs").gameObject.AddComponent<OptionTabs>();
-        var tab = MenuScene.Child<UnityEngine.UI.Image>(tabs.transform, "NameTab").gameObject.AddComponent<UnlockableOptionTabElement>();
-        var tabContent = MenuScene.Node(content, "NamePanel").gameObject;
-        MenuScene.Set(tab.GetComponent<OptionTabContent>(), "tabContent", tabContent);
-        MenuScene.Set(tab, "text", MenuScene.Text(tab.transform));
-        MenuScene.Set(menu, "palette", palette, "heroSkin", skin, "palettes", new[] { greenBoy }, "characterCustomizationTab", tab);
+        var tabs = Node(content, "Tabs").gameObject.AddComponent<OptionTabs>();
+        var tab = Child<UnityEngine.UI.Image>(tabs.transform, "NameTab").gameObject.AddComponent<UnlockableOptionTabElement>();
+        var tabContent = Node(content, "NamePanel").gameObject;
+        Set(tab.GetComponent<OptionTabContent>(), "tabContent", tabContent);
+        Set(tab, "text", Text(tab.transform));
+        Set(menu, "palette", palette, "heroSkin", skin, "palettes", new[] { greenBoy }, "characterCustomizationTab", tab);
         Open(menu);
         Assert.Equal(new[] { "Default" }, Elements(palette).ConvertAll(e => e.Text));
         Assert.Single(Elements(skin));
@@ -173,10 +174,10 @@ public class OptionsTests
     {
         TestGame.Boot();
         var menu = BuildOptions(out var content);
-        var enabled = MenuScene.Option<OptionSelectable>(content, "TwitchEnabled", MenuScene.Values(false, true));
-        var subscribers = MenuScene.Option<OptionSelectable>(content, "OnlySubscribers", MenuScene.Values(false, true));
-        var join = MenuScene.Option<OptionSelectable>(content, "PersistentJoin", MenuScene.Values(false, true));
-        MenuScene.Set(menu, "twitchEnabled", enabled, "twitchOnlySuscribers", subscribers, "twitchPersistentJoin", join);
+        var enabled = Option<OptionSelectable>(content, "TwitchEnabled", Values(false, true));
+        var subscribers = Option<OptionSelectable>(content, "OnlySubscribers", Values(false, true));
+        var join = Option<OptionSelectable>(content, "PersistentJoin", Values(false, true));
+        Set(menu, "twitchEnabled", enabled, "twitchOnlySuscribers", subscribers, "twitchPersistentJoin", join);
         Open(menu);
         Move(enabled);
         Move(subscribers);

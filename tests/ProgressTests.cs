@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static EndingScene;
+using static Scene;
 
 public class ProgressTests
 {
@@ -25,7 +25,7 @@ public class ProgressTests
     {
         TestGame.Boot();
         Progression.UnlockEnding(EndingTypes.FallIntoLava);
-        var hero = Gameplay();
+        var hero = Play();
         var shownWithLava = Thing<AlterWithEnding>("Bridge", "endingType", EndingTypes.FallIntoLava);
         var hiddenWithLava = Thing<AlterWithEnding>("Rock", "endingType", EndingTypes.FallIntoLava, "alterationType", ProgressAlterationType.HideIfTrue);
         var goneWithAfk = Thing<AlterWithEnding>("Bench", "endingType", EndingTypes.StayAfk, "alterationType", ProgressAlterationType.DestroyIfTrue);
@@ -66,11 +66,11 @@ public class ProgressTests
 
         GameplayDirector.LoadEnding(EndingTypes.StayAfk);
         Wait(2);
-        Assert.Equal("6.Ending", Scene);
+        Assert.Equal("6.Ending", Current);
         Assert.False(banner.activeSelf);
         Atto.Core.Get<ISceneService>().ExitEnding();
         Engine.Step();
-        Assert.Equal("3.Gallery", Scene);
+        Assert.Equal("3.Gallery", Current);
         Assert.True(banner.activeSelf);
     }
 
@@ -82,7 +82,7 @@ public class ProgressTests
     public void MilestonesUnlockAndShowWhatWaitsForThem()
     {
         TestGame.Boot();
-        Gameplay();
+        Play();
         var achieved = Record<E_MilestoneAchieved>();
         var narrations = Record<E_Narrate>();
         var prototypeRoom = Thing<AlterWithMilestone>("PrototypeRoom", "milestoneType", MilestoneTypes.GotPrototype);

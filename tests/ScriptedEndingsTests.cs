@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
-using static MenuScene;
-using static WorldScene;
+using static Scene;
 
 /// <summary>The world's objects that end a run by their own rules, each in a fresh run.</summary>
 public class ScriptedEndingsTests
@@ -15,14 +14,14 @@ public class ScriptedEndingsTests
         Reaches(EndingTypes.WrongLever2, hero => Lever(Spikes(new Vector3(-3, 0, 0))));
 
         // Lava kills, unless a trinket carries the hero to the respawn point.
-        Reaches(EndingTypes.FallIntoLava, hero => Enter(Component<LavaArea>("Lava"), hero));
+        Reaches(EndingTypes.FallIntoLava, hero => Touch(Component<LavaArea>("Lava"), hero));
         Reaches(EndingTypes.None, hero =>
         {
             var respawn = Inactive("TrinketRespawn").transform;
             respawn.position = new Vector3(-10, 2, 0);
             var lava = Component<LavaArea>("Lava", "trinketRespawn", respawn);
             hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.LavaTrinket));
-            Enter(lava, hero);
+            Touch(lava, hero);
             Wait(3);
             Assert.Equal(respawn.position, hero.transform.position);
         });
@@ -36,7 +35,7 @@ public class ScriptedEndingsTests
             Assert.Single(UnityEngine.Object.FindObjectsOfType<PotBraker>());
             pots[1].SendMessage("OnDamage", new Damage { item = ItemTypes.Sword });
             Engine.Step();
-            Enter(Component<LavaArea>("Lava"), hero);
+            Touch(Component<LavaArea>("Lava"), hero);
         });
 
         // Weapon kills of arena minions count up to the director's threshold.
@@ -117,7 +116,7 @@ public class ScriptedEndingsTests
             for (int i = 0; i < 3; i++)
             {
                 hero.character.SetVelocityY(-1);
-                Enter(area, hero);
+                Touch(area, hero);
                 Engine.Step();
             }
         });
@@ -131,7 +130,7 @@ public class ScriptedEndingsTests
             boulder.endingOnExplode = EndingTypes.CrushedByOwnStuff;
             rocks.SetActive(true);
             Engine.Step();
-            Enter(boulder, hero);
+            Touch(boulder, hero);
             Action();
         });
 
@@ -161,7 +160,7 @@ public class ScriptedEndingsTests
         Reaches(EndingTypes.StayInTheWater, hero =>
         {
             var water = Component<SwimAreaHypothermia>("ColdWater", EndingTypes.StayInTheWater, "timeToTriggerEnding", 3f);
-            Enter(water, hero);
+            Touch(water, hero);
             Wait(4);
         });
     }
@@ -169,7 +168,7 @@ public class ScriptedEndingsTests
     /// <summary>A fresh run; the ending, if any, is unlocked a few seconds after the setup.</summary>
     static void Reaches(EndingTypes ending, Action<Hero> setup)
     {
-        var hero = Build();
+        var hero = World();
         setup(hero);
         Wait(6);
         var unlocked = Atto.Core.Get<IProgressionService>().UnlockedEndingsCount;
@@ -180,7 +179,7 @@ public class ScriptedEndingsTests
         }
         Assert.True(Unlocked(ending), ending + " was not reached");
         Assert.Equal(1, unlocked);
-        Assert.Equal("6.Ending", Scene);
+        Assert.Equal("6.Ending", Current);
     }
 
     static T Component<T>(string name, params object[] namesAndValues) where T : Component => Component<T>(name, EndingTypes.None, namesAndValues);
@@ -215,12 +214,7 @@ public class ScriptedEndingsTests
         var lever = Component<Switch>("Lever");
         lever.target = target.gameObject;
         Engine.Step();
-        Enter(lever, Inactive("Stone").AddComponent<BoxCollider2D>());
-    }
-
-    static GameObject Pot()
-    {
-        return Component<PotBraker>("Pot").gameObject;
+        Touch(lever, Inactive("Stone").AddComponent<BoxCollider2D>());
     }
 
     static void Fire(Hero hero, params ItemTypes[] items)
@@ -236,7 +230,7 @@ public class ScriptedEndingsTests
         cannon.itemsToLaunch = new ItemTypes[0];
         cannon.requirementsToFail = new ITriggerRequirement[] { new ItemRequirement { item = ItemTypes.Anvil } };
         Engine.Step();
-        Enter(cannon, hero);
+        Touch(cannon, hero);
     }
 
     static void Hit(SadismDetector detector)

@@ -7,7 +7,7 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static MenuScene;
+using static Scene;
 
 public class SkinsTests
 {
@@ -112,7 +112,7 @@ public class SkinsTests
     [Fact]
     public void WardrobeCyclesTheHerosSkins()
     {
-        var hero = WorldScene.Build();
+        var hero = World();
         Atto.Core.Get<IHeroSkinsService>().Subscribe(Published("Knight", Color.red));
         new GameObject("Input").AddComponent<MultiInput>();
         var body = hero.GetComponentsInChildren<SpriteRenderer>().First(r => r.name == "Body");
@@ -130,8 +130,8 @@ public class SkinsTests
         go.SetActive(true);
         Engine.Step();
 
-        WorldScene.Enter(wardrobe, hero);
-        WorldScene.Action();
+        Touch(wardrobe, hero);
+        Action();
         Engine.Run(20);
         Assert.True(wardrobe.InUse);
         Assert.Same(wardrobe.openSprite, door.sprite);
@@ -142,7 +142,7 @@ public class SkinsTests
         Assert.Same(HeroSpriteSheetUtils.PlaceholderSpriteSheet["Lonk_Stand"], body.sprite);
         Assert.Equal((ulong)HeroSkinTypes.Normal, Saved().ID);
 
-        WorldScene.Action();
+        Action();
         Engine.Run(30);
         Assert.False(wardrobe.InUse);
         Assert.Same(wardrobe.closedSprite, door.sprite);
@@ -153,9 +153,9 @@ public class SkinsTests
     [Fact]
     public void RescuingAJailedHeroSubscribesItsSkin()
     {
-        WorldScene.Build();
+        World();
         var id = Published("Knight", Color.red);
-        var npc = WorldScene.Prefab("RescuedHero");
+        var npc = Prefab("RescuedHero");
         npc.AddComponent<SpriteRenderer>();
         var recruit = npc.AddComponent<RescuedNPC>();
         recruit.chat = npc.AddComponent<DisplayChat>();

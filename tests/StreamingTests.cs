@@ -3,27 +3,10 @@ using Atto;
 using TwitchChatter;
 using UnityEngine;
 using Xunit;
-using static MenuScene;
+using static Scene;
 
 public class StreamingTests
 {
-    /// <summary>The speech bubble with its plain and emote texts.</summary>
-    static ChatManager Chat()
-    {
-        var go = Inactive("ChatManager");
-        var chat = go.AddComponent<ChatManager>();
-        chat.lineRenderer = Child<LineRenderer>(go.transform);
-        chat.lineRendererBack = Child<LineRenderer>(go.transform);
-        chat.chatImage = Child<UnityEngine.UI.Image>(go.transform);
-        chat.chatPortrait = Child<UnityEngine.UI.Image>(go.transform);
-        chat.text = Text(go.transform);
-        var emotes = Inactive("EmoteText", go.transform);
-        chat.emoteText = Set(emotes.AddComponent<TwitchEmoteText>(), "text", emotes.AddComponent<TMPro.TextMeshProUGUI>());
-        emotes.SetActive(true);
-        go.SetActive(true);
-        return chat;
-    }
-
     static void SetTwitchOptions(bool enabled, bool persistentJoin = false)
     {
         var options = Core.Get<IOptionsService>();
@@ -70,7 +53,7 @@ public class StreamingTests
     [Fact]
     public void L2_L3_L4_RaffleWinnerSpeaksThroughTheHeroAndKeepsTheName()
     {
-        var hero = WorldScene.Build();
+        var hero = World();
         SetTwitchOptions(true);
         var chat = Chat();
         var emotes = ScriptableObject.CreateInstance<TMPro.TMP_SpriteAsset>();

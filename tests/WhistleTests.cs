@@ -2,7 +2,7 @@
 using TMPro;
 using UnityEngine;
 using Xunit;
-using static EndingScene;
+using static Scene;
 
 public class WhistleTests
 {
@@ -29,7 +29,7 @@ public class WhistleTests
     /// <summary>The whistle-of-time scene's director, with its message and tornado.</summary>
     static WhistleOfTimeCinematicDirector WhistleScene()
     {
-        Camera();
+        MainCamera();
         var go = Inactive("WhistleOfTime");
         var director = Set(go.AddComponent<WhistleOfTimeCinematicDirector>(), "message", Child<TextMeshProUGUI>(go.transform, "Message"),
             "text", new LocalizeString { key = "narrations/whistleoftime" }, "tornado", Inactive("Tornado"),
@@ -47,7 +47,7 @@ public class WhistleTests
     public void WhistlePedestalRespawnsThenTheBlackHoleEnds()
     {
         TestGame.Boot();
-        var hero = Gameplay(ItemTypes.Whistle);
+        var hero = Play(ItemTypes.Whistle);
         var pedestal = Pedestals().transform.GetChild(1).GetComponent<WhistlePedestal>();
         Engine.Step();
         Touch(pedestal, hero);
@@ -65,7 +65,7 @@ public class WhistleTests
             GameplayDirector.LoadEnding(EndingTypes.StayAfk);
             Wait(2);
             WatchEnding(Ending());
-            Assert.Equal("7.WhistleOfTime", Scene);
+            Assert.Equal("7.WhistleOfTime", Current);
             Assert.Equal(run, Session.RespawnConsecutiveUses);
 
             var message = (TextMeshProUGUI)Get(WhistleScene(), "message");
@@ -74,7 +74,7 @@ public class WhistleTests
             if (run == 3)
                 break;
 
-            Assert.Equal("5.Gameplay", Scene);
+            Assert.Equal("5.Gameplay", Current);
             pedestal = Pedestals().transform.GetChild(1).GetComponent<WhistlePedestal>();
             hero = Level();
             Assert.Equal(new Vector3(20, 2, 0), hero.transform.position);
@@ -83,7 +83,7 @@ public class WhistleTests
             Assert.False(pedestal.GetComponent<Collider2D>().enabled);
         }
 
-        Assert.Equal("6.Ending", Scene);
+        Assert.Equal("6.Ending", Current);
         Assert.False(Session.HasRespawn());
         Assert.True(Progression.IsEndingUnlocked(EndingTypes.Recursion));
         Assert.Equal(EndingTypes.Recursion, Atto.Core.Get<IEndingService>().CinematicConfiguration.ending);

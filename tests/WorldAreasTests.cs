@@ -1,14 +1,13 @@
 using UnityEngine;
 using Xunit;
-using static MenuScene;
-using static WorldScene;
+using static Scene;
 
 public class WorldAreasTests
 {
     [Fact]
     public void EachAreaBringsItsMusicAndColourAndTheGramophoneItsOwnTune()
     {
-        var hero = Build();
+        var hero = World();
         var music = Inactive("Music");
         music.AddComponent<AudioSource>();
         music.AddComponent<AudioLowPassFilter>();
@@ -26,21 +25,21 @@ public class WorldAreasTests
         Set(gramophone, "music", new AudioClip { name = "Waltz" });
         Engine.Step();
 
-        Enter(forest, hero);
+        Touch(forest, hero);
         Wait(1);
         Assert.Equal("ForestTheme", MusicDirector.CurrentClipName);
         Assert.Same(forest.lutInfo, AmbientManager.instance.Lut);
         Assert.Equal(0.5f, AmbientManager.instance.BloomIntensity);
-        Enter(cave, hero);
+        Touch(cave, hero);
         Wait(1);
         Assert.Equal("CaveTheme", MusicDirector.CurrentClipName);
         Assert.Same(cave, AmbientManager.instance.CurrentArea);
 
-        Enter(gramophone, hero);
+        Touch(gramophone, hero);
         Wait(1);
         Assert.Equal("Waltz", MusicDirector.CurrentClipName);
         Assert.Equal(1, gramophone.animator.speed);
-        Exit(gramophone, hero);
+        Leave(gramophone, hero);
         Wait(1);
         Assert.Equal("", MusicDirector.CurrentClipName);
     }
@@ -48,7 +47,7 @@ public class WorldAreasTests
     [Fact]
     public void ThePortalTakesTheHeroToItsRoomUntilTheShotgunIsPicked()
     {
-        var hero = Build();
+        var hero = World();
         var rooms = Object.FindObjectOfType<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DRooms>();
         rooms.Rooms.Add(new Com.LuisPedroFonseca.ProCamera2D.Room { ID = "Cave" });
         var entered = new System.Collections.Generic.List<string>();
@@ -69,7 +68,7 @@ public class WorldAreasTests
         Assert.Equal(HeroInputState.Enabled, hero.InputState);
         Assert.True(rooms.AutomaticRoomActivation);
 
-        Exit(portal, hero);
+        Leave(portal, hero);
         hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Shotgun));
         Engine.Step();
         portal.SendMessage("OnTriggerStay2D", hero.GetComponent<Collider2D>());
