@@ -9,8 +9,6 @@ using static Scene;
 
 public class BossTests
 {
-    static T Part<T>(Transform parent, string name) where T : Component => Child<T>(parent, name);
-
     static Transform Point(string name, float x, float y)
     {
         var point = new GameObject(name).transform;
@@ -54,18 +52,18 @@ public class BossTests
         {
             Set(new DarkestMinionExplosionCinematicStep(), "shake", shake, "animations", animations, "putInCenterTime", 0.5f),
         };
-        Set(animations, "scaleTarget", 2f, "timeToScale", 0.3f, "shakePreset", shake, "scaleSound", Part<AudioSource>(go.transform, "ScaleSound"),
+        Set(animations, "scaleTarget", 2f, "timeToScale", 0.3f, "shakePreset", shake, "scaleSound", Child<AudioSource>(go.transform, "ScaleSound"),
             "darkstone", darkstone, "darkStoneOffsetTarget", 1f, "showingTime", 0.1f, "scalingTimeProportion", 0.5f,
-            "shiningParticles", Part<ParticleSystem>(go.transform, "Shine"), "showDarkstoneSound", Part<AudioSource>(go.transform, "ShowSound"),
+            "shiningParticles", Child<ParticleSystem>(go.transform, "Shine"), "showDarkstoneSound", Child<AudioSource>(go.transform, "ShowSound"),
             "middlePoint", middle, "deathCinematic", death.GetComponent<CinematicManager>(), "deathSprite", deathSprite,
-            "bloodExplosionParticles", Part<ParticleSystem>(go.transform, "Explosion"), "bloodParticles", Part<ParticleSystem>(go.transform, "Blood"),
-            "damageSound", Part<AudioSource>(go.transform, "DamageSound"), "crashParticles", Part<ParticleSystem>(go.transform, "Crash"),
-            "crashSound", Part<AudioSource>(go.transform, "CrashSound"));
+            "bloodExplosionParticles", Child<ParticleSystem>(go.transform, "Explosion"), "bloodParticles", Child<ParticleSystem>(go.transform, "Blood"),
+            "damageSound", Child<AudioSource>(go.transform, "DamageSound"), "crashParticles", Child<ParticleSystem>(go.transform, "Crash"),
+            "crashSound", Child<AudioSource>(go.transform, "CrashSound"));
 
         var hazards = new Collider2D[2];
         for (int i = 0; i < 2; i++)
         {
-            hazards[i] = Part<BoxCollider2D>(go.transform, i == 0 ? "JumpHazard" : "DashHazard");
+            hazards[i] = Child<BoxCollider2D>(go.transform, i == 0 ? "JumpHazard" : "DashHazard");
             hazards[i].gameObject.AddComponent<DarkestMinionHitBox>();
         }
         var health = Inactive("Health", go.transform);
@@ -79,8 +77,8 @@ public class BossTests
         sprite.SetActive(true);
 
         var dummy = Inactive("DummyBouncer").AddComponent<Rigidbody2D>();
-        object[] damaged = { "dummyBouncer", dummy, "particles", Part<ParticleSystem>(go.transform, "Hit"), "sound", Part<AudioSource>(go.transform, "HitSound"), "timeDamaged", 0.5f };
-        object[] landing = { "landingParticles", Part<ParticleSystem>(go.transform, "Landing"), "landingSound", Part<AudioSource>(go.transform, "LandingSound") };
+        object[] damaged = { "dummyBouncer", dummy, "particles", Child<ParticleSystem>(go.transform, "Hit"), "sound", Child<AudioSource>(go.transform, "HitSound"), "timeDamaged", 0.5f };
+        object[] landing = { "landingParticles", Child<ParticleSystem>(go.transform, "Landing"), "landingSound", Child<AudioSource>(go.transform, "LandingSound") };
         var jump = Set(Set(new Jump_Attack_DarkestMinionState(), landing), "state", DarkestMinionStates.Jump, "shakePreset", shake, "jumpTime", 0.5f,
             "paths", Nested(typeof(Jump_Attack_DarkestMinionState), "JumpPath", "path", new[] { middle, left }, new[] { middle, right }));
         var earthquake = Set(Set(new Earthquake_Attack_DarkestMinionState(), landing), "state", DarkestMinionStates.EarthQuake,
@@ -95,7 +93,7 @@ public class BossTests
             "attackStates", Nested(typeof(DarkestMinion), "AttackStateElement", "state",
                 Set(new Dash_Attack_DarkestMinionState(), "state", DarkestMinionStates.Dash, "shakePreset", shake, "timeToReachPoint", 0.5f), jump, earthquake),
             "animations", animations, "leftWaypoint", left, "rightWaypoint", right, "middleWaypoint", middle,
-            "hurtBox", Part<BoxCollider2D>(go.transform, "HurtBox"), "jumpHazard", hazards[0], "dashHazard", hazards[1],
+            "hurtBox", Child<BoxCollider2D>(go.transform, "HurtBox"), "jumpHazard", hazards[0], "dashHazard", hazards[1],
             "health", health.GetComponent<HealthDisplay>());
         return boss;
     }
@@ -115,7 +113,7 @@ public class BossTests
         var intro = Inactive("BossIntro");
         intro.AddComponent<CinematicManager>().cinematicStepList = new List<CinematicStepBase> { new TransformIntoDarkestMinionCinematicStep() };
         var hero = Gameplay(boss.gameObject, intro);
-        hero.hurtParticles = Part<ParticleSystem>(null, "HurtParticles");
+        hero.hurtParticles = Child<ParticleSystem>(null, "HurtParticles");
         hero.bounceDummyPrefab = Inactive("BounceDummy").AddComponent<Rigidbody2D>();
         hero.maxBounceTime = 0.5f;
         var shakes = Count<E_CameraShake>();

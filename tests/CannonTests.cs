@@ -50,7 +50,7 @@ public class CannonTests
         Touch(cannon, hero);
         Wait(5);
         Assert.Equal(new Vector3(12, 0, 0), hero.transform.position);
-        Assert.True(Atto.Core.Get<IProgressionService>().IsMilestoneUnlocked(MilestoneTypes.CannonUsed));
+        Assert.True(Progression.IsMilestoneUnlocked(MilestoneTypes.CannonUsed));
         Assert.Equal(HeroInputState.Enabled, hero.InputState);
     }
 }

@@ -80,7 +80,7 @@ public class CinematicTests
         var manager = owner.AddComponent<CinematicManager>();
         manager.cinematicStepList = new List<CinematicStepBase> { Mark(log, "start"), new DelayCinematicStep { delay = 100 }, Mark(log, "end") };
         Gameplay(owner);
-        new GameObject("EventSystem").AddComponent<EventSystem>();
+        NewEventSystem();
         var skip = SkipButton();
         var revealed = Count<E_CameraTransitionEnter>();
         var finished = false;
@@ -132,7 +132,7 @@ public class CinematicTests
 
         Engine.Run(300, 1f);
         Assert.Empty(log);
-        Assert.True(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.TakeTheDayOff));
+        Assert.True(Progression.IsEndingUnlocked(EndingTypes.TakeTheDayOff));
         Assert.Equal("6.Ending", Current);
     }
 
@@ -141,8 +141,8 @@ public class CinematicTests
     public void AnyKeySkipsAnIntroAlreadyRead()
     {
         Boot();
-        var lastEnding = Atto.Core.Get<IProgressionService>().EndingUnlockedInLastRun.endingType;
-        Atto.Core.Get<ISessionService>().SetCinematicTextReaded(lastEnding);
+        var lastEnding = Progression.EndingUnlockedInLastRun.endingType;
+        Session.SetCinematicTextReaded(lastEnding);
         var log = new List<string>();
         var intro = Intro(log);
         Gameplay(NarrationBox().gameObject, intro.gameObject);
@@ -159,7 +159,7 @@ public class CinematicTests
         Assert.False(intro.enabled);
 
         Engine.Run(300, 1f);
-        Assert.False(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.TakeTheDayOff));
+        Assert.False(Progression.IsEndingUnlocked(EndingTypes.TakeTheDayOff));
         Assert.Equal("5.Gameplay", Current);
     }
 }

@@ -78,9 +78,9 @@ public class GalleryTests
     static void Unlock(params EndingTypes[] endings)
     {
         Core.Get<ISaveSlotService>().CurrentSlot = 0;
-        Core.Get<IProgressionService>().Reload();
+        Progression.Reload();
         foreach (var ending in endings)
-            Core.Get<IProgressionService>().UnlockEnding(ending);
+            Progression.UnlockEnding(ending);
     }
 
     [Fact]
@@ -125,8 +125,8 @@ public class GalleryTests
     {
         TestGame.Boot();
         Unlock(EndingTypes.StayAfk, EndingTypes.FallIntoLava);
-        var progression = Core.Get<IProgressionService>();
-        var session = Core.Get<ISessionService>();
+        var progression = Progression;
+        var session = Session;
         Core.Get<ISceneService>().StartGame();
         var g = BuildGallery();
         Engine.Step();
@@ -157,7 +157,7 @@ public class GalleryTests
         var go = Inactive("Progress");
         var text = Set(go.AddComponent<ProgressText>(), "endingsUnlocked", Text(go.transform));
         go.SetActive(true);
-        var percentage = Core.Get<IProgressionService>().GameProgressionPercentaje;
+        var percentage = Progression.GameProgressionPercentaje;
         Assert.True(percentage > 0);
         Assert.Equal(percentage + "%", ((TextMeshProUGUI)Get(text, "endingsUnlocked")).text);
     }

@@ -41,7 +41,7 @@ public class HeroFormsTests
     {
         var hero = World();
         var narrations = new System.Collections.Generic.List<string>();
-        Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
         var background = Inactive("Background").AddComponent<DarkBgController>();
         background.gameObject.SetActive(true);
         background.SetDarkBg();
@@ -78,7 +78,7 @@ public class HeroFormsTests
     {
         var hero = World();
         var narrations = new System.Collections.Generic.List<string>();
-        Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
+        Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
         hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.DarkStone));
         var areaObject = Inactive("DarkstoneArea");
         areaObject.AddComponent<BoxCollider2D>();

@@ -96,7 +96,7 @@ public class ItemsTests
     public void MapMarksTheFirstHintedEndingAndTheCompassPointsAtIt()
     {
         var hero = World();
-        var progression = Atto.Core.Get<IProgressionService>();
+        var progression = Progression;
         progression.CollectHint(0);
         var markerObject = Inactive("Marker");
         markerObject.transform.position = new Vector3(0, 11, 0);
@@ -104,7 +104,7 @@ public class ItemsTests
         marker.endingType = progression.GetAllEndings()[0].endingType;
         markerObject.SetActive(true);
         var marks = new System.Collections.Generic.List<EndingPositionMarker>();
-        Atto.Core.Get<IEventService>().Suscribe<E_NewEndingMark>(null, e => marks.Add(e.marker));
+        Events.Suscribe<E_NewEndingMark>(null, e => marks.Add(e.marker));
 
         hero.ActivateSkill(Prefab<CharacterItem_Map>(ItemTypes.Map));
         Engine.Step();
@@ -121,7 +121,7 @@ public class ItemsTests
     static System.Collections.Generic.List<string> Narrations()
     {
         var texts = new System.Collections.Generic.List<string>();
-        Atto.Core.Get<IEventService>().Suscribe<E_Narrate>(null, e => texts.Add(e.text));
+        Events.Suscribe<E_Narrate>(null, e => texts.Add(e.text));
         return texts;
     }
 

@@ -89,7 +89,7 @@ public class MenusTests
         TestGame.Boot();
         var s = BuildInitialScreen();
         E_Narrate narration = null;
-        Core.Get<IEventService>().Suscribe<E_Narrate>(s.director.gameObject, e => narration = e);
+        Events.Suscribe<E_Narrate>(s.director.gameObject, e => narration = e);
         Engine.Step();
         Click(s.ok);
         Wait(1f);
@@ -166,8 +166,8 @@ public class MenusTests
     static void PlayInSlot(int slot, EndingTypes ending)
     {
         Core.Get<ISaveSlotService>().CurrentSlot = slot;
-        Core.Get<IProgressionService>().Reload();
-        Core.Get<IProgressionService>().UnlockEnding(ending);
+        Progression.Reload();
+        Progression.UnlockEnding(ending);
     }
 
     static T Saved<T>(int slot, string key, T fallback)
@@ -192,7 +192,7 @@ public class MenusTests
         Assert.True(t.options.Visible);
         Assert.False(t.director.canvasGroup.interactable);
         var closed = false;
-        Core.Get<IEventService>().Suscribe<E_OnOptionsClosed>(t.director.gameObject, e => closed = true);
+        Events.Suscribe<E_OnOptionsClosed>(t.director.gameObject, e => closed = true);
         Press("Cancel");
         Assert.True(closed);
         Assert.False(t.options.Visible);
@@ -372,7 +372,7 @@ public class MenusTests
         root.AddComponent<FTUXComponent>();
         Set(root.AddComponent<GameplayDirector>(), "pauseMenu", pause);
         var paused = 0;
-        Core.Get<IEventService>().Suscribe<E_OnGamePaused>(root, e => paused++);
+        Events.Suscribe<E_OnGamePaused>(root, e => paused++);
         root.SetActive(true);
         Engine.Step();
         Assert.False(menu.activeSelf);

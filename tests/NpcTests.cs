@@ -61,7 +61,7 @@ public class NpcTests
         var swordItem = Object.Instantiate(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Sword));
 
         npc.SendMessage("OnDamage", new Damage { amount = 1, item = ItemTypes.Sword, itemObject = swordItem });
-        var progression = Atto.Core.Get<IProgressionService>();
+        var progression = Progression;
         Assert.True(progression.IsMilestoneUnlocked(MilestoneTypes.KillJuan));
         Assert.Equal(new[] { "New palette unlocked: Spectre" }, narrations);
         Assert.Same(npc.transform, swordItem.transform.parent);
@@ -89,7 +89,7 @@ public class NpcTests
 
         Npc("King").Hug();
         Wait(0.5f);
-        Assert.True(Atto.Core.Get<IProgressionService>().IsEndingUnlocked(EndingTypes.CrushedByOwnStuff));
+        Assert.True(Progression.IsEndingUnlocked(EndingTypes.CrushedByOwnStuff));
         Assert.Equal("6.Ending", Current);
     }
 }

@@ -56,7 +56,7 @@ public class OptionsTests
         Set(menu, "resolution", resolution, "fullscreen", fullscreen, "vSync", vSync, "masterVolume", master,
             "controlType", control, "textSpeed", textSpeed);
         var closed = 0;
-        Core.Get<IEventService>().Suscribe<E_OnOptionsClosed>(menu.gameObject, e => closed++);
+        Events.Suscribe<E_OnOptionsClosed>(menu.gameObject, e => closed++);
         Open(menu);
         var options = Core.Get<IOptionsService>();
         Assert.True(menu.Visible);
@@ -151,7 +151,7 @@ public class OptionsTests
         Assert.Equal(new[] { "Default" }, Elements(palette).ConvertAll(e => e.Text));
         Assert.Single(Elements(skin));
 
-        var progression = Core.Get<IProgressionService>();
+        var progression = Progression;
         progression.UnlockMilestone(MilestoneTypes.KillAllCats);
         progression.UnlockEnding(EndingTypes.StayAfk);
         var options = Core.Get<IOptionsService>();

@@ -171,7 +171,7 @@ public class ScriptedEndingsTests
         var hero = World();
         setup(hero);
         Wait(6);
-        var unlocked = Atto.Core.Get<IProgressionService>().UnlockedEndingsCount;
+        var unlocked = Progression.UnlockedEndingsCount;
         if (ending == EndingTypes.None)
         {
             Assert.Equal(0, unlocked);

@@ -176,7 +176,7 @@ public class SkinsTests
         spawner.SetActive(true);
         Engine.Step();
 
-        var progression = Atto.Core.Get<IProgressionService>();
+        var progression = Progression;
         var hung = jails[progression.CurrentJail];
         Assert.Single(jails, jail => jail.gameObject.activeSelf);
         Assert.True(hung.gameObject.activeSelf);

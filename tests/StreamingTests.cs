@@ -13,7 +13,7 @@ public class StreamingTests
         options.TwitchEnabled = enabled;
         options.TwitchChannel = "streamer";
         options.TwitchPersistentJoin = persistentJoin;
-        Core.Get<IEventService>().Trigger(new E_OnOptionsClosed());
+        Events.Trigger(new E_OnOptionsClosed());
     }
 
     static void Say(string user, string text) => TwitchChatClient.Deliver(new TwitchChatMessage { userName = user, text = text });
@@ -91,8 +91,8 @@ public class StreamingTests
         Engine.Run(10);
         Assert.Equal(0, chat.chatImage.fillAmount);
 
-        var progression = Core.Get<IProgressionService>();
-        var session = Core.Get<ISessionService>();
+        var progression = Progression;
+        var session = Session;
         progression.UnlockEnding(EndingTypes.StayAfk);
         session.AddRun();
         var ending = progression.EndingUnlockedInLastRun;

@@ -51,7 +51,7 @@ public class WorldAreasTests
         var rooms = Object.FindObjectOfType<Com.LuisPedroFonseca.ProCamera2D.ProCamera2DRooms>();
         rooms.Rooms.Add(new Com.LuisPedroFonseca.ProCamera2D.Room { ID = "Cave" });
         var entered = new System.Collections.Generic.List<string>();
-        Atto.Core.Get<IEventService>().Suscribe<E_CameraOnRoomEnter>(null, e => entered.Add(e.name));
+        Events.Suscribe<E_CameraOnRoomEnter>(null, e => entered.Add(e.name));
         var portalObject = Inactive("Portal");
         var portal = portalObject.AddComponent<Portal>();
         portal.destination = Child<Transform>(portalObject.transform, "Destination");
