@@ -7,7 +7,6 @@ using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;

@@ -1,7 +1,5 @@
-using DG.Tweening;
 using I2.Loc;
 using TMPro;
-using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Atto;
 using Steamworks;
-using UnityEngine;
 using Xunit;
 
 public class ProgressionTests
