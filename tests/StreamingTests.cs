@@ -3,34 +3,17 @@ using Atto;
 using TwitchChatter;
 using UnityEngine;
 using Xunit;
-using static MenuScene;
+using static Scene;
 
 public class StreamingTests
 {
-    /// <summary>The speech bubble with its plain and emote texts.</summary>
-    static ChatManager Chat()
-    {
-        var go = Inactive("ChatManager");
-        var chat = go.AddComponent<ChatManager>();
-        chat.lineRenderer = Child<LineRenderer>(go.transform);
-        chat.lineRendererBack = Child<LineRenderer>(go.transform);
-        chat.chatImage = Child<UnityEngine.UI.Image>(go.transform);
-        chat.chatPortrait = Child<UnityEngine.UI.Image>(go.transform);
-        chat.text = Text(go.transform);
-        var emotes = Inactive("EmoteText", go.transform);
-        chat.emoteText = Set(emotes.AddComponent<TwitchEmoteText>(), "text", emotes.AddComponent<TMPro.TextMeshProUGUI>());
-        emotes.SetActive(true);
-        go.SetActive(true);
-        return chat;
-    }
-
     static void SetTwitchOptions(bool enabled, bool persistentJoin = false)
     {
         var options = Core.Get<IOptionsService>();
         options.TwitchEnabled = enabled;
         options.TwitchChannel = "streamer";
         options.TwitchPersistentJoin = persistentJoin;
-        Core.Get<IEventService>().Trigger(new E_OnOptionsClosed());
+        Events.Trigger(new E_OnOptionsClosed());
     }
 
     static void Say(string user, string text) => TwitchChatClient.Deliver(new TwitchChatMessage { userName = user, text = text });
@@ -70,7 +53,7 @@ public class StreamingTests
     [Fact]
     public void L2_L3_L4_RaffleWinnerSpeaksThroughTheHeroAndKeepsTheName()
     {
-        var hero = WorldScene.Build();
+        var hero = World();
         SetTwitchOptions(true);
         var chat = Chat();
         var emotes = ScriptableObject.CreateInstance<TMPro.TMP_SpriteAsset>();
@@ -108,8 +91,8 @@ public class StreamingTests
         Engine.Run(10);
         Assert.Equal(0, chat.chatImage.fillAmount);
 
-        var progression = Core.Get<IProgressionService>();
-        var session = Core.Get<ISessionService>();
+        var progression = Progression;
+        var session = Session;
         progression.UnlockEnding(EndingTypes.StayAfk);
         session.AddRun();
         var ending = progression.EndingUnlockedInLastRun;
