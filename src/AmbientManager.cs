@@ -1,8 +1,9 @@
+using Atto;
 using UnityEngine;
 
 /// <summary>
-/// Holds the ambience of the area the hero is in: its music, colour grading and bloom, taken from
-/// each AmbientArea entered.
+/// Holds the ambience of the area the hero is in: its music and colour grading, taken from each
+/// AmbientArea entered. A chosen palette other than Default grades the picture in place of the area.
 /// </summary>
 public class AmbientManager : MonoBehaviour
 {
@@ -10,8 +11,6 @@ public class AmbientManager : MonoBehaviour
 
     public AmbientArea CurrentArea { get; private set; }
     public LutInfo Lut { get; private set; } = new LutInfo();
-    public float BloomIntensity { get; private set; }
-    public float BloomThreshold { get; private set; }
 
     bool musicDisabled;
 
@@ -28,11 +27,21 @@ public class AmbientManager : MonoBehaviour
     {
         CurrentArea = area;
         Lut = area.lutInfo ?? new LutInfo();
-        BloomIntensity = area.bloomIntensity;
-        BloomThreshold = area.bloomThreeshold;
+        ApplyLut();
 
         if (area.changeMusic && !musicDisabled && area.MusicName != MusicDirector.CurrentClipName)
             MusicDirector.SwitchMusic(area.Music, area.LoopAt, area.transitionTime);
+    }
+
+    /// <summary>
+    /// Gives the main camera's colour effect the chosen palette's LUT, or the area's while the palette
+    /// is Default.
+    /// </summary>
+    public void ApplyLut()
+    {
+        var palette = Core.Get<IOptionsService>().Palette;
+        var lut = palette == PaletteTypes.Default ? Lut : Core.Get<IResourceService>().GetLut(palette);
+        Camera.main.GetComponent<AmplifyColorEffect>().LutTexture = lut.LutTexture;
     }
 
     /// <summary>

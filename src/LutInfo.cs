@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// A palette's colour grading. The default one (new LutInfo()) leaves the colours as they are.
@@ -6,4 +7,5 @@ using System;
 [Serializable]
 public class LutInfo
 {
+    public Texture LutTexture;
 }

@@ -16,7 +16,7 @@ public class WorldAreasTests
         music.SetActive(true);
         var forest = Area<AmbientArea>("Forest");
         forest.music = new AudioClip { name = "ForestTheme" };
-        forest.bloomIntensity = 0.5f;
+        forest.lutInfo = new LutInfo { LutTexture = new Texture2D(256, 16) };
         var cave = Area<AmbientArea>("Cave");
         cave.music = new AudioClip { name = "CaveTheme" };
         var gramophone = Area<Gramophone>("Gramophone");
@@ -28,12 +28,12 @@ public class WorldAreasTests
         Touch(forest, hero);
         Wait(1);
         Assert.Equal("ForestTheme", MusicDirector.CurrentClipName);
-        Assert.Same(forest.lutInfo, AmbientManager.instance.Lut);
-        Assert.Equal(0.5f, AmbientManager.instance.BloomIntensity);
+        Assert.Same(forest.lutInfo.LutTexture, Camera.main.GetComponent<AmplifyColorEffect>().LutTexture);
         Touch(cave, hero);
         Wait(1);
         Assert.Equal("CaveTheme", MusicDirector.CurrentClipName);
         Assert.Same(cave, AmbientManager.instance.CurrentArea);
+        Assert.Null(Camera.main.GetComponent<AmplifyColorEffect>().LutTexture);
 
         Touch(gramophone, hero);
         Wait(1);
