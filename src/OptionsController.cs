@@ -139,7 +139,12 @@ public class OptionsController : MonoBehaviour
         Bind(language, e => options.Language = e.stringValue);
         Bind(textSpeed, e => Core.Get<ISlotOptionsService>().SetTextSpeedScale(e.floatValue, true));
         Bind(screamers, e => Core.Get<IMainDatabaseOptionsService>().SetScreamersAllowed(e.boolValue, true));
-        Bind(palette, e => options.Palette = (PaletteTypes)e.intValue);
+        Bind(palette, e =>
+        {
+            options.Palette = (PaletteTypes)e.intValue;
+            if (AmbientManager.instance != null)
+                AmbientManager.instance.ApplyLut();
+        });
         Bind(heroSkin, e => Core.Get<IHeroSkinsService>().Set((HeroSkinTypes)e.intValue));
         Bind(twitchEnabled, e => options.TwitchEnabled = e.boolValue);
         Bind(twitchOnlySuscribers, e => options.TwitchOnlySuscribers = e.boolValue);

@@ -125,7 +125,11 @@ public class OptionsTests
     [Fact]
     public void G4_UnlockedPalettesSkinsAndNameCustomisationJoinTheOptions()
     {
-        TestGame.Boot();
+        var hero = World();
+        new GameObject("Music").AddComponent<AmbientManager>();
+        var forest = Area<AmbientArea>("Forest");
+        forest.lutInfo = new LutInfo { LutTexture = new Texture2D(256, 16) };
+        Touch(forest, hero);
         var menu = BuildOptions(out var content);
         var palette = Option<OptionUnlockable>(content, "Palette");
         Set(palette.GetComponent<OptionUnlockableData>(), "data", new List<IUnlockable>
@@ -140,6 +144,7 @@ public class OptionsTests
         var greenBoy = ScriptableObject.CreateInstance<PaletteObject>();
         greenBoy.paletteType = PaletteTypes.GreenBoy;
         greenBoy.milestoneAssociated = MilestoneTypes.KillAllCats;
+        greenBoy.lutInfo = new LutInfo { LutTexture = new Texture2D(256, 16) };
 
         var tabs = Node(content, "Tabs").gameObject.AddComponent<OptionTabs>();
         var tab = Child<UnityEngine.UI.Image>(tabs.transform, "NameTab").gameObject.AddComponent<UnlockableOptionTabElement>();
@@ -159,6 +164,12 @@ public class OptionsTests
         Assert.Equal(new[] { "Default", "Green boy" }, Elements(palette).ConvertAll(e => e.Text));
         Move(palette);
         Assert.Equal(PaletteTypes.GreenBoy, options.Palette);
+        var colour = Camera.main.GetComponent<AmplifyColorEffect>();
+        Assert.Same(greenBoy.lutInfo.LutTexture, colour.LutTexture);
+        Touch(forest, hero);
+        Assert.Same(greenBoy.lutInfo.LutTexture, colour.LutTexture);
+        Move(palette, false);
+        Assert.Same(forest.lutInfo.LutTexture, colour.LutTexture);
         Move(skin);
         Assert.Equal(HeroSkinTypes.Old, Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
 

@@ -167,6 +167,16 @@ public static partial class Scene
         return Node(prefabs, name).gameObject;
     }
 
+    /// <summary>A trigger area of the given kind with its trigger collider.</summary>
+    public static T Area<T>(string name) where T : TriggerArea
+    {
+        var go = Inactive(name);
+        go.AddComponent<BoxCollider2D>().isTrigger = true;
+        var area = go.AddComponent<T>();
+        go.SetActive(true);
+        return area;
+    }
+
     /// <summary>A breakable pot with its sprite, collider and sound.</summary>
     public static GameObject Pot()
     {

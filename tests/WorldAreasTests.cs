@@ -75,13 +75,4 @@ public class WorldAreasTests
         Assert.False(portal.IsInteractionAvailable);
         Assert.Null(hero.Interactable);
     }
-
-    static T Area<T>(string name) where T : TriggerArea
-    {
-        var go = Inactive(name);
-        go.AddComponent<BoxCollider2D>().isTrigger = true;
-        var area = go.AddComponent<T>();
-        go.SetActive(true);
-        return area;
-    }
 }
