@@ -1,4 +1,5 @@
 // Jobs L1-L4: streamer-mode layout, Twitch chat in game, the raffle at the telephone cabin, the chatting viewer's name.
+using System.Collections.Generic;
 using Atto;
 using TwitchChatter;
 using UnityEngine;
@@ -56,7 +57,7 @@ public class StreamingTests
         var hero = World();
         SetTwitchOptions(true);
         var chat = Chat();
-        var emotes = ScriptableObject.CreateInstance<TMPro.TMP_SpriteAsset>();
+        var emotes = Set(ScriptableObject.CreateInstance<TMPro.TMP_SpriteAsset>(), "spriteNames", new List<string> { "Kappa" });
         var catcher = Inactive("EmoteSprites");
         Set(catcher.AddComponent<EmoteSpriteAssetCatcher>(), "emoteSpriteAssetBase", emotes);
         catcher.SetActive(true);
@@ -85,7 +86,9 @@ public class StreamingTests
         Say("viewer", "hello Kappa");
         Engine.Run(10);
         Assert.True(chat.emoteText.gameObject.activeSelf);
-        Assert.Equal("viewer: hello Kappa", chat.emoteText.GetComponent<TMPro.TextMeshProUGUI>().text);
+        var said = chat.emoteText.GetComponent<TMPro.TextMeshProUGUI>();
+        Assert.Equal("viewer: hello <sprite name=\"Kappa\">", said.text);
+        Assert.Same(emotes, said.spriteAsset);
         Engine.Run(600);
         Say("lurker", "hi");
         Engine.Run(10);
