@@ -83,6 +83,19 @@ public class MenusTests
     }
 
     [Fact]
+    public void A1_OkPressedTwiceStillAsksAboutScreamers()
+    {
+        TestGame.Boot();
+        var s = BuildInitialScreen();
+        Engine.Step();
+        Click(s.ok);
+        Click(s.ok);
+        Wait(3f);
+        Assert.True(s.screamers.gameObject.activeSelf);
+        Assert.Equal("1.InitialScreen", Current);
+    }
+
+    [Fact]
     public void A2_ScreamerChoiceIsSavedAndTheFirstLaunchEndsOnTitle()
     {
         TestGame.Boot();

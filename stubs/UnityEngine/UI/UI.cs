@@ -1,5 +1,6 @@
 // Stand-in for Unity UI (UnityEngine.UI, plus Canvas and CanvasGroup): plain state, nothing is laid
-// out or drawn. Selectables track pointer and selection state; Button invokes onClick on click/submit.
+// out or drawn. Selectables track pointer and selection state and are off under a CanvasGroup that is not
+// interactable; Button invokes onClick on click/submit.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -71,7 +72,15 @@ namespace UnityEngine.UI
             !IsInteractable() ? SelectionState.Disabled : isPointerDown ? SelectionState.Pressed :
             hasSelection ? SelectionState.Selected : isPointerInside ? SelectionState.Highlighted : SelectionState.Normal;
 
-        public virtual bool IsInteractable() => isInteractable;
+        /// <summary>Off as well while an enabled CanvasGroup on this object or above it is not interactable.</summary>
+        public virtual bool IsInteractable()
+        {
+            if (!isInteractable) return false;
+            for (var t = transform; t != null; t = t.parent)
+                foreach (var group in t.gameObject.GetComponents<CanvasGroup>())
+                    if (group.enabled && !group.interactable) return false;
+            return true;
+        }
 
         public virtual void Select()
         {
