@@ -171,6 +171,8 @@ public class GalleryTests
         var g = BuildGallery();
         Engine.Step();
         var skins = Core.Get<IHeroSkinsService>();
+        var knight = SkinsTests.Published("Knight", Color.red);
+        skins.Subscribe(knight);
         // The skins' sprite sheets are the skin system's data (issue 8); one blank "Lonk_Stand" stands for each here.
         skins.AllAvailable.Done(all =>
         {
@@ -182,16 +184,17 @@ public class GalleryTests
         Engine.Step();
         Assert.True(g.characters.Visible);
         var slots = g.characters.GetComponentsInChildren<HeroSlot>();
-        Assert.Equal(new[] { "Normal", "Old" }, slots.Select(s => s.name));
-        slots[1].OnPointerDown(new PointerEventData(EventSystem.current));
-        Assert.Equal(HeroSkinTypes.Old, skins.Current.HeroSkinTypesID);
-        Assert.Equal("Old", g.heroTitle.text);
+        Assert.Equal(new[] { "Normal", "Old", "Knight" }, slots.Select(s => s.name));
+        slots[2].OnPointerDown(new PointerEventData(EventSystem.current));
+        Assert.Equal(knight, skins.Current.ID);
+        Assert.Equal("Knight", g.heroTitle.text);
 
         Press("Cancel");
         Wait(0.5f);
         Assert.False(g.characters.Visible);
         Assert.Equal("3.Gallery", Current);
         TestGame.Boot(sameData: true);
-        Assert.Equal(HeroSkinTypes.Old, Core.Get<IHeroSkinsService>().Current.HeroSkinTypesID);
+        var worn = Core.Get<IHeroSkinsService>().Current;
+        Assert.Equal((SkinSourceType.Subscribed, knight), (worn.source, worn.ID));
     }
 }

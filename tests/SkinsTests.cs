@@ -30,7 +30,7 @@ public class SkinsTests
     }
 
     /// <summary>A hero skin that another user published on the Workshop.</summary>
-    static ulong Published(string title, Color color)
+    internal static ulong Published(string title, Color color)
     {
         string sheet = Sheet(color);
         return SteamUGC.Publish(Ann, "Ann", title, "A hero", Path.GetDirectoryName(sheet), sheet, "Character").m_PublishedFileId;

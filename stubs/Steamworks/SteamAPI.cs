@@ -1,6 +1,8 @@
-// Stand-in for Steamworks.NET (namespace Steamworks): an in-memory Steam client. Every call completes when it is made: a CallResult answers as soon as Set is called; posted Callbacks (stats received, achievement stored, download done, persona change) wait for SteamAPI.RunCallbacks, which SteamManager runs every frame. The client runs as app 0, the game id its stats callbacks carry.
+// Stand-in for Steamworks.NET (namespace Steamworks): a Steam client whose account (Workshop items, subscriptions, installs, known names, achievements) is kept in Steam.json in Application.persistentDataPath, read at Init and written on each change, so a fresh data folder is a fresh account. Every call completes when it is made: a CallResult answers as soon as Set is called; posted Callbacks (stats received, achievement stored, download done, persona change) wait for SteamAPI.RunCallbacks, which SteamManager runs every frame. The client runs as app 0, the game id its stats callbacks carry.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
 
 namespace Steamworks
 {
@@ -11,12 +13,30 @@ namespace Steamworks
         static readonly Dictionary<ulong, object> results = new Dictionary<ulong, object>();
         static readonly Queue<Action> posted = new Queue<Action>();
 
-        /// <summary>Always succeeds; the first time (after a Shutdown) it posts UserStatsReceived_t.</summary>
+        /// <summary>What the account holds, as saved: the stand-ins' own collections.</summary>
+        sealed class Account
+        {
+            public Dictionary<ulong, SteamUGC.Item> Items = SteamUGC.items;
+            public List<ulong> Subscribed = SteamUGC.subscribed;
+            public HashSet<ulong> Installed = SteamUGC.installed;
+            public ulong LastItem { get => SteamUGC.lastItem; set => SteamUGC.lastItem = value; }
+            public HashSet<string> Achieved = SteamUserStats.achieved, Stored = SteamUserStats.stored;
+            public Dictionary<ulong, string> Names = SteamFriends.names;
+        }
+
+        static string AccountFile => Path.Combine(UnityEngine.Application.persistentDataPath, "Steam.json");
+
+        /// <summary>Always succeeds; the first time (after a Shutdown) it reads the account of the data folder and posts UserStatsReceived_t.</summary>
         public static bool Init()
         {
             if (!initialized)
             {
                 initialized = true;
+                SteamUGC.Clear();
+                SteamUserStats.Clear();
+                SteamFriends.Clear();
+                if (File.Exists(AccountFile))
+                    JsonConvert.PopulateObject(File.ReadAllText(AccountFile), new Account());
                 Post(new UserStatsReceived_t { m_nGameID = SteamUtils.AppId, m_eResult = EResult.k_EResultOK });
             }
             return true;
@@ -29,15 +49,19 @@ namespace Steamworks
                 posted.Dequeue()();
         }
 
-        /// <summary>Forgets everything stored (Workshop items, subscriptions, installs, achievements, pending calls and callbacks); registered Callbacks stay. Tests start clean with it.</summary>
+        /// <summary>Drops pending calls and callbacks; the account stays in its file and registered Callbacks stay.</summary>
         public static void Shutdown()
         {
             initialized = false;
             results.Clear();
             posted.Clear();
-            SteamUGC.Clear();
-            SteamUserStats.Clear();
-            SteamFriends.Clear();
+        }
+
+        /// <summary>Writes the account to its file; called on each change.</summary>
+        internal static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(AccountFile));
+            File.WriteAllText(AccountFile, JsonConvert.SerializeObject(new Account()));
         }
 
         internal static SteamAPICall_t Answer(object result)
@@ -102,7 +126,7 @@ namespace Steamworks
 
     public static class SteamFriends
     {
-        static readonly Dictionary<ulong, string> names = new Dictionary<ulong, string>();
+        internal static readonly Dictionary<ulong, string> names = new Dictionary<ulong, string>();
 
         /// <summary>"[unknown]" for a user this client has not met.</summary>
         public static string GetFriendPersonaName(CSteamID steamIDFriend) => names.TryGetValue(steamIDFriend.m_SteamID, out var name) ? name : "[unknown]";
@@ -129,11 +153,12 @@ namespace Steamworks
 
     public static class SteamUserStats
     {
-        static readonly HashSet<string> achieved = new HashSet<string>(), stored = new HashSet<string>();
+        internal static readonly HashSet<string> achieved = new HashSet<string>(), stored = new HashSet<string>();
 
         public static bool SetAchievement(string pchName)
         {
-            achieved.Add(pchName);
+            if (achieved.Add(pchName))
+                SteamAPI.Save();
             return true;
         }
 
@@ -149,6 +174,7 @@ namespace Steamworks
             foreach (var name in achieved)
                 if (stored.Add(name))
                     SteamAPI.Post(new UserAchievementStored_t { m_nGameID = SteamUtils.AppId, m_rgchAchievementName = name });
+            SteamAPI.Save();
             return true;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET's sample script SteamManager (global namespace): made on first use and kept across scenes; SteamAPI.Init always succeeds; it runs SteamAPI.RunCallbacks every frame, and SteamAPI.Shutdown when destroyed (so Engine.Reset leaves a clean Steam client).
+// Stand-in for Steamworks.NET's sample script SteamManager (global namespace): made on first use and kept across scenes; SteamAPI.Init always succeeds; it runs SteamAPI.RunCallbacks every frame, and SteamAPI.Shutdown when destroyed (after Engine.Reset, the next Init reads the account of the data folder then in use).
 using Steamworks;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET's SteamUGC (Workshop): items live in memory; a download writes an item's content to <GAME_PERSISTENT_DATA_PATH or the temp folder>/SteamWorkshop/<id>/, and a preview URL is the path of a file written beside it (previews/<id><ext>).
+// Stand-in for Steamworks.NET's SteamUGC (Workshop): items, subscriptions and installs are part of the account that SteamAPI keeps in the data folder; a download writes an item's content to <Application.persistentDataPath>/SteamWorkshop/<id>/, and a preview URL is the path of a file written beside it (previews/<id><ext>).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +10,7 @@ namespace Steamworks
     {
         const int PageSize = 50;
 
-        sealed class Item
+        internal sealed class Item
         {
             public ulong Id, Owner;
             public string Title = "", Description = "", PreviewExtension = "";
@@ -35,14 +35,14 @@ namespace Steamworks
             public List<Item> Results;
         }
 
-        static readonly Dictionary<ulong, Item> items = new Dictionary<ulong, Item>();
-        static readonly List<ulong> subscribed = new List<ulong>();
-        static readonly HashSet<ulong> installed = new HashSet<ulong>();
+        internal static readonly Dictionary<ulong, Item> items = new Dictionary<ulong, Item>();
+        internal static readonly List<ulong> subscribed = new List<ulong>();
+        internal static readonly HashSet<ulong> installed = new HashSet<ulong>();
         static readonly Dictionary<ulong, Update> updates = new Dictionary<ulong, Update>();
         static readonly Dictionary<ulong, Query> queries = new Dictionary<ulong, Query>();
-        static ulong lastItem = 1000, lastHandle;
+        internal static ulong lastItem = 1000, lastHandle;
 
-        static string Root => Path.Combine(Environment.GetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH") ?? Path.GetTempPath(), "SteamWorkshop");
+        static string Root => Path.Combine(UnityEngine.Application.persistentDataPath, "SteamWorkshop");
         static uint Now => (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         static bool Visible(Item item) => item.Visibility == ERemoteStoragePublishedFileVisibility.k_ERemoteStoragePublishedFileVisibilityPublic || item.Owner == SteamUser.Local.m_SteamID;
         static Item Find(PublishedFileId_t id) => items.TryGetValue(id.m_PublishedFileId, out var item) && Visible(item) ? item : null;
@@ -56,6 +56,7 @@ namespace Steamworks
             if (result != EResult.k_EResultOK)
                 throw new ArgumentException("Cannot publish: " + result);
             items[item.Id] = item;
+            SteamAPI.Save();
             return new PublishedFileId_t(item.Id);
         }
 
@@ -63,6 +64,7 @@ namespace Steamworks
         {
             var item = new Item { Id = ++lastItem, Owner = SteamUser.Local.m_SteamID, Updated = Now };
             items[item.Id] = item;
+            SteamAPI.Save();
             return SteamAPI.Answer(new CreateItemResult_t { m_eResult = EResult.k_EResultOK, m_nPublishedFileId = new PublishedFileId_t(item.Id) });
         }
 
@@ -93,6 +95,7 @@ namespace Steamworks
             var result = EResult.k_EResultFail;
             if (updates.Remove(handle.m_UGCUpdateHandle, out var update))
                 result = items.TryGetValue(update.Id, out var item) ? item.Owner == SteamUser.Local.m_SteamID ? Apply(item, update) : EResult.k_EResultFail : EResult.k_EResultFileNotFound;
+            SteamAPI.Save();
             return SteamAPI.Answer(new SubmitItemUpdateResult_t { m_eResult = result });
         }
 
@@ -188,6 +191,7 @@ namespace Steamworks
         {
             bool found = items.ContainsKey(nPublishedFileID.m_PublishedFileId);
             subscribed.Remove(nPublishedFileID.m_PublishedFileId);
+            SteamAPI.Save();
             return SteamAPI.Answer(new RemoteStorageUnsubscribePublishedFileResult_t { m_eResult = found ? EResult.k_EResultOK : EResult.k_EResultFileNotFound });
         }
 
@@ -225,6 +229,7 @@ namespace Steamworks
                 File.WriteAllBytes(path, file.Value);
             }
             installed.Add(item.Id);
+            SteamAPI.Save();
         }
 
         public static bool GetItemInstallInfo(PublishedFileId_t nPublishedFileID, out ulong punSizeOnDisk, out string pchFolder, uint cchFolderSize, out uint punTimeStamp)
