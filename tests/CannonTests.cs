@@ -31,15 +31,13 @@ public class CannonTests
         var shop = Set(shopObject.AddComponent<CannonShop>(), "requiredRupees", 5, "cannonToUnlock", CannonType.Default);
         shopObject.SetActive(true);
 
-        // Each rupee the bag passes over (the bag's overlap query plays this part).
-        for (int i = 0; i < 3; i++)
-            Inactive("Rupee").AddComponent<Rupee>().Pick(bag);
+        // Rupees lying where the bag passes are collected by it.
+        Rupees(3);
         Touch(shop, hero);
         Assert.False(CannonsManager.instance.IsCannonAvailable(CannonType.Default));
         Assert.False(cannonObject.activeSelf);
 
-        for (int i = 0; i < 2; i++)
-            Inactive("Rupee").AddComponent<Rupee>().Pick(bag);
+        Rupees(2);
         Touch(shop, hero);
         Assert.True(CannonsManager.instance.IsCannonAvailable(CannonType.Default));
         Assert.True(cannonObject.activeSelf);
@@ -52,5 +50,18 @@ public class CannonTests
         Assert.Equal(new Vector3(12, 0, 0), hero.transform.position);
         Assert.True(Progression.IsMilestoneUnlocked(MilestoneTypes.CannonUsed));
         Assert.Equal(HeroInputState.Enabled, hero.InputState);
+    }
+
+    static void Rupees(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            var rupee = Inactive("Rupee");
+            rupee.transform.position = new Vector3(0.25f, 0, 0);
+            rupee.AddComponent<BoxCollider2D>();
+            rupee.AddComponent<Rupee>();
+            rupee.SetActive(true);
+        }
+        Engine.Step();
     }
 }

@@ -73,22 +73,25 @@ public class NpcTests
         Assert.Equal("6.Ending", Current);
     }
 
-    /// <summary>E3: a hug loads the NPC's hug ending; with none, it narrates the NPC's credits text.</summary>
+    /// <summary>E3: Mr. Hugs flies the hero to the NPC ahead: its hug loads its ending; with none, it narrates the NPC's credits text.</summary>
     [Fact]
     public void HuggingAnNpcLoadsItsEndingOrNarratesItsCredits()
     {
         Boot();
-        Gameplay();
+        Gameplay().ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.MrHugs));
         var narrations = new System.Collections.Generic.List<string>();
         Events.Suscribe<E_Narrate>(null, e => narrations.Add(e.text));
         var friend = Npc("Javi");
+        friend.transform.position = new Vector3(4, 0, 0);
         friend.hugEndingType = EndingTypes.None;
         friend.creditsText = new LocalizeString { key = "narrations/credits/javi" };
-        friend.Hug();
+        Action();
+        Wait(6);
         Assert.Equal(new[] { "Javi made the music of this kingdom." }, narrations);
 
-        Npc("King").Hug();
-        Wait(0.5f);
+        Npc("King").transform.position = new Vector3(8, 0, 0);
+        Action();
+        Wait(2);
         Assert.True(Progression.IsEndingUnlocked(EndingTypes.CrushedByOwnStuff));
         Assert.Equal("6.Ending", Current);
     }

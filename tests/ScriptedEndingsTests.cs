@@ -101,8 +101,7 @@ public class ScriptedEndingsTests
             bed.timeToFallAsleep = 2;
             bed.sleepRequirement = new ItemRequirement { item = ItemTypes.Princess, carried = false };
             Engine.Step();
-            // What the hero's main action does with the activable it stands by.
-            bed.Activate(hero.gameObject, () => false);
+            Action();
         });
 
         // The sadism detector takes ten hits spaced apart; the last must be a sword's.
@@ -143,16 +142,16 @@ public class ScriptedEndingsTests
             fountain.SendMessage("OnTriggerStay2D", hero.GetComponent<Collider2D>());
         });
 
-        // Hugs (what Mr. Hugs does to the one it reaches): a minion's own ending, or the fake
-        // princess' bite.
-        Reaches(EndingTypes.KillAllFairies, hero => Component<HuggableMinion>("Minion", "hugEndingType", EndingTypes.KillAllFairies).Hug());
+        // Hugs with Mr. Hugs: a minion's own ending, or the fake princess' bite.
+        Reaches(EndingTypes.KillAllFairies, hero => Hug(hero, Component<HuggableMinion>("Minion", "hugEndingType", EndingTypes.KillAllFairies)));
         Reaches(EndingTypes.UltimateEnding, hero =>
         {
             var princess = Component<FakePrincess>("FakePrincess", EndingTypes.UltimateEnding);
             princess.gameObject.AddComponent<Animator>();
             Set(princess, "noScreamSource", princess.GetComponent<AudioSource>(), "screamSource", princess.GetComponent<AudioSource>());
             Engine.Step();
-            princess.Hug();
+            Hug(hero, princess);
+            Wait(2);
             Assert.False(hero.gameObject.activeSelf);
         });
 
@@ -231,6 +230,14 @@ public class ScriptedEndingsTests
         cannon.requirementsToFail = new ITriggerRequirement[] { new ItemRequirement { item = ItemTypes.Anvil } };
         Engine.Step();
         Touch(cannon, hero);
+    }
+
+    /// <summary>The hero, holding Mr. Hugs, hugs what stands a few units ahead.</summary>
+    static void Hug(Hero hero, Component target)
+    {
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.MrHugs));
+        target.transform.position = new Vector3(4, 0, 0);
+        Action();
     }
 
     static void Hit(SadismDetector detector)

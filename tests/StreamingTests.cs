@@ -65,19 +65,18 @@ public class StreamingTests
         new GameObject("TwitchRaffle").AddComponent<TwitchRaffleController>();
         var booth = Inactive("TelephoneCabin");
         booth.AddComponent<SpriteRenderer>();
-        var cabin = Set(booth.AddComponent<TelephoneCabin>(), "background", Child<SpriteRenderer>(booth.transform));
+        booth.AddComponent<BoxCollider2D>();
+        Set(booth.AddComponent<TelephoneCabin>(), "background", Child<SpriteRenderer>(booth.transform));
         booth.SetActive(true);
         Engine.Run(130);
         Assert.Null(TwitchChatClient.Channel);
 
-        bool leave = false;
-        cabin.Activate(hero.gameObject, () => leave);
+        Action();
         Assert.Equal("streamer", TwitchChatClient.Channel);
         Assert.False(hero.GetComponentInChildren<SpriteRenderer>().enabled);
         Say("viewer", "me!");
         Say("viewer", "me again");
-        leave = true;
-        Engine.Step();
+        Press(KeyCode.Space);
         Assert.True(hero.GetComponentInChildren<SpriteRenderer>().enabled);
         Assert.True(twitch.HasUserChating);
         Assert.Equal("viewer", Core.Get<ILocalizationParametersService>()[LocalizationParameterKeys.hero]);
