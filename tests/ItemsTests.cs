@@ -66,6 +66,23 @@ public class ItemsTests
     }
 
     [Fact]
+    public void MainActionHooksTheHeroUpToTheSurfaceAbove()
+    {
+        var hero = World();
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Hook));
+        var ledge = Inactive("Ledge");
+        ledge.transform.position = new Vector3(0, 3, 0);
+        ledge.AddComponent<BoxCollider2D>();
+        ledge.AddComponent<HookSurface>();
+        ledge.SetActive(true);
+
+        Action();
+        Wait(0.5f);
+        Assert.Equal(new Vector3(0, 2.5f, 0), hero.transform.position);
+        Assert.Equal(HeroInputState.Enabled, hero.InputState);
+    }
+
+    [Fact]
     public void PizzaDeliveredInTimeOrSpoiledWithANarration()
     {
         var hero = World();
