@@ -83,6 +83,26 @@ public class ItemsTests
     }
 
     [Fact]
+    public void BoomerangThrownInTheAirHitsWhatItTouchesAndComesBack()
+    {
+        var hero = World();
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Boomerang));
+        var boomerang = hero.GetItem(ItemTypes.Boomerang);
+        var pot = Pot();
+        pot.transform.position = new Vector3(4, 1, 0);
+
+        Press(KeyCode.Space);
+        Action();
+        Wait(0.2f);
+        Assert.True(boomerang.transform.position.x > 3);
+        Touch(boomerang, pot.transform);
+        Engine.Step();
+        Assert.False(pot.GetComponent<SpriteRenderer>().enabled);
+        Wait(0.5f);
+        Assert.Equal(Vector3.zero, boomerang.transform.localPosition);
+    }
+
+    [Fact]
     public void PizzaDeliveredInTimeOrSpoiledWithANarration()
     {
         var hero = World();
