@@ -66,6 +66,43 @@ public class ItemsTests
     }
 
     [Fact]
+    public void MainActionHooksTheHeroUpToTheSurfaceAbove()
+    {
+        var hero = World();
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Hook));
+        var ledge = Inactive("Ledge");
+        ledge.transform.position = new Vector3(0, 3, 0);
+        ledge.AddComponent<BoxCollider2D>();
+        ledge.AddComponent<HookSurface>();
+        ledge.SetActive(true);
+
+        Action();
+        Wait(0.5f);
+        Assert.Equal(new Vector3(0, 2.5f, 0), hero.transform.position);
+        Assert.Equal(HeroInputState.Enabled, hero.InputState);
+    }
+
+    [Fact]
+    public void BoomerangThrownInTheAirHitsWhatItTouchesAndComesBack()
+    {
+        var hero = World();
+        hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Boomerang));
+        var boomerang = hero.GetItem(ItemTypes.Boomerang);
+        var pot = Pot();
+        pot.transform.position = new Vector3(4, 1, 0);
+
+        Press(KeyCode.Space);
+        Action();
+        Wait(0.2f);
+        Assert.True(boomerang.transform.position.x > 3);
+        Touch(boomerang, pot.transform);
+        Engine.Step();
+        Assert.False(pot.GetComponent<SpriteRenderer>().enabled);
+        Wait(0.5f);
+        Assert.Equal(Vector3.zero, boomerang.transform.localPosition);
+    }
+
+    [Fact]
     public void PizzaDeliveredInTimeOrSpoiledWithANarration()
     {
         var hero = World();
