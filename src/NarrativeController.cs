@@ -185,7 +185,7 @@ public class NarrativeController : SerializedMonoBehaviour
         yield return new WaitForSeconds(startDelay);
         // A speed of zero or less falls back to 15.
         if (textSpeed > 0f)
-            yield return textWriter.WriteText(currentNarrationParameters.text, textSpeed);
+            yield return textWriter.WriteText(currentNarrationParameters.text);
         else
             yield return textWriter.WriteText(currentNarrationParameters.text, 15f);
         // EndOnInput waits for jump to be pressed; every other behaviour waits endDelay.

@@ -1,5 +1,6 @@
 using I2.Loc;
 using TMPro;
+using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
@@ -44,5 +45,36 @@ public class NarrationTests
         Assert.Equal("no", chosen);
         Assert.False(footer.Visible);
         Assert.Equal(0f, ((Image)Get(box, "background")).color.a);
+    }
+
+    /// <summary>G3: a narration is written faster in the slot whose text speed is higher.</summary>
+    [Fact]
+    public void NarrationIsWrittenAtTheSlotsTextSpeed()
+    {
+        Boot();
+        var slots = Atto.Core.Get<ISaveSlotService>();
+        var options = Atto.Core.Get<ISlotOptionsService>();
+        slots.CurrentSlot = 1;
+        options.SetTextSpeedScale(3f);
+        options.Save();
+        slots.CurrentSlot = 2;
+        var box = NarrationBox();
+        Gameplay(box.gameObject);
+        var launcher = Set(Inactive("Launcher").AddComponent<NarrationOptionLauncher>(),
+            "narrationText", Term("narrations/hints/castle"), "options", new NarrationInteractionData[0]);
+        var finished = Count<E_NarrationFinished>();
+        int Frames()
+        {
+            var start = Time.frameCount;
+            var done = finished() + 1;
+            launcher.TriggerOptions();
+            while (finished() < done && Time.frameCount - start < 1000)
+                Engine.Step();
+            return Time.frameCount - start;
+        }
+
+        var slow = Frames();
+        slots.CurrentSlot = 1;
+        Assert.True(Frames() < slow);
     }
 }
