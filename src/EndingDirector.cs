@@ -85,8 +85,8 @@ public class EndingDirector : SerializedMonoBehaviour
     {
         get
         {
-            // Counts every enum value. The displayed total subtracts one from this.
-            return System.Enum.GetValues(typeof(EndingTypes)).Length;
+            // Counts every enum value but Null. The displayed total subtracts one more, for None.
+            return System.Enum.GetValues(typeof(EndingTypes)).Length - 1;
         }
     }
 

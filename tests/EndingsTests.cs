@@ -72,7 +72,7 @@ public class EndingsTests
         WatchEnding(director);
 
         Assert.Equal("Taking a Break", director.gameOverText.text);
-        Assert.StartsWith("Ending 11 of ", director.endIndexText.text);
+        Assert.Equal("Ending 11 of 17", director.endIndexText.text);
         Steamworks.SteamUserStats.GetAchievement("ACH_STAY_AFK", out bool achieved);
         Assert.True(achieved);
         Assert.Equal("3.Gallery", Current);
