@@ -46,7 +46,16 @@ public static class UrlUtils
         if (download.IsFaulted)
             promise.Reject(download.Exception.GetBaseException());
         else
-            promise.Resolve(JsonConvert.DeserializeObject<T>(download.Result));
+        {
+            try
+            {
+                promise.Resolve(JsonConvert.DeserializeObject<T>(download.Result));
+            }
+            catch (JsonException e)
+            {
+                promise.Reject(e);
+            }
+        }
     }
 
     /// <summary>

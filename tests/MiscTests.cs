@@ -48,6 +48,12 @@ public class MiscTests
             Assert.False(joiner.IsInteractionAvailable);
             Wait(10);
             Assert.True(joiner.IsInteractionAvailable);
+
+            File.WriteAllText(Path.Combine(root, "discord.json"), "{ \"url\": ");
+            Exception error = null;
+            UrlUtils.GetResource<DiscordServerData>("https://discord.example/discord.json", joiner).Then(data => { }, e => error = e);
+            Engine.Step();
+            Assert.IsAssignableFrom<Newtonsoft.Json.JsonException>(error);
         }
         finally
         {
