@@ -41,7 +41,6 @@ public class LanguageSelectionController : MonoBehaviour, IFirstScreenQueuablePa
     {
         // Input is turned off before the fade so OK cannot be pressed twice while it runs.
         canvasGroup.interactable = false;
-        SetLanguage(Localization.CurrentLanguage);
 
         canvasGroup.DOFade(0f, fadeTime).OnComplete(() =>
         {

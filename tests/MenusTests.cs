@@ -103,6 +103,7 @@ public class MenusTests
         E_Narrate narration = null;
         Events.Suscribe<E_Narrate>(s.director.gameObject, e => narration = e);
         Engine.Step();
+        Click(s.languages.GetComponentInChildren<ButtonContentPusher>());
         Click(s.ok);
         Wait(1f);
         Assert.True(s.screamers.gameObject.activeSelf);
