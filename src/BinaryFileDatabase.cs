@@ -9,8 +9,7 @@ using UnityEngine;
 
 /// <summary>
 /// IDataBase over one file: a JSON object of every id and its value as JSON. The file is read once
-/// at construction and written whole on every Save and RemoveKeys, through a temporary file, so a
-/// failed write leaves the previous file in place.
+/// at construction and written whole on every Save and RemoveKeys.
 /// </summary>
 public class BinaryFileDatabase : IDataBase
 {
@@ -25,18 +24,8 @@ public class BinaryFileDatabase : IDataBase
     public BinaryFileDatabase(string path)
     {
         this.path = path;
-        if (!File.Exists(path))
-            return;
-
-        try
-        {
-            entries = JsonConvert.DeserializeObject<Dictionary<string, JToken>>(File.ReadAllText(path), ReadSettings) ?? entries;
-        }
-        catch (Exception e)
-        {
-            // An unreadable file counts as empty; the next write replaces it.
-            Debug.LogWarning($"Could not read database '{path}': {e.Message}");
-        }
+        if (File.Exists(path))
+            entries = JsonConvert.DeserializeObject<Dictionary<string, JToken>>(File.ReadAllText(path), ReadSettings);
     }
 
     /// <summary>
@@ -106,12 +95,7 @@ public class BinaryFileDatabase : IDataBase
 
     private void Write()
     {
-        var directory = Path.GetDirectoryName(path);
-        if (!string.IsNullOrEmpty(directory))
-            Directory.CreateDirectory(directory);
-
-        var temporaryPath = path + ".tmp";
-        File.WriteAllText(temporaryPath, JsonConvert.SerializeObject(entries, Formatting.Indented));
-        File.Move(temporaryPath, path, true);
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, JsonConvert.SerializeObject(entries, Formatting.Indented));
     }
 }
