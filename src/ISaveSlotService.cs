@@ -17,7 +17,6 @@ public interface ISaveSlotService
     void Save<T>(string id, T value);
     IPromise<DateTime> GetSlotSaveTime(int slot);
     void AddNotSaveableSlot(int slot);
-    void SetAllNotSaveable();
     IPromise<bool> IsSaveableSlot(int slot);
     IPromise<bool> RemoveSlot(int slot);
 }

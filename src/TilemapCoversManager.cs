@@ -11,8 +11,6 @@ public class TilemapCoversManager : MonoBehaviour
     private Renderer covers;
     private bool disabledPermanently;
 
-    public bool Visible => covers != null && covers.enabled;
-
     void Awake()
     {
         instance = this;

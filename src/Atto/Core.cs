@@ -12,7 +12,7 @@ namespace Atto
     {
         private static readonly Dictionary<Type, object> services = new Dictionary<Type, object>();
 
-        public static ILogService Log { get; set; } = new UnityLogService();
+        public static ILogService Log { get; } = new UnityLogService();
 
         /// <summary>
         /// Registering a type again replaces the earlier instance.
