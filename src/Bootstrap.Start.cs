@@ -7,8 +7,9 @@ public static partial class Bootstrap
 
     /// <summary>
     /// The composition root. Registers the services in the order their constructors fetch each
-    /// other, then opens the first scene. Every job saves through the binary file database, which
-    /// can list and remove the keys of a slot.
+    /// other, then opens the first scene. The save slots, the language and the screamer choice go
+    /// to one file in the data folder, through a database that can list and remove a slot's keys,
+    /// as deleting a save slot needs.
     /// </summary>
     [RuntimeInitializeOnLoadMethod]
     public static void Start()

@@ -34,7 +34,7 @@ namespace Atto
         }
 
         /// <summary>
-        /// Forgets every registered service (for a new start, or between tests).
+        /// Forgets every registered service, so that a new start registers its own.
         /// </summary>
         public static void Clear()
         {
