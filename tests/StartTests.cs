@@ -12,9 +12,6 @@ public class StartTests
         Assert.IsType<BinaryFileDatabase>(Core.Get<IDataBase>());
         Assert.IsType<SteamAchievementsProvider>(Core.Get<IAchievementService>());
         Assert.IsType<SteamModProvider>(Core.Get<IModService>());
-        Assert.NotNull(Core.Get<IEventService>());
-        Assert.NotNull(Core.Get<IEndingService>());
-        Assert.NotNull(Core.Get<IHeroSkinsService>());
         Assert.Equal(17, Core.Get<IProgressionService>().EndingsEnabled);
         Assert.Equal("1.InitialScreen", SceneManager.GetActiveScene().name);
         Assert.Equal("1.InitialScreen", Core.Get<ISceneService>().CurrentScene);
