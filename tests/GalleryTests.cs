@@ -153,13 +153,13 @@ public class GalleryTests
     public void B3_ProgressTextShowsTheGamePercentage()
     {
         TestGame.Boot();
-        Unlock(EndingTypes.StayAfk);
+        Unlock(Progression.GetAllEndings().Select(e => e.endingType).ToArray());
+        Progression.UnlockMilestone(MilestoneTypes.GotPrototype);
+        Progression.UnlockMilestone(MilestoneTypes.KillAllCats);
         var go = Inactive("Progress");
         var text = Set(go.AddComponent<ProgressText>(), "endingsUnlocked", Text(go.transform));
         go.SetActive(true);
-        var percentage = Progression.GameProgressionPercentaje;
-        Assert.True(percentage > 0);
-        Assert.Equal(percentage + "%", ((TextMeshProUGUI)Get(text, "endingsUnlocked")).text);
+        Assert.Equal("110%", ((TextMeshProUGUI)Get(text, "endingsUnlocked")).text);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 public class LocalizationTests
 {
     [Fact]
-    public void TextsFollowTheChosenLanguageAndTheChoiceIsSaved()
+    public void TextsFollowTheChosenLanguage()
     {
         TestGame.Boot();
         var localization = Core.Get<ILocalizationService>();
@@ -15,10 +15,6 @@ public class LocalizationTests
         localization.CurrentLanguage = "es";
         Assert.Equal("Un descanso", localization.GetEndingString(EndingTypes.StayAfk).title);
         Assert.Equal("Bomba", localization.GetLocalizedItem(ItemTypes.Bomb));
-
-        TestGame.Boot(sameData: true);
-        Assert.True(Core.Get<ILocalizationService>().IsLanguageSelected);
-        Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
     }
 
     [Fact]

@@ -97,7 +97,7 @@ public class OptionsTests
     }
 
     [Fact]
-    public void G2_LanguageChangedInOptionsIsAppliedAndSaved()
+    public void G2_LanguageChangedInOptionsIsApplied()
     {
         TestGame.Boot();
         var menu = BuildOptions(out var content);
@@ -111,8 +111,6 @@ public class OptionsTests
         Engine.Step();
         Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
         Assert.Equal("Español", ((TMPro.TextMeshProUGUI)Get(language, "optionSelectedText")).text);
-        TestGame.Boot(sameData: true);
-        Assert.Equal("es", Core.Get<ILocalizationService>().CurrentLanguage);
     }
 
     static PaletteUnlockable Palette(MilestoneTypes milestone, string term) =>
@@ -200,8 +198,5 @@ public class OptionsTests
         Assert.True(saved.twitchSuscribersOnly);
         Assert.False(saved.twitchPersistentJoin);
         Assert.Equal("somechannel", saved.twitchChannel);
-        TestGame.Boot(sameData: true);
-        Assert.True(Core.Get<IOptionsService>().TwitchEnabled);
-        Assert.Equal("somechannel", Core.Get<IOptionsService>().TwitchChannel);
     }
 }

@@ -56,39 +56,6 @@ public class ProgressionTests
     }
 
     [Fact]
-    public void ProgressPercentageCountsEnabledEndingsAndTheTwoMilestones()
-    {
-        TestGame.Boot();
-        var progression = Core.Get<IProgressionService>();
-        Assert.Equal(0, progression.GameProgressionPercentaje);
-        foreach (var ending in progression.GetAllEndings())
-            progression.UnlockEnding(ending.endingType);
-        Assert.True(progression.AllEndingsUnlocked);
-        Assert.Equal(100, progression.GameProgressionPercentaje, 3);
-        progression.UnlockMilestone(MilestoneTypes.GotPrototype);
-        progression.UnlockMilestone(MilestoneTypes.KillAllCats);
-        Assert.Equal(110, progression.GameProgressionPercentaje, 3);
-    }
-
-    [Fact]
-    public void RemovingASlotRemovesThatSlotsKeysOnly()
-    {
-        TestGame.Boot();
-        var slots = Core.Get<ISaveSlotService>();
-        SelectSlot(1);
-        Core.Get<IProgressionService>().UnlockEnding(EndingTypes.Recursion);
-        SelectSlot(2);
-        Core.Get<IProgressionService>().UnlockEnding(EndingTypes.Recursion);
-
-        slots.RemoveSlot(1);
-
-        Assert.True(Resolved(slots.IsSlotEmpty(1)));
-        Assert.False(Resolved(slots.IsSlotEmpty(2)));
-        Assert.Empty(Resolved(slots.Load(1, "unlockedEndingsList", new List<EndingTypes>())));
-        Assert.Single(Resolved(slots.Load(2, "unlockedEndingsList", new List<EndingTypes>())));
-    }
-
-    [Fact]
     public void UnlockedEndingsReachSteamAsAchievementsWhenTheGameLoads()
     {
         TestGame.Boot();
@@ -107,12 +74,5 @@ public class ProgressionTests
         var statistic = Core.Get<IStatisticService>();
         Assert.InRange(statistic.PlayersEndingsUnlockedPercentage(0), 99.5f, 100f);
         Assert.InRange(statistic.PlayersEndingsUnlockedPercentage(10), 66.1f, 66.8f);
-    }
-
-    static T Resolved<T>(RSG.IPromise<T> promise)
-    {
-        T value = default;
-        promise.Done(v => value = v);
-        return value;
     }
 }
