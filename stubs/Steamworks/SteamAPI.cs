@@ -171,10 +171,15 @@ namespace Steamworks
         /// <summary>Posts UserAchievementStored_t for each achievement set since the last store.</summary>
         public static bool StoreStats()
         {
+            bool changed = false;
             foreach (var name in achieved)
                 if (stored.Add(name))
+                {
+                    changed = true;
                     SteamAPI.Post(new UserAchievementStored_t { m_nGameID = SteamUtils.AppId, m_rgchAchievementName = name });
-            SteamAPI.Save();
+                }
+            if (changed)
+                SteamAPI.Save();
             return true;
         }
 
