@@ -97,7 +97,7 @@ public class CharacterItem_MrHugs : CharacterItem
             previousLayerMask = Hero.instance.character.layerMask;
             previousTerminalVelocity = Hero.instance.character.terminalVelocity;
             // Zeroed masks and terminal velocity let the tween carry the hero through geometry
-            // without falling. Only the final callback restores them.
+            // without falling. Only the final callback restores them, and the pause with them.
             Hero.instance.character.geometryLayerMask = 0;
             Hero.instance.character.passthroughLayerMask = 0;
             Hero.instance.character.layerMask = 0;
@@ -157,6 +157,7 @@ public class CharacterItem_MrHugs : CharacterItem
                 Hero.instance.character.geometryLayerMask = previousGeometryLayers;
                 Hero.instance.character.layerMask = previousLayerMask;
                 Hero.instance.character.terminalVelocity = previousTerminalVelocity;
+                GameplayDirector.instance.PauseDisabled = false;
             });
 
         }

@@ -73,7 +73,7 @@ public class NpcTests
         Assert.Equal("6.Ending", Current);
     }
 
-    /// <summary>E3: Mr. Hugs flies the hero to the NPC ahead: its hug loads its ending; with none, it narrates the NPC's credits text.</summary>
+    /// <summary>E3: Mr. Hugs flies the hero to the NPC ahead: its hug loads its ending; with none, it narrates the NPC's credits text and the pause comes back when the hug ends.</summary>
     [Fact]
     public void HuggingAnNpcLoadsItsEndingOrNarratesItsCredits()
     {
@@ -88,6 +88,7 @@ public class NpcTests
         Action();
         Wait(6);
         Assert.Equal(new[] { "Javi made the music of this kingdom." }, narrations);
+        Assert.False(GameplayDirector.instance.PauseDisabled);
 
         Npc("King").transform.position = new Vector3(8, 0, 0);
         Action();
