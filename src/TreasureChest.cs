@@ -153,7 +153,7 @@ public class TreasureChest : MonoBehaviour, IInteractable
                                     var item  = clone.GetComponent<TreasureItem>();
                                     hero.InputState = HeroInputState.Enabled;
                                     onChestOpen.Invoke();
-                                    GameplayDirector.instance.PauseDisabled = true;
+                                    GameplayDirector.instance.PauseDisabled = false;
                                 });
                     });
                 }
@@ -163,6 +163,7 @@ public class TreasureChest : MonoBehaviour, IInteractable
                     // offered again so the hero can retry.
                     collider.enabled    = true;
                     Hero.instance.Interactable = this;
+                    GameplayDirector.instance.PauseDisabled = false;
                 }
             });
         }

@@ -26,10 +26,18 @@ public class ItemsTests
         chestObject.SetActive(true);
         Engine.Step();
 
+        // A walk that times out gives the pause back and offers the chest again.
+        chest.heroWalkingTimeout = 0.05f;
         Touch(chest, hero);
+        Action();
+        Wait(0.5f);
+        Assert.False(GameplayDirector.instance.PauseDisabled);
+        Assert.Same(chest, hero.Interactable);
+        chest.heroWalkingTimeout = 3;
         Action();
         Wait(2);
         Assert.True(chest.isOpen);
+        Assert.False(GameplayDirector.instance.PauseDisabled);
         var treasure = Object.FindObjectOfType<TreasureItem>();
         Touch(treasure, hero);
         Wait(1.5f);
