@@ -1022,10 +1022,10 @@ public class Hero : MonoBehaviour
     void OnKilled(object sender, DamageInfoEventArgs args)
     {
         var attacker = args.DamageInfo.DamageCauser;
-        var launcher = ((Component)attacker).GetComponent<EndLauncher>();
+        var launcher = attacker != null ? ((Component)attacker).GetComponent<EndLauncher>() : null;
         // A killer with no EndLauncher of exact type Enemy uses the minion ending. Other killers
-        // without a launcher start no ending here.
-        if (launcher == null && (attacker.GetType() == typeof(Enemy)))
+        // without a launcher, and damage with no killer, start no ending here.
+        if (launcher == null && (attacker?.GetType() == typeof(Enemy)))
         {
             InputState = HeroInputState.Blocked;
             KilledByMinionLauncher.LaunchEnding();

@@ -13,6 +13,15 @@ public class ScriptedEndingsTests
         Reaches(EndingTypes.WrongLever, hero => Lever(Spikes(new Vector3(3, 0, 0))));
         Reaches(EndingTypes.WrongLever2, hero => Lever(Spikes(new Vector3(-3, 0, 0))));
 
+        // A hazard that names no killer takes the hero's health without ending the run.
+        Reaches(EndingTypes.None, hero =>
+        {
+            var log = Log();
+            Touch(Component<PlatformerPro.EnemyHitBox>("Hazard", "damageAmount", 3), hero);
+            Assert.Equal(0, hero.GetComponent<PlatformerPro.CharacterHealth>().CurrentHealth);
+            Assert.DoesNotContain(log, l => l.Contains("Exception"));
+        });
+
         // Lava kills, unless a trinket carries the hero to the respawn point.
         Reaches(EndingTypes.FallIntoLava, hero => Touch(Component<LavaArea>("Lava"), hero));
         Reaches(EndingTypes.None, hero =>
