@@ -11,6 +11,7 @@ public class EndTrigger : TriggerArea
     bool isFallEnding; //is different, the hero cannot have chicken item to trigger the ending, he jumps in this ending
 
     EndLauncher launcher;
+    bool launched;
 
     private void Awake()
     {
@@ -48,16 +49,17 @@ public class EndTrigger : TriggerArea
     }
 
     /// <summary>
-    /// Stay launches for any collider and skips the chicken check, so the ending still fires on
-    /// later stay frames.
+    /// Stay makes the same hero and chicken checks as enter, and launches the ending only once.
     /// </summary>
     protected override void OnTriggerStayAction(Collider2D collider)
     {
-        RunTrigger();
+        if (!launched)
+            OnTriggerEnterAction(collider);
     }
 
     private void RunTrigger()
     {
+        launched = true;
         launcher.LaunchEnding();
     }
 }

@@ -22,6 +22,23 @@ public class ScriptedEndingsTests
             Assert.DoesNotContain(log, l => l.Contains("Exception"));
         });
 
+        // A fall that waits for the hero to stay in it: no other body sets it off, nor the hero
+        // carrying the chicken, and it launches once.
+        Reaches(EndingTypes.FallIntoLava, hero =>
+        {
+            var log = Log();
+            var fall = Component<EndTrigger>("Fall", EndingTypes.FallIntoLava, "isFallEnding", true, "triggerType", TriggerType.Stay);
+            Touch(fall, Pot().transform, "OnTriggerStay2D");
+            hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Chicken));
+            Touch(fall, hero, "OnTriggerStay2D");
+            Wait(1);
+            Assert.Equal(0, Progression.UnlockedEndingsCount);
+            hero.RemoveTreasure(ItemTypes.Chicken);
+            Touch(fall, hero, "OnTriggerStay2D");
+            Touch(fall, hero, "OnTriggerStay2D");
+            Assert.Single(log, l => l.StartsWith("Ending triggered"));
+        });
+
         // Lava kills, unless a trinket carries the hero to the respawn point.
         Reaches(EndingTypes.FallIntoLava, hero => Touch(Component<LavaArea>("Lava"), hero));
         Reaches(EndingTypes.None, hero =>
