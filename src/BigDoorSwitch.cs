@@ -89,8 +89,9 @@ public class BigDoorSwitch : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        // Once the door is latched open, stepping off no longer closes it.
-        if (hero != null && !holdTheDoor)
+        // Only the hero stepping off releases the door. Once the door is latched open, stepping
+        // off no longer closes it.
+        if (hero != null && !holdTheDoor && collision.gameObject == hero.gameObject)
         {
             hero.transform.parent = null;
             hero = null;

@@ -87,6 +87,10 @@ public class ScriptedEndingsTests
             door.OnDoorClose = new UnityEngine.Events.UnityEvent();
             gate.SetActive(true);
             Engine.Step();
+            // The hero rides the switch while other bodies come and go.
+            Touch(door, hero, "OnTriggerStay2D");
+            Leave(door, Pot().transform);
+            Assert.Same(gate.transform, hero.transform.parent);
             gate.SendMessage("Activate_");
         });
 
