@@ -49,6 +49,7 @@ public class CharacterItem_MrHugs : CharacterItem
         // Spawn heart
         Instantiate(hearthParticle, transform.position + Vector3.up * 0.5f, Quaternion.identity);
         IHuggable target = null;
+        Collider2D targetCollider = null;
 
         // Find hug target
         foreach (var col in collisions) {
@@ -71,6 +72,7 @@ public class CharacterItem_MrHugs : CharacterItem
                         // The chosen collider stays disabled until the end callback of the
                         // sequence.
                         col.enabled = false;
+                        targetCollider = col;
                         target = hugTarget;
                         break;
                     }
@@ -146,7 +148,7 @@ public class CharacterItem_MrHugs : CharacterItem
             });
             seq.InsertCallback(actionDuration, () =>
             {
-                var col = target.hugTarget.GetComponent<Collider2D>();
+                var col = targetCollider;
                 if (col != null)
                 {
                     col.enabled = true;

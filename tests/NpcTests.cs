@@ -73,7 +73,7 @@ public class NpcTests
         Assert.Equal("6.Ending", Current);
     }
 
-    /// <summary>E3: Mr. Hugs flies the hero to the NPC ahead: its hug loads its ending; with none, it narrates the NPC's credits text and the pause comes back when the hug ends.</summary>
+    /// <summary>E3: Mr. Hugs flies the hero to the NPC ahead: its hug loads its ending; with none, it narrates the NPC's credits text, and the pause and the collider the hug found come back when it ends.</summary>
     [Fact]
     public void HuggingAnNpcLoadsItsEndingOrNarratesItsCredits()
     {
@@ -85,10 +85,15 @@ public class NpcTests
         friend.transform.position = new Vector3(4, 0, 0);
         friend.hugEndingType = EndingTypes.None;
         friend.creditsText = new LocalizeString { key = "narrations/credits/javi" };
+        // Javi's collider sits on his body, a child.
+        Object.Destroy(friend.GetComponent<BoxCollider2D>());
+        var body = Child<BoxCollider2D>(friend.transform, "Body");
+        Engine.Step();
         Action();
         Wait(6);
         Assert.Equal(new[] { "Javi made the music of this kingdom." }, narrations);
         Assert.False(GameplayDirector.instance.PauseDisabled);
+        Assert.True(body.enabled);
 
         Npc("King").transform.position = new Vector3(8, 0, 0);
         Action();
