@@ -82,7 +82,7 @@ public class DarkestMinion : SerializedMonoBehaviour
 
             for (int i = 0; i < attackStates.Length; i++)
             {
-                DrawGizmo(attackStates[i].state);
+                DrawGizmo(attackStates[i]?.state);
             }
         }
         
@@ -308,7 +308,7 @@ public class DarkestMinion : SerializedMonoBehaviour
     /// <summary>
     /// Starts at a random index and walks forward with wrap-around until an active attack is found
     /// or every slot is visited. With 3 slots and start 2 the order is 2, 0, 1. If none is active
-    /// it returns Relax; an empty array throws on the first index.
+    /// (a null slot counts as inactive) it returns Relax; an empty array throws on the first index.
     /// </summary>
     private DarkestMinionStates GetAvailableAttackState()
     {
@@ -319,7 +319,7 @@ public class DarkestMinion : SerializedMonoBehaviour
         do
         {
             AttackStateElement current = attackStates[index];
-            if (current.active)
+            if (current != null && current.active)
             {
                 newState  = current.state.GetState();
             }

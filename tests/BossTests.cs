@@ -16,13 +16,13 @@ public class BossTests
         return point;
     }
 
-    /// <summary>An array of a private nested type, each element with one field set.</summary>
+    /// <summary>An array of a private nested type, each element with one field set (a null value leaves the element null).</summary>
     static Array Nested(Type owner, string typeName, string field, params object[] values)
     {
         var type = owner.GetNestedType(typeName, BindingFlags.NonPublic);
         var array = Array.CreateInstance(type, values.Length);
         for (int i = 0; i < values.Length; i++)
-            array.SetValue(Set(Activator.CreateInstance(type, true), field, values[i]), i);
+            array.SetValue(values[i] == null ? null : Set(Activator.CreateInstance(type, true), field, values[i]), i);
         return array;
     }
 
@@ -91,7 +91,7 @@ public class BossTests
                 Set(Set(new Die_DarkestMinionState(), damaged), "state", DarkestMinionStates.Died, "restoreTimeTweenTime", 1f, "soundDelay", 0.5f),
             },
             "attackStates", Nested(typeof(DarkestMinion), "AttackStateElement", "state",
-                Set(new Dash_Attack_DarkestMinionState(), "state", DarkestMinionStates.Dash, "shakePreset", shake, "timeToReachPoint", 0.5f), jump, earthquake),
+                Set(new Dash_Attack_DarkestMinionState(), "state", DarkestMinionStates.Dash, "shakePreset", shake, "timeToReachPoint", 0.5f), jump, earthquake, null),
             "animations", animations, "leftWaypoint", left, "rightWaypoint", right, "middleWaypoint", middle,
             "hurtBox", Child<BoxCollider2D>(go.transform, "HurtBox"), "jumpHazard", hazards[0], "dashHazard", hazards[1],
             "health", health.GetComponent<HealthDisplay>());
@@ -99,9 +99,9 @@ public class BossTests
     }
 
     /// <summary>
-    /// F1: the minion transforms, cycles from Relax through its attacks (each shaking the camera),
-    /// hurts the hero on contact at most every 0.5 s, takes one point per hit with a window of
-    /// invulnerability, and dies into its explosion cinematic.
+    /// F1: the minion transforms, cycles from Relax through its attacks (each shaking the camera;
+    /// an empty slot is passed over), hurts the hero on contact at most every 0.5 s, takes one
+    /// point per hit with a window of invulnerability, and dies into its explosion cinematic.
     /// </summary>
     [Fact]
     public void DarkestMinionFightRunsFromTransformationToDeath()
@@ -129,11 +129,13 @@ public class BossTests
         Assert.Equal(DarkestMinionStates.Relax, State(boss));
 
         var visited = new HashSet<DarkestMinionStates>();
+        var log = Log();
         for (int i = 0; i < 60 * 20; i++)
         {
             Engine.Step();
             visited.Add(State(boss));
         }
+        Assert.DoesNotContain(log, l => l.Contains("Exception"));
         Assert.Subset(visited, new HashSet<DarkestMinionStates> { DarkestMinionStates.Relax, DarkestMinionStates.Dash, DarkestMinionStates.Jump, DarkestMinionStates.EarthQuake });
         Assert.True(shakes() > 4);
 
