@@ -63,15 +63,18 @@ public class CorpseSpawner : MonoBehaviour
         if (!hasSpawned)
         {
             hasSpawned = true;
-            // A super hero bursts five blood effects and removes the object, with no corpse or
-            // massacre count.
+            // A super hero bursts five blood effects, when one is set, and removes the object, with
+            // no corpse or massacre count.
             if (Hero.instance.isSuperLonk)
             {
-                Instantiate(bloodParticles, transform.position, transform.rotation);
-                Instantiate(bloodParticles, transform.position, transform.rotation);
-                Instantiate(bloodParticles, transform.position, transform.rotation);
-                Instantiate(bloodParticles, transform.position, transform.rotation);
-                Instantiate(bloodParticles, transform.position, transform.rotation);
+                if (bloodParticles != null)
+                {
+                    Instantiate(bloodParticles, transform.position, transform.rotation);
+                    Instantiate(bloodParticles, transform.position, transform.rotation);
+                    Instantiate(bloodParticles, transform.position, transform.rotation);
+                    Instantiate(bloodParticles, transform.position, transform.rotation);
+                    Instantiate(bloodParticles, transform.position, transform.rotation);
+                }
                 Destroy(gameObject);
                 return;
             }

@@ -31,6 +31,13 @@ public class HeroFormsTests
         Assert.Equal(HeroInputState.Enabled, hero.InputState);
         Assert.Same(hero.manualInput, hero.inputManipulator.Input);
 
+        // A minion the super hero kills bursts away, also with no blood effect set.
+        var minion = Inactive("Minion").AddComponent<CorpseSpawner>();
+        minion.gameObject.SetActive(true);
+        minion.SendMessage("OnDamage", new Damage { item = ItemTypes.Sword, source = hero.transform, amount = 1 });
+        Engine.Step();
+        Assert.True(minion == null);
+
         GameplayDirector.LoadEnding(EndingTypes.FallIntoLava, 0);
         Wait(1);
         Assert.False(Unlocked(EndingTypes.FallIntoLava));
