@@ -161,7 +161,9 @@ public abstract class Launchable : MonoBehaviour {
 
         // This replaces any OnComplete already set on the shared sequence.
         sequence.OnComplete(() => {
-            dummy.SetActive(false);
+            // An object that is its own dummy stays shown.
+            if (dummy != gameObject)
+                dummy.SetActive(false);
             ShowReal();
         });
     }

@@ -50,6 +50,17 @@ public class CannonTests
         Assert.Equal(new Vector3(12, 0, 0), hero.transform.position);
         Assert.True(Progression.IsMilestoneUnlocked(MilestoneTypes.CannonUsed));
         Assert.Equal(HeroInputState.Enabled, hero.InputState);
+
+        // An item with no dummy of its own is fired in the hero's stead and lands shown.
+        var nuke = Prefab<CharacterItem>(ItemTypes.Nuke);
+        nuke.gameObject.AddComponent<SpriteRenderer>();
+        nuke.gameObject.AddComponent<CannonballLaunchable>();
+        cannon.itemsToLaunch = new[] { ItemTypes.Nuke };
+        hero.ActivateSkill(nuke);
+        Engine.Step();
+        Touch(cannon, hero);
+        Wait(5);
+        Assert.True(hero.GetItem(ItemTypes.Nuke).gameObject.activeSelf);
     }
 
     static void Rupees(int count)
