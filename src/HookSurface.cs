@@ -20,9 +20,8 @@ public class HookSurface : MonoBehaviour
     private void Awake()
     {
         var platform = GetComponent<Platform>();
-        // The platform toggling happens only when disableWhileMoving is false, and it turns the
-        // surface off during movement.
-        if(platform != null && disableWhileMoving == false)
+        // With disableWhileMoving set, the platform turns the surface off during movement.
+        if(platform != null && disableWhileMoving)
         {
             platform.onMoveStart += () => { active = false; };
             platform.onMoveEnd += () => { active = true; };

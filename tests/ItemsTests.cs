@@ -81,9 +81,19 @@ public class ItemsTests
         var ledge = Inactive("Ledge");
         ledge.transform.position = new Vector3(0, 3, 0);
         ledge.AddComponent<BoxCollider2D>();
-        ledge.AddComponent<HookSurface>();
+        var platform = ledge.AddComponent<Platform>();
+        platform.targetPosition = ledge.transform.position;
+        platform.targetScale = Vector3.one;
+        ledge.AddComponent<HookSurface>().disableWhileMoving = true;
         ledge.SetActive(true);
 
+        // While its platform moves, the ledge takes no hook.
+        platform.Activate();
+        Action();
+        Wait(0.5f);
+        Assert.Equal(Vector3.zero, hero.transform.position);
+
+        Wait(3);
         Action();
         Wait(0.5f);
         Assert.Equal(new Vector3(0, 2.5f, 0), hero.transform.position);
