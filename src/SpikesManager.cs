@@ -37,6 +37,7 @@ public class SpikesManager : MonoBehaviour
     void ActivateSpikesBody()
     {
         ActivateBody(leftSpike);
+        ActivateBody(rightSpike);
     }
 
     void ActivateBody(GameObject rightSpikes)

@@ -9,8 +9,13 @@ public class ScriptedEndingsTests
     [Fact]
     public void WorldObjectsEndTheRunByTheirRules()
     {
-        // The wrong lever crushes the hero from the side it stands on.
-        Reaches(EndingTypes.WrongLever, hero => Lever(Spikes(new Vector3(3, 0, 0))));
+        // The wrong lever shows both spikes and crushes the hero from the side it stands on.
+        Reaches(EndingTypes.WrongLever, hero =>
+        {
+            var spikes = Spikes(new Vector3(3, 0, 0));
+            Lever(spikes);
+            Assert.True(spikes.rightSpike.transform.GetChild(0).gameObject.activeSelf);
+        });
         Reaches(EndingTypes.WrongLever2, hero => Lever(Spikes(new Vector3(-3, 0, 0))));
 
         // A hazard that names no killer takes the hero's health without ending the run.
@@ -234,6 +239,7 @@ public class ScriptedEndingsTests
         spikes.leftSpike = Child<Transform>(spikes.transform, "Left").gameObject;
         Child<Transform>(spikes.leftSpike.transform, "Spike").gameObject.SetActive(false);
         spikes.rightSpike = Child<Transform>(spikes.transform, "Right").gameObject;
+        Child<Transform>(spikes.rightSpike.transform, "Spike").gameObject.SetActive(false);
         return spikes;
     }
 
