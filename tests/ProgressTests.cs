@@ -72,6 +72,14 @@ public class ProgressTests
         Engine.Step();
         Assert.Equal("3.Gallery", Current);
         Assert.True(banner.activeSelf);
+
+        // Once destroyed, the banner no longer answers scene changes.
+        Object.Destroy(banner);
+        Engine.Step();
+        var log = Log();
+        Atto.Core.Get<ISceneService>().GoToTitle();
+        Engine.Step();
+        Assert.DoesNotContain(log, l => l.Contains("Exception"));
     }
 
     /// <summary>

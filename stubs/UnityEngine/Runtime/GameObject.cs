@@ -39,6 +39,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (m_ActiveSelf == value) return;
             var was = activeInHierarchy;
             m_ActiveSelf = value;
@@ -142,5 +143,11 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
+    }
+
+    /// <summary>Thrown, as in Unity, on use of an object that was destroyed.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 }
