@@ -16,8 +16,8 @@ public class HeroJail : MonoBehaviour
     public SkinDataInfo skin;
     public SkinDataInfo Skin
     {
-        private get;
-        set;
+        private get => skin;
+        set => skin = value;
     }
 
     public float openTimeout = 8f;
