@@ -6,9 +6,9 @@ public class AlterWithMilestone : MonoBehaviour {
     [SerializeField] bool preventMilestoneEvent;
 
     void Start() {
-        // Listens for the milestone only while the object is still inactive. Subscribing is
-        // skipped if the object is already shown or if events are turned off.
-        if (enabled && !Alter()&& !preventMilestoneEvent) {
+        // Listens for the milestone only while it is still locked (shown for HideIfTrue, hidden
+        // otherwise). Subscribing is skipped if events are turned off.
+        if (enabled && Alter() == (alterationType == ProgressAlterationType.HideIfTrue) && !preventMilestoneEvent) {
             Core.Get<IEventService>().Suscribe<E_MilestoneAchieved>(gameObject, OnMilestoneAchieved);
         }
     }
