@@ -18,7 +18,7 @@ public class BreakableBlock : MonoBehaviour, IBreakable
     public float torqueAmount = 200;
     public float timeToDestroy = 3;
 
-    bool breaksOnTouch;
+    public bool breaksOnTouch;
     private BoxCollider2D boxCollider2d;
     private SpriteRenderer spriteRenderer;
     public AudioSource audioSource;
