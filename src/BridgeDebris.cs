@@ -11,7 +11,7 @@ public class BridgeDebris : MonoBehaviour
         // to 2 seconds before it is destroyed.
         float randomMaxY = Random.Range(1.0f, 2.0f);
         float randomMinX = Random.Range(0.5f, 2.0f);
-        seq.Insert(0.0f, transform.DOMoveX(transform.position.x + Random.Range(-5.0f, 5.0f), randomMinX * 2.5f).SetEase(Ease.Linear));
+        seq.Insert(0.0f, transform.DOMoveX(transform.position.x + Random.Range(-2.0f, 2.0f), randomMinX).SetEase(Ease.Linear));
         seq.Insert(0.0f, transform.DORotate(Vector3.forward * Random.Range(-90.0f, 90.0f), randomMinX).SetEase(Ease.OutQuad));
         seq.Insert(0.0f, transform.DOMoveY(transform.position.y + randomMaxY, randomMinX * 0.5f).SetEase(Ease.OutQuad));
         // The fall starts at the apex time and drops twice the rise, so the piece ends below where
