@@ -14,7 +14,7 @@ public class HintArea : TriggerArea
     [SerializeField]
     private LocalizedString text;
 
-    private Chronometer chronometer;
+    private Chronometer chronometer = new Chronometer(false, false);
 
     private void Awake()
     {
@@ -25,9 +25,10 @@ public class HintArea : TriggerArea
 
     private void Start()
     {
-        // The first argument is passed as false and the second starts it only when OnStart is
-        // chosen; other modes wait for StartCounting.
-        chronometer = new Chronometer(false, startCountingAt == HintAreaStartingAt.OnStart);
+        // Starts it only when OnStart is chosen; other modes wait for StartCounting, which may
+        // already have run.
+        if (startCountingAt == HintAreaStartingAt.OnStart)
+            chronometer.Start();
     }
 
     private void Update()
@@ -43,9 +44,9 @@ public class HintArea : TriggerArea
     private void OnCinematicEnded(E_InitialCinematicEnded e) => StartCounting();
 
     /// <summary>
-    /// Null-safe because the cinematic event can arrive before Start builds the chronometer.
+    /// The chronometer exists from construction, so the cinematic event can start it before Start.
     /// </summary>
-    public void StartCounting() => chronometer?.Start();
+    public void StartCounting() => chronometer.Start();
 
     protected override void OnTriggerEnterAction(Collider2D collider) => gameObject.SetActive(false);
 
