@@ -98,7 +98,7 @@ public class Jump_Attack_DarkestMinionState : Attack_DarkestMinionState
 
                             if (pos != null)
                             { 
-                                Gizmos.DrawWireSphere(new Vector2(Mathf.Lerp(pos.position.x, pos.position.x, maxHeightPoint), pos.position.y + height), 0.1f);
+                                Gizmos.DrawWireSphere(new Vector2(Mathf.Lerp(pos.position.x, item.path[i + 1].position.x, maxHeightPoint), pos.position.y + height), 0.1f);
                             }
                         }
                     }
