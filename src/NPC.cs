@@ -159,7 +159,7 @@ public class NPC : MonoBehaviour, IHuggable
     {
         // Leaves the weapon stuck in the body: it is parented to the NPC, nudged toward its
         // centre, and drawn 5 sorting orders behind it.
-        if (item.ItemType != ItemTypes.SuperSword)
+        if (item != null && item.ItemType != ItemTypes.SuperSword)
         {
             item.PreventWithdraw(true);
             item.transform.SetParent(transform);
