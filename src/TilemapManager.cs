@@ -44,8 +44,8 @@ public class TilemapManager : MonoBehaviour
 
     public static List<Vector3Int> GetCurrentRemovedTiles()
     {
-        // Returns a copy, so callers cannot change the internal list.
-        return new List<Vector3Int>(instance?.removedTiles);
+        // Returns a copy, so callers cannot change the internal list; empty with no manager.
+        return instance != null ? new List<Vector3Int>(instance.removedTiles) : new List<Vector3Int>();
     }
 
     public static void EnableCovers(bool enabled = true, bool show = true)
