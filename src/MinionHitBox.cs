@@ -117,9 +117,12 @@ public class MinionHitBox : EnemyHitBox
 
         enemy.gameObject.SetActive(false);
 
-        // The coroutine is hosted on a component added to the attacker, because this hitbox's
-        // enemy object is inactive and could not run it.
-        attacker.gameObject.AddComponent<DummyMonoBehaviour>().StartCoroutine(WaitForLanding(bouncer));
+        // The coroutine is hosted on a component added to the attacker once and reused, because
+        // this hitbox's enemy object is inactive and could not run it.
+        var host = attacker.GetComponent<DummyMonoBehaviour>();
+        if (host == null)
+            host = attacker.gameObject.AddComponent<DummyMonoBehaviour>();
+        host.StartCoroutine(WaitForLanding(bouncer));
     }
 
     IEnumerator WaitForLanding(Rigidbody2D bouncer)
