@@ -37,7 +37,7 @@ public class Boulder : MonoBehaviour
             });
 
             brother.transform.DOScale(0, duration).SetEase(Ease.InBack);
-            brother.transform.DORotate(Vector3.forward * Random.value * 2 * Mathf.PI, duration);
+            brother.transform.DORotate(Vector3.forward * Random.value * 360, duration);
         }
 
         if (endingOnExplode != EndingTypes.None)
