@@ -86,7 +86,7 @@ public class DynamicGrass : MonoBehaviour
         PushBush();
     }
 
-    private void OnTriggerExit(Collider other)
+    private void OnTriggerExit2D(Collider2D other)
     {
         PushBush();
     }
