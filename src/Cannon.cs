@@ -101,6 +101,7 @@ public class Cannon : SerializedMonoBehaviour
         sequence.AppendCallback(delegate ()
         {
             fired = false;
+            heroLaunched = false;
         });
     }
 
