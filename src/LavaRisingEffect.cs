@@ -13,6 +13,8 @@ public class LavaRisingEffect : TriggerArea
     [SerializeField, Range(0, 1.5f)] private float onCameraProportionPositionY;
     [SerializeField] private float timeAfterExitDeactivation;
 
+    private Sequence stopParticles;
+
     protected override void OnTriggerEnterAction(Collider2D collider)
     {
         Camera camera = ProCamera2D.Instance.GameCamera;
@@ -22,6 +24,8 @@ public class LavaRisingEffect : TriggerArea
         Vector2 cameraPosition = camera.ScreenToWorldPoint(new Vector2(Mathf.LerpUnclamped(0, camera.pixelWidth, onCameraProportionPositionX), Mathf.LerpUnclamped(0, camera.pixelHeight, onCameraProportionPositionY)));
         // Parented to the camera so it follows the view.
         lava.SetParent(camera.transform);
+        // Coming back in before the delayed stop cancels it.
+        stopParticles.Kill();
         particles.Play();
         lava.position = cameraPosition;
     }
@@ -30,6 +34,6 @@ public class LavaRisingEffect : TriggerArea
     {
         lava.SetParent(null);
         // Particles keep running for timeAfterExitDeactivation seconds after exit.
-        DOTween.Sequence().InsertCallback(timeAfterExitDeactivation, particles.Stop);
+        stopParticles = DOTween.Sequence().InsertCallback(timeAfterExitDeactivation, particles.Stop);
     }
 }
