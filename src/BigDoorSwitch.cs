@@ -62,10 +62,12 @@ public class BigDoorSwitch : MonoBehaviour
     {
         // OnTriggerStay2D runs on every physics step, and PushDoor's guard keeps this from
         // restarting the tween.
-        hero = collision.gameObject.GetComponent<Hero>();
+        var stayingHero = collision.gameObject.GetComponent<Hero>();
 
-        if (hero != null)
+        // Only the hero's own stay sets the hero riding the switch; other bodies leave it as is.
+        if (stayingHero != null)
         {
+            hero = stayingHero;
             // Parenting makes the hero ride the switch as it sinks.
             hero.transform.parent = transform;
 

@@ -92,10 +92,14 @@ public class ScriptedEndingsTests
             door.OnDoorClose = new UnityEngine.Events.UnityEvent();
             gate.SetActive(true);
             Engine.Step();
-            // The hero rides the switch while other bodies come and go.
+            // The hero rides the switch while other bodies come and go, until stepping off.
             Touch(door, hero, "OnTriggerStay2D");
-            Leave(door, Pot().transform);
+            var pot = Pot().transform;
+            Touch(door, pot, "OnTriggerStay2D");
+            Leave(door, pot);
             Assert.Same(gate.transform, hero.transform.parent);
+            Leave(door, hero);
+            Assert.Null(hero.transform.parent);
             gate.SendMessage("Activate_");
         });
 
