@@ -62,10 +62,12 @@ public class BigDoorSwitch : MonoBehaviour
     {
         // OnTriggerStay2D runs on every physics step, and PushDoor's guard keeps this from
         // restarting the tween.
-        hero = collision.gameObject.GetComponent<Hero>();
+        var stayingHero = collision.gameObject.GetComponent<Hero>();
 
-        if (hero != null)
+        // Only the hero's own stay sets the hero riding the switch; other bodies leave it as is.
+        if (stayingHero != null)
         {
+            hero = stayingHero;
             // Parenting makes the hero ride the switch as it sinks.
             hero.transform.parent = transform;
 
@@ -89,8 +91,9 @@ public class BigDoorSwitch : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        // Once the door is latched open, stepping off no longer closes it.
-        if (hero != null && !holdTheDoor)
+        // Only the hero stepping off releases the door. Once the door is latched open, stepping
+        // off no longer closes it.
+        if (hero != null && !holdTheDoor && collision.gameObject == hero.gameObject)
         {
             hero.transform.parent = null;
             hero = null;

@@ -49,6 +49,7 @@ public class CharacterItem_MrHugs : CharacterItem
         // Spawn heart
         Instantiate(hearthParticle, transform.position + Vector3.up * 0.5f, Quaternion.identity);
         IHuggable target = null;
+        Collider2D targetCollider = null;
 
         // Find hug target
         foreach (var col in collisions) {
@@ -71,6 +72,7 @@ public class CharacterItem_MrHugs : CharacterItem
                         // The chosen collider stays disabled until the end callback of the
                         // sequence.
                         col.enabled = false;
+                        targetCollider = col;
                         target = hugTarget;
                         break;
                     }
@@ -97,7 +99,7 @@ public class CharacterItem_MrHugs : CharacterItem
             previousLayerMask = Hero.instance.character.layerMask;
             previousTerminalVelocity = Hero.instance.character.terminalVelocity;
             // Zeroed masks and terminal velocity let the tween carry the hero through geometry
-            // without falling. Only the final callback restores them.
+            // without falling. Only the final callback restores them, and the pause with them.
             Hero.instance.character.geometryLayerMask = 0;
             Hero.instance.character.passthroughLayerMask = 0;
             Hero.instance.character.layerMask = 0;
@@ -146,7 +148,7 @@ public class CharacterItem_MrHugs : CharacterItem
             });
             seq.InsertCallback(actionDuration, () =>
             {
-                var col = target.hugTarget.GetComponent<Collider2D>();
+                var col = targetCollider;
                 if (col != null)
                 {
                     col.enabled = true;
@@ -157,6 +159,7 @@ public class CharacterItem_MrHugs : CharacterItem
                 Hero.instance.character.geometryLayerMask = previousGeometryLayers;
                 Hero.instance.character.layerMask = previousLayerMask;
                 Hero.instance.character.terminalVelocity = previousTerminalVelocity;
+                GameplayDirector.instance.PauseDisabled = false;
             });
 
         }

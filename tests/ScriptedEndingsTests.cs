@@ -9,9 +9,40 @@ public class ScriptedEndingsTests
     [Fact]
     public void WorldObjectsEndTheRunByTheirRules()
     {
-        // The wrong lever crushes the hero from the side it stands on.
-        Reaches(EndingTypes.WrongLever, hero => Lever(Spikes(new Vector3(3, 0, 0))));
+        // The wrong lever shows both spikes and crushes the hero from the side it stands on.
+        Reaches(EndingTypes.WrongLever, hero =>
+        {
+            var spikes = Spikes(new Vector3(3, 0, 0));
+            Lever(spikes);
+            Assert.True(spikes.rightSpike.transform.GetChild(0).gameObject.activeSelf);
+        });
         Reaches(EndingTypes.WrongLever2, hero => Lever(Spikes(new Vector3(-3, 0, 0))));
+
+        // A hazard that names no killer takes the hero's health without ending the run.
+        Reaches(EndingTypes.None, hero =>
+        {
+            var log = Log();
+            Touch(Component<PlatformerPro.EnemyHitBox>("Hazard", "damageAmount", 3), hero);
+            Assert.Equal(0, hero.GetComponent<PlatformerPro.CharacterHealth>().CurrentHealth);
+            Assert.DoesNotContain(log, l => l.Contains("Exception"));
+        });
+
+        // A fall that waits for the hero to stay in it: no other body sets it off, nor the hero
+        // carrying the chicken, and it launches once.
+        Reaches(EndingTypes.FallIntoLava, hero =>
+        {
+            var log = Log();
+            var fall = Component<EndTrigger>("Fall", EndingTypes.FallIntoLava, "isFallEnding", true, "triggerType", TriggerType.Stay);
+            Touch(fall, Pot().transform, "OnTriggerStay2D");
+            hero.ActivateSkill(Atto.Core.Get<IResourceService>().GetItem(ItemTypes.Chicken));
+            Touch(fall, hero, "OnTriggerStay2D");
+            Wait(1);
+            Assert.Equal(0, Progression.UnlockedEndingsCount);
+            hero.RemoveTreasure(ItemTypes.Chicken);
+            Touch(fall, hero, "OnTriggerStay2D");
+            Touch(fall, hero, "OnTriggerStay2D");
+            Assert.Single(log, l => l.StartsWith("Ending triggered"));
+        });
 
         // Lava kills, unless a trinket carries the hero to the respawn point.
         Reaches(EndingTypes.FallIntoLava, hero => Touch(Component<LavaArea>("Lava"), hero));
@@ -61,6 +92,14 @@ public class ScriptedEndingsTests
             door.OnDoorClose = new UnityEngine.Events.UnityEvent();
             gate.SetActive(true);
             Engine.Step();
+            // The hero rides the switch while other bodies come and go, until stepping off.
+            Touch(door, hero, "OnTriggerStay2D");
+            var pot = Pot().transform;
+            Touch(door, pot, "OnTriggerStay2D");
+            Leave(door, pot);
+            Assert.Same(gate.transform, hero.transform.parent);
+            Leave(door, hero);
+            Assert.Null(hero.transform.parent);
             gate.SendMessage("Activate_");
         });
 
@@ -204,6 +243,7 @@ public class ScriptedEndingsTests
         spikes.leftSpike = Child<Transform>(spikes.transform, "Left").gameObject;
         Child<Transform>(spikes.leftSpike.transform, "Spike").gameObject.SetActive(false);
         spikes.rightSpike = Child<Transform>(spikes.transform, "Right").gameObject;
+        Child<Transform>(spikes.rightSpike.transform, "Spike").gameObject.SetActive(false);
         return spikes;
     }
 
