@@ -101,8 +101,8 @@ public class CameraMovementCinematicStep : CinematicStepBase
 			});
 		}
 
-		// Restoring happens at the end of the sequence, so a sequence killed on skip never
-		// restores here.
+		// Restoring happens at the end of the sequence; a sequence killed on skip is restored in
+		// EndStep instead.
 		if(enableProCameraBehavioursOnEnd)
 			sequence.AppendCallback(EnableProCameraBehaviours);
 	}
@@ -110,14 +110,20 @@ public class CameraMovementCinematicStep : CinematicStepBase
 	void TweenCamera(CameraMovementWaypoint wayPoint)
 	{
 		// Append then Join makes the move and the zoom start together and last wayPoint.time.
-		sequence.Append(camera.transform.DOMove(wayPoint.transform.position, wayPoint.time)).SetEase(wayPoint.ease)
-				.Join(camera.GameCamera.DOOrthoSize(wayPoint.size, wayPoint.time)).SetEase(wayPoint.ease);
+		sequence.Append(camera.transform.DOMove(wayPoint.transform.position, wayPoint.time).SetEase(wayPoint.ease))
+				.Join(camera.GameCamera.DOOrthoSize(wayPoint.size, wayPoint.time).SetEase(wayPoint.ease));
 	}
 
 	public override void EndStep(CinematicManager manager)
 	{
 		if(manager.Skipped)
+		{
+			// A killed sequence never reaches its restoring callback, so one still running is
+			// restored here.
+			if(enableProCameraBehavioursOnEnd && sequence.IsActive())
+				EnableProCameraBehaviours();
 			sequence.Kill();
+		}
 	}
 
 	private void CacheVariables()
