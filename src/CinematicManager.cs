@@ -25,6 +25,8 @@ public class CinematicManager : SerializedMonoBehaviour
     private IEventService eventService;
     private CameraZoneController cameraZone;
     private Action onCinematicFinished = null;
+    private bool skipSubscribed;
+    private bool skipAllowed;
 
     /// <summary>
     /// The camera zone is looked up lazily because GameplayDirector.instance may not be ready yet
@@ -72,9 +74,11 @@ public class CinematicManager : SerializedMonoBehaviour
     {
         if(skippable)
         {
-            // The skip subscription is tied to this GameObject, and the skip button is only shown
-            // for cinematics that can be skipped.
-            eventService.Suscribe<E_SkipCinematic>(this.gameObject, SkipCinematic);
+            // The skip subscription is tied to this GameObject and made once, and the skip button
+            // is only shown for cinematics that can be skipped.
+            if(!skipSubscribed)
+                eventService.Suscribe<E_SkipCinematic>(this.gameObject, SkipCinematic);
+            skipSubscribed = skipAllowed = true;
             eventService.Trigger(new E_SetSkipButton { visible = true });
         }
 
@@ -88,6 +92,9 @@ public class CinematicManager : SerializedMonoBehaviour
 
     private void SkipCinematic(E_SkipCinematic e)
     {
+        // A cinematic that has finished ignores the skips of later ones.
+        if(!skipAllowed)
+            return;
         // Skipped is only set once the exit transition has finished, so the current step keeps
         // running until the screen is covered.
         eventService.Trigger(new E_CameraTransitionExit { OnTransitionExitEnded = () => Skipped = true });
@@ -134,6 +141,7 @@ public class CinematicManager : SerializedMonoBehaviour
     }
     void EndCinematic()
     {
+        skipAllowed = false;
         GameplayDirector.instance.PauseDisabled = false;
         // After a skip the screen is still covered by the exit transition, so the enter transition
         // is triggered to reveal it again.
