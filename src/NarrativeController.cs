@@ -172,9 +172,12 @@ public class NarrativeController : SerializedMonoBehaviour
     void StopNarration(E_StopNarration e)
     {
         StopAllCoroutines();
-        // Rewinding puts the box back at its start with no fade, so the background and game
-        // elements are not restored by this path.
+        // Rewinding puts the box back at its start with no fade, so the background is cleared and
+        // the game elements are restored here.
         moveAnimation.DORewind();
+        background.DOKill();
+        background.color = new Color(background.color.r, background.color.g, background.color.b, 0);
+        RestoreGameplayElements();
     }
 
     IEnumerator NarrateCoroutine()

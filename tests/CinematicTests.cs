@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using Com.LuisPedroFonseca.ProCamera2D;
+using DG.Tweening;
 using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 using static Scene;
 
@@ -95,6 +98,48 @@ public class CinematicTests
         Assert.Equal(new[] { "start", "end" }, log);
         Assert.Equal(1, revealed());
         Assert.False(skip.Visible);
+    }
+
+    /// <summary>
+    /// E4: the camera flies to a waypoint with that waypoint's ease; a skip gives the camera back its
+    /// targets, rooms and boundaries, clears the narration box, and reaches only the cinematic playing.
+    /// </summary>
+    [Fact]
+    public void SkipsGiveBackWhatTheCinematicTook()
+    {
+        Boot();
+        var tower = Node(null, "Tower");
+        tower.position = new Vector3(10, 0, 0);
+        var flight = Inactive("Flight").AddComponent<CinematicManager>();
+        flight.cinematicStepList = new List<CinematicStepBase> { Set(new CameraMovementCinematicStep(), "roomsToRemove", new[] { "Hall" }, "toOrigPositionTime", 2f,
+            "wayPoints", new[] { new CameraMovementWaypoint { transform = tower, size = 5, time = 2, ease = Ease.Linear } }) };
+        var talk = Inactive("Talk").AddComponent<CinematicManager>();
+        talk.cinematicStepList = new List<CinematicStepBase> { Set(new NarrativeCinematiStep(), "text", "The king waits.") };
+        var box = NarrationBox();
+        var hero = Gameplay(flight.gameObject, talk.gameObject, box.gameObject);
+        var camera = ProCamera2D.Instance;
+        camera.AddCameraTarget(hero.transform);
+        var rooms = camera.GetComponent<ProCamera2DRooms>();
+        rooms.Rooms.Add(new Room { ID = "Hall" });
+        var skip = SkipButton();
+        var exits = Count<E_CameraTransitionExit>();
+
+        flight.Play();
+        Wait(1f);
+        Assert.InRange(camera.transform.position.x, 4f, 6f);
+        Assert.Empty(camera.CameraTargets);
+        Click(skip);
+        Wait(0.1f);
+        Assert.Same(hero.transform, Assert.Single(camera.CameraTargets).TargetTransform);
+        Assert.NotNull(rooms.GetRoom("Hall"));
+        Assert.True(rooms.enabled && camera.GetComponent<ProCamera2DNumericBoundaries>().enabled);
+
+        talk.Play();
+        Wait(1f);
+        Click(skip);
+        Wait(0.5f);
+        Assert.Equal(2, exits());
+        Assert.Equal(0f, ((Image)Get(box, "background")).color.a);
     }
 
     /// <summary>The intro: a bed, an ambience area and the cinematic that wakes the hero up.</summary>
