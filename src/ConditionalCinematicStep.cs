@@ -11,8 +11,9 @@ public class ConditionalCinematicStep : CinematicStepBase
 
     public override bool IsDone()
     {
-        // A skipped step finishes at once; otherwise it finishes when the wrapped step does.
-        return cinematicStep.IsDone() || passToNextStep;
+        // A skipped step finishes at once; otherwise it finishes when the wrapped step does,
+        // trigger-only included.
+        return cinematicStep.CheckIsDone() || passToNextStep;
     }
 
     public override void AwakeStep(CinematicManager manager)
@@ -30,6 +31,7 @@ public class ConditionalCinematicStep : CinematicStepBase
         if (passToNextStep)
             return;
 
+        cinematicStep.startTime = Time.unscaledTime;
         cinematicStep.RunStep(manager);
     }
 

@@ -142,6 +142,32 @@ public class CinematicTests
         Assert.Equal(0f, ((Image)Get(box, "background")).color.a);
     }
 
+    /// <summary>
+    /// E4: conditional steps whose requirements pass run their wrapped step: a trigger-only one lets
+    /// the cinematic go on at once, a delay lasts its time.
+    /// </summary>
+    [Fact]
+    public void ConditionalStepsRunTheirStepAsItIs()
+    {
+        Boot();
+        var owner = Inactive("Cinematic");
+        var log = new List<string>();
+        var manager = owner.AddComponent<CinematicManager>();
+        manager.playOnAwake = true;
+        manager.cinematicStepList = new List<CinematicStepBase>
+        {
+            new ConditionalCinematicStep { cinematicStep = Set(new NarrativeCinematiStep { triggerOnly = true }, "text", "The king waits.") },
+            Mark(log, "told"),
+            new ConditionalCinematicStep { cinematicStep = new DelayCinematicStep { delay = 1 } },
+            Mark(log, "waited"),
+        };
+        Gameplay(owner, NarrationBox().gameObject);
+        Wait(0.5f);
+        Assert.Equal(new[] { "told" }, log);
+        Wait(1f);
+        Assert.Equal(new[] { "told", "waited" }, log);
+    }
+
     /// <summary>The intro: a bed, an ambience area and the cinematic that wakes the hero up.</summary>
     static InitialCinematicReferences Intro(List<string> log)
     {
