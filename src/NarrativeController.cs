@@ -41,12 +41,13 @@ public class NarrativeController : SerializedMonoBehaviour
 
     /// <summary>
     /// Showing and hiding run the slide animation and the background fade with the same duration;
-    /// game elements come back only after the fade-out ends.
+    /// game elements come back only after the fade-out ends, and a new fade ends the one before.
     /// </summary>
     private bool Visible
     {
         set
         {
+            background.DOKill();
             if (value)
             {
                 moveAnimation.DORestart();
@@ -121,6 +122,8 @@ public class NarrativeController : SerializedMonoBehaviour
         ShowMapArea(false);
         ShowLetterbox();
 
+        // A narration still running is stopped, so only this one writes and times the box.
+        StopAllCoroutines();
         StartCoroutine(NarrateCoroutine());
     }
 
@@ -157,14 +160,15 @@ public class NarrativeController : SerializedMonoBehaviour
     {
         var commingHeader = currentNarrationParameters.header;
 
-        // An empty header hides its object, and nothing here turns it back on for a later
-        // narration that has a header.
+        // An empty header hides its object, and a later narration that has a header shows it
+        // again.
         if (commingHeader == null || commingHeader == "")
         {
             header.gameObject.SetActive(false);
         }
         else
         {
+            header.gameObject.SetActive(true);
             header.text = commingHeader;
         }
     }

@@ -47,6 +47,38 @@ public class NarrationTests
         Assert.Equal(0f, ((Image)Get(box, "background")).color.a);
     }
 
+    /// <summary>The intro cinematic: its narration has a header and a key prompt.</summary>
+    static CinematicManager Intro()
+    {
+        var manager = Inactive("Intro").AddComponent<CinematicManager>();
+        manager.cinematicStepList = new System.Collections.Generic.List<CinematicStepBase> { Set(new LonkAwakenCinematicStep(),
+            "timePassedKey", Term("narrations/initial/timepassed"), "pressAnyKey", Term("narrations/initial/pressanykey")) };
+        return manager;
+    }
+
+    /// <summary>E2: a narration arriving while another one is written replaces it, and shows its header.</summary>
+    [Fact]
+    public void ANarrationArrivingMidWayReplacesTheOneBeingWritten()
+    {
+        Boot();
+        var box = NarrationBox();
+        var intro = Intro();
+        Gameplay(box.gameObject, intro.gameObject);
+        var launcher = Set(Inactive("Launcher").AddComponent<NarrationOptionLauncher>(),
+            "narrationText", Term("narrations/hints/castle"), "options", new NarrationInteractionData[0]);
+        var finished = Count<E_NarrationFinished>();
+
+        launcher.TriggerOptions();
+        Wait(1f);
+        intro.Play();
+        Wait(6f);
+        var header = (TextMeshProUGUI)Get(box, "header");
+        Assert.True(header.gameObject.activeSelf);
+        Assert.Equal("Year 1, day 1", header.text);
+        Assert.Equal(Session.GetCinematicText(), Text(box, "narrativeText"));
+        Assert.Equal(1, finished());
+    }
+
     /// <summary>G3: a narration is written faster in the slot whose text speed is higher.</summary>
     [Fact]
     public void NarrationIsWrittenAtTheSlotsTextSpeed()
