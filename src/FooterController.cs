@@ -18,9 +18,11 @@ public class FooterController : MonoBehaviour
         get => visible;
         set
         {
-            // Fades run only on a real change; the new value is stored either way.
+            // Fades run only on a real change, each one ending the fade before it; the new value
+            // is stored either way.
             if (visible != value)
             {
+                canvasGroup.DOKill();
                 if (value)
                 {
                     gameObject.SetActive(true);

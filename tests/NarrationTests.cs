@@ -79,6 +79,29 @@ public class NarrationTests
         Assert.Equal(1, finished());
     }
 
+    /// <summary>E2: a choice that opens a narration with its prompt shown keeps the prompt and the letterbox.</summary>
+    [Fact]
+    public void AChoiceOpeningANarrationKeepsItsPromptAndLetterbox()
+    {
+        Boot();
+        Session.SetCinematicTextReaded(Progression.EndingUnlockedInLastRun.endingType);
+        var box = NarrationBox();
+        var intro = Intro();
+        Gameplay(box.gameObject, intro.gameObject);
+        var sleep = new NarrationInteractionData { textKey = Term("narrations/options/yes"), onChosen = new UnityEngine.Events.UnityEvent() };
+        sleep.onChosen.AddListener(intro.Play);
+        var launcher = Set(Inactive("Launcher").AddComponent<NarrationOptionLauncher>(), "narrationText", Term("narrations/options/question"), "options", new[] { sleep });
+
+        launcher.TriggerOptions();
+        Wait(4f);
+        var footer = (FooterController)Get(box, "footer");
+        Click(footer.GetComponentInChildren<Button>());
+        Wait(1f);
+        Assert.True(footer.Visible);
+        Assert.True(footer.gameObject.activeSelf);
+        Assert.True(Camera.main.GetComponent<LetterboxController>().Amount > 0);
+    }
+
     /// <summary>G3: a narration is written faster in the slot whose text speed is higher.</summary>
     [Fact]
     public void NarrationIsWrittenAtTheSlotsTextSpeed()
