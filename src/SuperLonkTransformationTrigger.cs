@@ -263,12 +263,13 @@ public class SuperLonkTransformationTrigger : SerializedMonoBehaviour
 
 		yield return new WaitForSeconds(grantSwordTime);
 
-		// Restores control, pause and saved values; the letterbox is not deactivated here, only
-		// its range restored.
+		// Restores control, pause and saved values, and closes the letterbox to the restored
+		// range.
 		Hero.instance.EnableManualInput();
 		GameplayDirector.instance.PauseDisabled = false;
 
 		letterboxController.letterboxRange = saveLetterBoxAmount;
+		letterboxController.Deactivate();
 
 		Hero.instance.character.terminalVelocity = savedTerminalVelocity;
 

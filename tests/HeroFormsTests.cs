@@ -30,6 +30,7 @@ public class HeroFormsTests
         Assert.Equal("SUPER HERO!", TreasureTextManager.instance.text.text);
         Assert.Equal(HeroInputState.Enabled, hero.InputState);
         Assert.Same(hero.manualInput, hero.inputManipulator.Input);
+        Assert.Equal(0f, Camera.main.GetComponent<LetterboxController>().Amount);
 
         GameplayDirector.LoadEnding(EndingTypes.FallIntoLava, 0);
         Wait(1);
