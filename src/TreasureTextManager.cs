@@ -37,10 +37,10 @@ public class TreasureTextManager : MonoBehaviour {
         instance.currentItem = item;
         instance.SetItemText();
 
-        Sequence textSequence = DOTween.Sequence();
+        Sequence textSequence = DOTween.Sequence().SetUpdate(true);
         
-        // SetUpdate(true) runs on unscaled time, so messages still animate while timeScale is
-        // zero.
+        // SetUpdate(true) on the sequence runs it on unscaled time, so messages still animate
+        // while timeScale is zero.
         textSequence.Append(instance.transform.DOScale(1f ,0.8f).SetEase(Ease.OutBack).SetUpdate(true));
         // SetDelay holds the message at full size for holdTime seconds before shrinking.
         textSequence.Append(instance.transform.DOScale(0f, 0.3f).SetEase(Ease.OutExpo).SetUpdate(true).SetDelay(instance.holdTime));
@@ -64,7 +64,7 @@ public class TreasureTextManager : MonoBehaviour {
         // A negative overrideTime means holdTime, e.g. -1 gives a 3 second hold by default; zero
         // shrinks straight after popping in.
         var displayTime = overrideTime < 0 ? holdTime : overrideTime;
-        Sequence textSequence = DOTween.Sequence();
+        Sequence textSequence = DOTween.Sequence().SetUpdate(true);
         // Time on screen is initialDelay + 0.8 s grow + hold + 0.3 s shrink.
         textSequence.AppendInterval(initialDelay);
         textSequence.Append(transform.DOScale(1f, 0.8f).SetEase(Ease.OutBack).SetUpdate(true));

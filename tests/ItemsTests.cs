@@ -38,6 +38,28 @@ public class ItemsTests
         Assert.True(hero.HasItem(ItemTypes.Map));
     }
 
+    /// <summary>The picked item's name pops up and away on real time, also while the game's time is stopped.</summary>
+    [Fact]
+    public void ItemNamePopsUpWhileTimeIsStopped()
+    {
+        var hero = World();
+        var treasure = Inactive("MapTreasure");
+        treasure.AddComponent<SpriteRenderer>();
+        treasure.AddComponent<BoxCollider2D>();
+        Set(treasure.AddComponent<TreasureItem>(), "skill", ItemTypes.Map, "itemGrantedPrefab", Prefab<CharacterItem_Map>(ItemTypes.Map));
+        treasure.SetActive(true);
+        Engine.Step();
+
+        Touch(treasure.transform, hero);
+        Wait(1.05f);
+        Time.timeScale = 0; // a hit stop, as the boss's damage state makes
+        Wait(1f);
+        Assert.Equal("Map", TreasureTextManager.instance.text.text);
+        Assert.Equal(Vector3.one, TreasureTextManager.instance.transform.localScale);
+        Wait(3.5f);
+        Assert.Equal(0f, TreasureTextManager.instance.transform.localScale.x, 2);
+    }
+
     [Fact]
     public void MainActionDigsWithTheShovelOverDirtAndSlashesWithTheSwordElsewhere()
     {
