@@ -37,7 +37,9 @@ public class TreasureTextManager : MonoBehaviour {
         instance.currentItem = item;
         instance.SetItemText();
 
-        Sequence textSequence = DOTween.Sequence().SetUpdate(true);
+        // The previous message's sequence is killed so that its shrink cannot hide this one.
+        DOTween.Kill(instance);
+        Sequence textSequence = DOTween.Sequence().SetId(instance).SetUpdate(true);
         
         // SetUpdate(true) on the sequence runs it on unscaled time, so messages still animate
         // while timeScale is zero.
@@ -64,7 +66,8 @@ public class TreasureTextManager : MonoBehaviour {
         // A negative overrideTime means holdTime, e.g. -1 gives a 3 second hold by default; zero
         // shrinks straight after popping in.
         var displayTime = overrideTime < 0 ? holdTime : overrideTime;
-        Sequence textSequence = DOTween.Sequence().SetUpdate(true);
+        DOTween.Kill(this);
+        Sequence textSequence = DOTween.Sequence().SetId(this).SetUpdate(true);
         // Time on screen is initialDelay + 0.8 s grow + hold + 0.3 s shrink.
         textSequence.AppendInterval(initialDelay);
         textSequence.Append(transform.DOScale(1f, 0.8f).SetEase(Ease.OutBack).SetUpdate(true));
