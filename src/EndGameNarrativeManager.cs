@@ -75,8 +75,8 @@ public class EndGameNarrativeManager : SerializedMonoBehaviour {
 
         canvasGroup.alpha = 1;
 
-        // Nothing stops a previous narration coroutine, so narrating twice in a row runs both on
-        // the same writer.
+        // A previous narration still being written is stopped, so only this one uses the writer.
+        StopAllCoroutines();
         StartCoroutine(NarrateCoroutine(text));
     }
 

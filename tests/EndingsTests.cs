@@ -187,4 +187,36 @@ public class EndingsTests
         Assert.Equal("6.Ending", Current);
         Assert.Contains(EndingTypes.UltimateEnding, Saved("unlockedEndingsList", new List<EndingTypes>()));
     }
+
+    /// <summary>C7: at a slow text speed, the next step's narration replaces one still being written.</summary>
+    [Fact]
+    public void FinalEndingNarrationGivesWayToTheNextStepsOne()
+    {
+        TestGame.Boot();
+        Play();
+        new GameObject("Ambient").AddComponent<AmbientManager>();
+        new GameObject("Background").AddComponent<DarkBgController>();
+        var narrative = Inactive("Narrative");
+        narrative.AddComponent<CanvasGroup>();
+        var narration = Child<TextMeshProUGUI>(narrative.transform, "Text");
+        Set(narrative.AddComponent<EndGameNarrativeManager>(), "TMComponent", narration, "textSpeed", 10f, "startDelay", 0.5f);
+        narrative.SetActive(true);
+        var path = Inactive("FinalEnding");
+        path.AddComponent<AudioSource>();
+        path.AddComponent<EndLauncher>().ending = EndingTypes.UltimateEnding;
+        var cameraPath = path.AddComponent<CameraEndingPath>();
+        cameraPath.firstGameobjectActive = Inactive("FirstScene");
+        cameraPath.endingSequenceSteps = new List<EndingSequenceStep>
+        {
+            new EndingSequenceStep { seqTarget = new GameObject("Castle").transform, seqTime = 1, narrations = new[] { new LocalizedString { mTerm = "finalending/1/0" } } },
+            new EndingSequenceStep { seqTarget = new GameObject("Throne").transform, seqTime = 8, narrations = new[] { new LocalizedString { mTerm = "finalending/6/1" } } },
+        };
+        path.SetActive(true);
+        Engine.Step();
+
+        cameraPath.Prepare();
+        cameraPath.Run();
+        Wait(7);
+        Assert.Equal("The throne is empty.", narration.text);
+    }
 }
