@@ -16,11 +16,12 @@ public class LinearCalulatedTimeReadingChatDataWithEmotes : LinearCalulatedTimeR
     public LinearCalulatedTimeReadingChatDataWithEmotes(GameObject requester, TwitchChatMessage msg) : base(requester, msg.text, hideAutomatically: true) { this.msg = msg; }
 
     /// <summary>
-    /// Returns true so callers may call GetMessage, which here returns msg instead of throwing.
+    /// True when built from a chat message, so callers may call GetMessage, which here returns
+    /// msg instead of throwing; one built from a plain string is shown as plain text.
     /// </summary>
     public override bool IsTwitchMessage()
     {
-        return true;
+        return msg != null;
     }
 
     TwitchChatMessage msg;
