@@ -47,6 +47,11 @@ public class EndGameNarrativeManager : SerializedMonoBehaviour {
         textWriter.SetSpeed(data.textSpeedScale * textSpeed);
     }
 
+    void OnDestroy()
+    {
+        slotOptions.onDataChanged -= Refresh;
+    }
+
     void Start()
     {
         TMComponent.gameObject.SetActive(false);;

@@ -91,6 +91,11 @@ public class NarrativeController : SerializedMonoBehaviour
         slotOptions.onDataChanged += Refresh;
     }
 
+    void OnDestroy()
+    {
+        slotOptions.onDataChanged -= Refresh;
+    }
+
     void Update()
     {
         // When skipping is allowed, any key passes through to the writer.
