@@ -37,7 +37,8 @@ public class KillOtherLonkCinematicAnimationEvents : MonoBehaviour
             DOTween.Sequence().InsertCallback(showingDialogTime, () => ChatManager.HideMessage(chatData));
 
             // The chat sound may be left unassigned; the attack sound may not.
-            chat?.Play();
+            if (chat != null)
+                chat.Play();
         }
 
     }
