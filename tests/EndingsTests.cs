@@ -143,31 +143,19 @@ public class EndingsTests
         Assert.Equal(11.5f * 2 / 99, doorObject.transform.position.y, 3);
         Assert.Equal(new[] { true, false, true }, tiles.Cast<Transform>().Select(t => t.GetComponent<UltimateDoorTile>().unlockedMarker.activeSelf));
 
-        new GameObject("Ambient").AddComponent<AmbientManager>();
-        new GameObject("Background").AddComponent<DarkBgController>();
-        var narrative = Inactive("Narrative");
-        narrative.AddComponent<CanvasGroup>();
-        var narration = Child<TextMeshProUGUI>(narrative.transform, "Text");
-        Set(narrative.AddComponent<EndGameNarrativeManager>(), "TMComponent", narration, "textSpeed", 60f, "startDelay", 0.5f);
-        narrative.SetActive(true);
+        var narration = EndNarrative(60f);
         var title = Inactive("Title");
         title.AddComponent<CanvasGroup>();
         var titleText = Child<TextMeshProUGUI>(title.transform, "Text");
         Set(title.AddComponent<EndGameTitleManager>(), "text", titleText.gameObject.AddComponent<Localize>());
         title.SetActive(true);
 
-        var path = Inactive("FinalEnding");
-        path.AddComponent<AudioSource>();
-        path.AddComponent<EndLauncher>().ending = EndingTypes.UltimateEnding;
-        var cameraPath = path.AddComponent<CameraEndingPath>();
-        cameraPath.firstGameobjectActive = Inactive("FirstScene");
-        cameraPath.endingSequenceSteps = new List<EndingSequenceStep>
-        {
+        var cameraPath = FinalEndingPath(
             new EndingSequenceStep { seqTarget = new GameObject("Kingdom").transform, seqTime = 2, narrations = new[] { new LocalizedString { mTerm = "finalending/0/0" } },
                 useNarrativeMessage = true, narrativeMessage = new LocalizedString { mTerm = "finalending/title" }, narrativeTime = 2 },
             new EndingSequenceStep { seqTarget = new GameObject("Castle").transform, seqTime = 2, setDarkBg = true,
-                narrations = new[] { new LocalizedString { mTerm = "finalending/1/0" }, new LocalizedString { mTerm = "finalending/1/1" } } },
-        };
+                narrations = new[] { new LocalizedString { mTerm = "finalending/1/0" }, new LocalizedString { mTerm = "finalending/1/1" } } });
+        var path = cameraPath.gameObject;
         Set(path.AddComponent<EndNarrativePicker>(), "cameraEndingPath", cameraPath);
         path.SetActive(true);
         Engine.Step();
@@ -188,30 +176,42 @@ public class EndingsTests
         Assert.Contains(EndingTypes.UltimateEnding, Saved("unlockedEndingsList", new List<EndingTypes>()));
     }
 
+    /// <summary>The ending scene's ambience, background and narrator writing at the given speed; returns the narrator's text.</summary>
+    static TextMeshProUGUI EndNarrative(float textSpeed)
+    {
+        new GameObject("Ambient").AddComponent<AmbientManager>();
+        new GameObject("Background").AddComponent<DarkBgController>();
+        var narrative = Inactive("Narrative");
+        narrative.AddComponent<CanvasGroup>();
+        var narration = Child<TextMeshProUGUI>(narrative.transform, "Text");
+        Set(narrative.AddComponent<EndGameNarrativeManager>(), "TMComponent", narration, "textSpeed", textSpeed, "startDelay", 0.5f);
+        narrative.SetActive(true);
+        return narration;
+    }
+
+    /// <summary>The final ending's camera path over the given steps, launching the ultimate ending; inactive.</summary>
+    static CameraEndingPath FinalEndingPath(params EndingSequenceStep[] steps)
+    {
+        var path = Inactive("FinalEnding");
+        path.AddComponent<AudioSource>();
+        path.AddComponent<EndLauncher>().ending = EndingTypes.UltimateEnding;
+        var cameraPath = path.AddComponent<CameraEndingPath>();
+        cameraPath.firstGameobjectActive = Inactive("FirstScene");
+        cameraPath.endingSequenceSteps = new List<EndingSequenceStep>(steps);
+        return cameraPath;
+    }
+
     /// <summary>C7: at a slow text speed, the next step's narration replaces one still being written.</summary>
     [Fact]
     public void FinalEndingNarrationGivesWayToTheNextStepsOne()
     {
         TestGame.Boot();
         Play();
-        new GameObject("Ambient").AddComponent<AmbientManager>();
-        new GameObject("Background").AddComponent<DarkBgController>();
-        var narrative = Inactive("Narrative");
-        narrative.AddComponent<CanvasGroup>();
-        var narration = Child<TextMeshProUGUI>(narrative.transform, "Text");
-        Set(narrative.AddComponent<EndGameNarrativeManager>(), "TMComponent", narration, "textSpeed", 10f, "startDelay", 0.5f);
-        narrative.SetActive(true);
-        var path = Inactive("FinalEnding");
-        path.AddComponent<AudioSource>();
-        path.AddComponent<EndLauncher>().ending = EndingTypes.UltimateEnding;
-        var cameraPath = path.AddComponent<CameraEndingPath>();
-        cameraPath.firstGameobjectActive = Inactive("FirstScene");
-        cameraPath.endingSequenceSteps = new List<EndingSequenceStep>
-        {
+        var narration = EndNarrative(10f);
+        var cameraPath = FinalEndingPath(
             new EndingSequenceStep { seqTarget = new GameObject("Castle").transform, seqTime = 1, narrations = new[] { new LocalizedString { mTerm = "finalending/1/0" } } },
-            new EndingSequenceStep { seqTarget = new GameObject("Throne").transform, seqTime = 8, narrations = new[] { new LocalizedString { mTerm = "finalending/6/1" } } },
-        };
-        path.SetActive(true);
+            new EndingSequenceStep { seqTarget = new GameObject("Throne").transform, seqTime = 8, narrations = new[] { new LocalizedString { mTerm = "finalending/6/1" } } });
+        cameraPath.gameObject.SetActive(true);
         Engine.Step();
 
         cameraPath.Prepare();
