@@ -30,6 +30,7 @@ public class HeroFormsTests
         Assert.Equal("SUPER HERO!", TreasureTextManager.instance.text.text);
         Assert.Equal(HeroInputState.Enabled, hero.InputState);
         Assert.Same(hero.manualInput, hero.inputManipulator.Input);
+        Assert.Equal(0f, Camera.main.GetComponent<LetterboxController>().Amount);
 
         // A minion the super hero kills bursts away, also with no blood effect set.
         var minion = Inactive("Minion").AddComponent<CorpseSpawner>();
