@@ -147,12 +147,13 @@ public class EndingDirector : SerializedMonoBehaviour
 
     private void Update()
     {
-        // Skipping is only accepted after skippingDelay seconds. Clearing skippable stops the exit
-        // from firing again on later key presses.
+        // Skipping is only accepted after skippingDelay seconds. Disabling this component stops the
+        // exit from firing again on later key presses; skippable stays set, so the display coroutine
+        // does not exit a second time and the exit gives the previous skin back.
         if (cinematicConfiguration.skippable && chronometer.TimeElapsed > skippingDelay && PressedAnyKey())
         {
             ExitEndingScene();
-            cinematicConfiguration.skippable = false;
+            enabled = false;
             SaveInProgressController.DisplaySaveInProgress();
             // Restores normal time, because the display coroutine may have left it at 0 or at the
             // configured scale.

@@ -89,6 +89,30 @@ public class EndingsTests
     }
 
     /// <summary>
+    /// C2: an ending reached again is skippable; the key that skips it, at the end as well, leaves
+    /// the scene once and takes off the skin the ending put on.
+    /// </summary>
+    [Fact]
+    public void SkippedEndingLeavesOnceAndGivesTheSkinBack()
+    {
+        TestGame.Boot();
+        Progression.UnlockEnding(EndingTypes.HundredMinionsMassacre);
+        Play();
+        GameplayDirector.LoadEnding(EndingTypes.HundredMinionsMassacre);
+        Wait(2);
+        var exits = Count<E_CameraTransitionExit>();
+        var director = Ending();
+        var skins = Atto.Core.Get<IHeroSkinsService>();
+        Engine.Step();
+        Assert.Equal(HeroSkinTypes.Minion, skins.Current.HeroSkinTypesID);
+        WatchEnding(director);
+
+        Assert.Equal("3.Gallery", Current);
+        Assert.Equal(1, exits());
+        Assert.Equal(HeroSkinTypes.Normal, skins.Current.HeroSkinTypesID);
+    }
+
+    /// <summary>
     /// C5: after the lava ending the next run starts with its days passed, its skin and, once the
     /// intro names the hero, its prefix.
     /// </summary>
