@@ -229,8 +229,9 @@ public class ProgressionProvider : IProgressionService
     private void SetLastHintIndex()
     {
         var index = lastHintIndex + 1;
-        // Throws when lastHintIndex is already at the final ending, because index Count+1 is out
-        // of range.
+        // Once lastHintIndex is at the final ending there is no further ending to point at.
+        if (index > endingsCache.Count)
+            return;
         var ending = GetEndingByNumber(index).endingType;
         while (IsEndingUnlocked(ending) && index < endingsCache.Count)
         {

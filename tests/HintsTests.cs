@@ -43,6 +43,34 @@ public class HintsTests
     }
 
     /// <summary>
+    /// I1: with every ending but the first unlocked, the second hint already reaches the last
+    /// ending; a third paper is still collected and taken.
+    /// </summary>
+    [Fact]
+    public void PaperPastTheLastEndingIsCollected()
+    {
+        var hero = World();
+        foreach (var ending in Progression.GetAllEndings().Skip(1))
+            Progression.UnlockEnding(ending.endingType);
+        Progression.CollectHint(0);
+        Progression.CollectHint(1);
+        var papers = Inactive("HintPapers");
+        for (int i = 0; i < 3; i++)
+            Child<BoxCollider2D>(papers.transform, "Paper" + i).gameObject.AddComponent<HintPaper>();
+        Set(papers.AddComponent<HintPapersManager>(), "maxVisiblePapers", 1);
+        papers.SetActive(true);
+        Engine.Step();
+        var paper = papers.GetComponentInChildren<HintPaper>();
+
+        Touch(paper, hero);
+        Press(KeyCode.Z);
+        Wait(3);
+        Assert.Equal(new List<int> { 0, 1, 2 }, Saved("HintsCollected", new List<int>()));
+        Assert.Equal(Progression.GetAllEndings().Count, Saved("LastHintIndex", 0));
+        Assert.False(paper.gameObject.activeSelf);
+    }
+
+    /// <summary>
     /// I2: the pause menu's hints button lists the endings that have a hint and are still locked; a hint can be
     /// marked only once a map was picked up, and marking points at the ending's marker.
     /// </summary>
