@@ -133,6 +133,7 @@ public class ProgressionProvider : IProgressionService
     {
         if (unlockedEndingsCache.Contains(ending))
         {
+            TotalDaysPassed -= GetEndingData(ending).amountOfDaysPassed;
             unlockedEndingsCache.Remove(ending);
             saveService.Save(saveService.CurrentSlot, "unlockedEndingsList", unlockedEndingsCache);
         }
