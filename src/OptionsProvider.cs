@@ -230,7 +230,8 @@ public class OptionsProvider : IOptionsService
     {
         //Two cases: the int has its default value (the first time the options are created), 
         //or has been loaded from database.
-        if (options.resolutionIndex == -1)
+        // An index saved on a display with more resolutions than this one also takes the default.
+        if (options.resolutionIndex == -1 || options.resolutionIndex >= CompatibleResolutions.Length)
         {
             /*80% of index is a good resolution*/
             ResolutionIndex = Mathf.CeilToInt((CompatibleResolutions.Length - 1) * 0.8f);

@@ -94,6 +94,14 @@ public class OptionsTests
         TestGame.Boot(sameData: true);
         Assert.Equal(index - 1, Core.Get<IOptionsService>().ResolutionIndex);
         Assert.False(Core.Get<IOptionsService>().Fullscreen);
+
+        // Saved on a larger display, whose list of resolutions is longer: this display's default is
+        // taken and the other options still load.
+        saved.resolutionIndex = 45;
+        new BinaryFileDatabase(Bootstrap.GenerateSavePath("options.sav")).Save("options", saved);
+        TestGame.Boot(sameData: true);
+        Assert.Equal(index, Core.Get<IOptionsService>().ResolutionIndex);
+        Assert.Equal(ControlTypes.Gamepad, Core.Get<IOptionsService>().ControlType);
     }
 
     [Fact]
