@@ -125,10 +125,12 @@ public class SaveSlotProvider : ISaveSlotService
     public IPromise<DateTime> GetSlotSaveTime(int slot)
     {
         var result = new Promise<DateTime>();
-        // For unsaveable slots the promise is resolved here. The database lookup below still runs,
-        // and its later Resolve is what the second call meets.
+        // For unsaveable slots the promise is resolved here, without the database lookup below.
         if (!IsSaveableSlotInternal(slot))
+        {
             result.Resolve(GetDefaultDate(null));
+            return result;
+        }
 
         dataBase.Load<string>(GetSlotKey(slot, LastSaveTimeKey), null).Then(saveTime =>
         {
