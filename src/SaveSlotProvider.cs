@@ -105,8 +105,8 @@ public class SaveSlotProvider : ISaveSlotService
     }
 
     /// <summary>
-    /// Each write also stamps the slot's last save time in UTC, using the current culture's text
-    /// format.
+    /// Each write also stamps the slot's last save time in UTC, in the round-trip format, which
+    /// reads back under any culture.
     /// </summary>
     public void Save<T>(int slot, string id, T value)
     {
@@ -114,7 +114,7 @@ public class SaveSlotProvider : ISaveSlotService
             return;
 
         dataBase.Save(GetSlotKey(slot, id), value);
-        dataBase.Save(GetSlotKey(slot, LastSaveTimeKey), DateTime.UtcNow.ToString());
+        dataBase.Save(GetSlotKey(slot, LastSaveTimeKey), DateTime.UtcNow.ToString("o"));
     }
 
     public void Save<T>(string id, T value)
