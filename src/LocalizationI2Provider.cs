@@ -49,7 +49,7 @@ public class LocalizationI2Provider : ILocalizationService
         // Switches through every language in turn. Load runs afterwards, so the saved or default
         // language is the one left current.
         PreloadLanguages();
-        LocalizationManager.OnLocalizeEvent += () => { onLocalizeEvent(); };
+        LocalizationManager.OnLocalizeEvent += () => { onLocalizeEvent?.Invoke(); };
         // Assigned before Load, which reads from it.
         this.dataBase = dataBase;
         Load();
