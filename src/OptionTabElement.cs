@@ -46,6 +46,14 @@ public class OptionTabElement : CustomSelectable, IPointerClickHandler
 		}
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		// The scene service outlives this tab, so its scene check is removed with it.
+		if (Application.isPlaying)
+			Core.Get<ISceneService>().onSceneChanged -= DisableIfContainsScene;
+	}
+
     void GetController()
 	{
 		controller = transform.parent.GetComponent<OptionTabs>();
