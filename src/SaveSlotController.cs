@@ -133,9 +133,9 @@ public class SaveSlotController : MonoBehaviour
                 slotNumberText.gameObject.SetActive(false);
                 
                 RefreshEmptySlotTag(slotNumber);
-                // Adds a new handler each time an empty slot is set up, so repeated setups stack
-                // listeners.
-                Core.Get<ILocalizationService>().onLocalizeEvent += () => RefreshEmptySlotTag(slotNumber);
+                // Subscribed once however often an empty slot is set up, and removed in OnDestroy.
+                Core.Get<ILocalizationService>().onLocalizeEvent -= OnLocalize;
+                Core.Get<ILocalizationService>().onLocalizeEvent += OnLocalize;
                 button.image.color = new UnityEngine.Color32(200, 200, 200, 200);
             }
             else
@@ -158,6 +158,16 @@ public class SaveSlotController : MonoBehaviour
         }
 
         return heroName.Substring(0, maxCharactersName) + "...";
+    }
+
+    void OnLocalize()
+    {
+        RefreshEmptySlotTag(slotNumber);
+    }
+
+    void OnDestroy()
+    {
+        Core.Get<ILocalizationService>().onLocalizeEvent -= OnLocalize;
     }
 
     void RefreshEmptySlotTag(int slot)
