@@ -54,15 +54,17 @@ public class SavePanelController : MonoBehaviour
                         {
                             newSlot.Setup(index, data);
                             showHeroToolButton |= data.hasAllEndings;
+                            // Data that arrives after the loop still shows the tool button.
+                            heroToolButton.gameObject.SetActive(showHeroToolButton);
                         },
                         e =>  {
-                            new System.Exception(e.Message);
+                            Debug.LogError(e);
                         });
                 }
                 SetSlotNotSaveable(maxSaveSlots);
 
-                // Runs before the progression callbacks may have finished, so the tool button
-                // depends only on data that had already arrived.
+                // Runs before the progression callbacks may have finished; each callback sets the
+                // tool button again with the data that has arrived.
                 heroToolButton.gameObject.SetActive(showHeroToolButton);
             })
             .Catch( e =>
