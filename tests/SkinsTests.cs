@@ -113,7 +113,10 @@ public class SkinsTests
     public void WardrobeCyclesTheHerosSkins()
     {
         var hero = World();
-        Atto.Core.Get<IHeroSkinsService>().Subscribe(Published("Knight", Color.red));
+        var knight = Published("Knight", Color.red);
+        Atto.Core.Get<IHeroSkinsService>().Subscribe(knight);
+        // The hero already wears the second skin when the wardrobe's skin component starts.
+        Atto.Core.Get<IHeroSkinsService>().Set(Available(skin => skin.ID == knight));
         new GameObject("Input").AddComponent<MultiInput>();
         var body = hero.GetComponentsInChildren<SpriteRenderer>().First(r => r.name == "Body");
         body.sprite = HeroSpriteSheetUtils.PlaceholderSpriteSheet["Lonk_Stand"];
@@ -136,11 +139,11 @@ public class SkinsTests
         Assert.True(wardrobe.InUse);
         Assert.Same(wardrobe.openSprite, door.sprite);
         Assert.Equal(Vector3.one, wardrobe.rightArrow.localScale);
-        Press(KeyCode.RightArrow);
-        Assert.Equal(Color.red, body.sprite.texture.GetPixel(5, 50));
         Press(KeyCode.LeftArrow);
         Assert.Same(HeroSpriteSheetUtils.PlaceholderSpriteSheet["Lonk_Stand"], body.sprite);
         Assert.Equal((ulong)HeroSkinTypes.Normal, Saved().ID);
+        Press(KeyCode.RightArrow);
+        Assert.Equal(Color.red, body.sprite.texture.GetPixel(5, 50));
 
         Action();
         Engine.Run(30);
