@@ -66,14 +66,18 @@ public class SkinComponent : MonoBehaviour
 
     public void SelectPreviousSkin()
     {
-        // Repeat wraps the index: from 0 it goes to Length-1. With an empty list, the indexing
-        // below fails.
+        // Repeat wraps the index: from 0 it goes to Length-1. While the list is still empty there
+        // is no skin to go to.
+        if (availableSkins.Length == 0)
+            return;
         currentSkinIndex = (int)Mathf.Repeat(currentSkinIndex - 1, availableSkins.Length);
         skinService.Set(availableSkins[currentSkinIndex]);
     }
 
     public void SelectNextSkin()
     {
+        if (availableSkins.Length == 0)
+            return;
         currentSkinIndex = (int)Mathf.Repeat(currentSkinIndex + 1, availableSkins.Length);
         skinService.Set(availableSkins[currentSkinIndex]);
     }
