@@ -308,7 +308,7 @@ public class GameplayDirector : MonoBehaviour
             instance.PauseDisabled = true;
             DOTween.Sequence().InsertCallback(delay, ()=> 
             {
-                instance.progression.AddTimePlaying(instance.run.TimeElapsed);
+                instance.UpdateTimePlaying();
                 // The cinematic can be skipped only when this ending was unlocked before.
                 var cinematicConfiguration = new EndingCinematicConfiguration { ending = endingType, skippable = Atto.Core.Get<IProgressionService>().IsEndingUnlocked(endingType) };
                 // Elapsed time is read inside the delayed callback, so the delay counts towards
