@@ -105,8 +105,8 @@ public class SaveSlotProvider : ISaveSlotService
     }
 
     /// <summary>
-    /// Each write also stamps the slot's last save time in UTC, using the current culture's text
-    /// format.
+    /// Each write also stamps the slot's last save time in UTC, in the round-trip format, which
+    /// reads back under any culture.
     /// </summary>
     public void Save<T>(int slot, string id, T value)
     {
@@ -114,7 +114,7 @@ public class SaveSlotProvider : ISaveSlotService
             return;
 
         dataBase.Save(GetSlotKey(slot, id), value);
-        dataBase.Save(GetSlotKey(slot, LastSaveTimeKey), DateTime.UtcNow.ToString());
+        dataBase.Save(GetSlotKey(slot, LastSaveTimeKey), DateTime.UtcNow.ToString("o"));
     }
 
     public void Save<T>(string id, T value)
@@ -125,10 +125,12 @@ public class SaveSlotProvider : ISaveSlotService
     public IPromise<DateTime> GetSlotSaveTime(int slot)
     {
         var result = new Promise<DateTime>();
-        // For unsaveable slots the promise is resolved here. The database lookup below still runs,
-        // and its later Resolve is what the second call meets.
+        // For unsaveable slots the promise is resolved here, without the database lookup below.
         if (!IsSaveableSlotInternal(slot))
+        {
             result.Resolve(GetDefaultDate(null));
+            return result;
+        }
 
         dataBase.Load<string>(GetSlotKey(slot, LastSaveTimeKey), null).Then(saveTime =>
         {
