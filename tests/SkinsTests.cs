@@ -77,7 +77,7 @@ public class SkinsTests
         uploader.descriptionInput.text = description;
         Engine.Step();
         Click(uploader.uploadButton);
-        Engine.Step();
+        Engine.Run(2);
     }
 
     /// <summary>K1: the chosen skin is saved in the slot and its sprites replace the hero's, by name.</summary>
@@ -174,7 +174,7 @@ public class SkinsTests
             return jail;
         }).ToArray();
         spawner.SetActive(true);
-        Engine.Step();
+        Engine.Run(2);
 
         var progression = Progression;
         var hung = jails[progression.CurrentJail];
@@ -231,9 +231,11 @@ public class SkinsTests
         uploader.titleInput.text = "Deep blue";
         Engine.Step();
         Click(uploader.uploadButton);
+        Engine.Step();
         var mods = Atto.Core.Get<IModService>();
         CharacterModItem item = null;
         mods.QueryAllPublishedMods().Then(items => item = items.Single());
+        Engine.Step();
         Assert.Equal((id, "Deep blue", "A blue hero"), (item.fileId, item.title, item.description));
         Assert.Equal(new[] { "Character" }, item.tags);
         var preview = new Texture2D(2, 2);

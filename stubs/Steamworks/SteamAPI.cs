@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET (namespace Steamworks): a Steam client whose account (Workshop items, subscriptions, installs, known names, achievements) is kept in Steam.json in Application.persistentDataPath, read at Init and written on each change, so a fresh data folder is a fresh account. Every call completes when it is made: a CallResult answers as soon as Set is called; posted Callbacks (stats received, achievement stored, download done, persona change) wait for SteamAPI.RunCallbacks, which SteamManager runs every frame. The client runs as app 0, the game id its stats callbacks carry.
+// Stand-in for Steamworks.NET (namespace Steamworks): a Steam client whose account (Workshop items, subscriptions, installs, known names, achievements) is kept in Steam.json in Application.persistentDataPath, read at Init and written on each change, so a fresh data folder is a fresh account. Every call completes when it is made; its CallResult's answer and the posted Callbacks (stats received, achievement stored, download done, persona change) wait for SteamAPI.RunCallbacks, which SteamManager runs every frame. The client runs as app 0, the game id its stats callbacks carry.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,7 +72,9 @@ namespace Steamworks
 
         internal static bool Take(SteamAPICall_t call, out object result) => results.Remove(call.m_SteamAPICall, out result);
 
-        internal static void Post<T>(T data) => posted.Enqueue(() => Callback<T>.Dispatch(data));
+        internal static void Post<T>(T data) => Post(() => Callback<T>.Dispatch(data));
+
+        internal static void Post(Action dispatch) => posted.Enqueue(dispatch);
     }
 
     public sealed class Callback<T>
@@ -99,16 +101,26 @@ namespace Steamworks
     {
         public delegate void APIDispatchDelegate(T param, bool bIOFailure);
         APIDispatchDelegate func;
+        ulong call;
 
         public static CallResult<T> Create(APIDispatchDelegate func = null) => new CallResult<T> { func = func };
 
-        /// <summary>Answers at once with the call's stored result; an unknown call answers with an IO failure.</summary>
+        /// <summary>Waits for the call's stored result (an unknown call: an IO failure), which SteamAPI.RunCallbacks hands over. As in Steamworks.NET, a CallResult waits for one call at a time, so Set drops the call it was waiting for, and only the CallResult's holders keep it: one collected before the answer never hears it.</summary>
         public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
         {
             if (func != null)
                 this.func = func;
-            bool known = SteamAPI.Take(hAPICall, out object result) && result is T;
-            this.func?.Invoke(known ? (T)result : default, !known);
+            call = hAPICall.m_SteamAPICall;
+            var self = new WeakReference<CallResult<T>>(this);
+            SteamAPI.Post(() =>
+            {
+                bool known = SteamAPI.Take(hAPICall, out object result) && result is T;
+                if (self.TryGetTarget(out var target) && target.call == hAPICall.m_SteamAPICall)
+                {
+                    target.call = 0;
+                    target.func?.Invoke(known ? (T)result : default, !known);
+                }
+            });
         }
     }
 
