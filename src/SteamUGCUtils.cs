@@ -39,6 +39,10 @@ public static class SteamUGCUtils
     /// </summary>
     static readonly List<CallResult<SubmitItemUpdateResult_t>> submitItemUpdateCallResults = new List<CallResult<SubmitItemUpdateResult_t>>();
     /// <summary>
+    /// Per-create CallResults are kept here for the same reason, until the creation completes.
+    /// </summary>
+    static readonly List<CallResult<CreateItemResult_t>> createItemCallResults = new List<CallResult<CreateItemResult_t>>();
+    /// <summary>
     /// Owner ids whose persona lookup is pending, mapped to the promise that resolves with the
     /// name. An id is added once and removed when its persona-state callback arrives.
     /// </summary>
@@ -350,11 +354,11 @@ public static class SteamUGCUtils
     {
 
         SteamAPICall_t hAPICall = SteamUGC.CreateItem(SteamUtils.GetAppID(), EWorkshopFileType.k_EWorkshopFileTypeCommunity);
-        // This CallResult is held only by this local, unlike the submit CallResults that are kept
-        // in a static list.
+        // Kept in a static list until it answers, as the submit CallResults are.
         CallResult<CreateItemResult_t> createItemCallResult = CallResult<CreateItemResult_t>.Create();
         createItemCallResult.Set(hAPICall, (CreateItemResult_t param, bool ioFailure) =>
         {
+            createItemCallResults.Remove(createItemCallResult);
             // The file id is stored even on failure, so the item may carry an id from an
             // unsuccessful creation.
             item.fileId = param.m_nPublishedFileId;
@@ -371,6 +375,7 @@ public static class SteamUGCUtils
                 promise.Resolve(new UploadModResult(item, false));
             }
         });
+        createItemCallResults.Add(createItemCallResult);
     }
 
     private static void UpdateItem(Promise<UploadModResult> promise, CharacterModItem item)

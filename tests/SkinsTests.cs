@@ -77,6 +77,9 @@ public class SkinsTests
         uploader.descriptionInput.text = description;
         Engine.Step();
         Click(uploader.uploadButton);
+        // A garbage collection may run before Steam answers.
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
         Engine.Run(2);
     }
 
