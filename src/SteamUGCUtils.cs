@@ -43,6 +43,11 @@ public static class SteamUGCUtils
     /// </summary>
     static readonly List<CallResult<CreateItemResult_t>> createItemCallResults = new List<CallResult<CreateItemResult_t>>();
     /// <summary>
+    /// Per-query CallResults are kept here too, so queries sent before an earlier one completes
+    /// each get their own answer.
+    /// </summary>
+    static readonly List<CallResult<SteamUGCQueryCompleted_t>> queryCallResults = new List<CallResult<SteamUGCQueryCompleted_t>>();
+    /// <summary>
     /// Owner ids whose persona lookup is pending, mapped to the promise that resolves with the
     /// name. An id is added once and removed when its persona-state callback arrives.
     /// </summary>
@@ -50,7 +55,6 @@ public static class SteamUGCUtils
     static readonly Callback<DownloadItemResult_t> m_onDownloadItemResult = Callback<DownloadItemResult_t>.Create(OnDownloadItemResult);
     static readonly Callback<PersonaStateChange_t> userInfoRequestedCallback = Callback<PersonaStateChange_t>.Create(OnUserInfoResquestedResult);
     static readonly CallResult<SteamUGCQueryCompleted_t> querySubscribedItemsResult = CallResult<SteamUGCQueryCompleted_t>.Create();
-    static readonly CallResult<SteamUGCQueryCompleted_t> queryAllUGCResult = CallResult<SteamUGCQueryCompleted_t>.Create();
     static readonly CallResult<SteamUGCQueryCompleted_t> queryUserUGCResult = CallResult<SteamUGCQueryCompleted_t>.Create();
     static readonly CallResult<RemoteStorageSubscribePublishedFileResult_t> subscribeItemCallResult = CallResult<RemoteStorageSubscribePublishedFileResult_t>.Create();
     static readonly CallResult<RemoteStorageUnsubscribePublishedFileResult_t> unsubscribeItemCallResult = CallResult<RemoteStorageUnsubscribePublishedFileResult_t>.Create();
@@ -131,14 +135,24 @@ public static class SteamUGCUtils
     {
         var rsgPromise = new Promise<SteamUGCQueryCompletedData>();
         SteamAPICall_t hAPICall = SteamUGC.SendQueryUGCRequest(query);
-        // All-items and by-id queries share this CallResult; issuing a second before the first
-        // completes drops the first callback and leaves its promise pending.
-        queryAllUGCResult.Set(hAPICall, delegate (SteamUGCQueryCompleted_t param, bool ioFailure)
-        {
-            ProcessResponse(query, param, ioFailure, rsgPromise);
-        });
+        SetQueryCallResult(hAPICall, query, rsgPromise);
 
         return rsgPromise;
+    }
+
+    /// <summary>
+    /// Hands the query's answer to ProcessResponse through a CallResult of its own, kept in
+    /// queryCallResults until it answers.
+    /// </summary>
+    static void SetQueryCallResult(SteamAPICall_t hAPICall, UGCQueryHandle_t query, Promise<SteamUGCQueryCompletedData> promise)
+    {
+        var callResult = CallResult<SteamUGCQueryCompleted_t>.Create();
+        callResult.Set(hAPICall, delegate (SteamUGCQueryCompleted_t param, bool ioFailure)
+        {
+            queryCallResults.Remove(callResult);
+            ProcessResponse(query, param, ioFailure, promise);
+        });
+        queryCallResults.Add(callResult);
     }
 
     private static void ProcessResponse(UGCQueryHandle_t query, SteamUGCQueryCompleted_t param, bool ioFailure, Promise<SteamUGCQueryCompletedData> promise)

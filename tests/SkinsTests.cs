@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using I2.Loc;
@@ -203,6 +204,20 @@ public class SkinsTests
         Assert.Equal("Thanks for freeing me! I am Knight, drawn by Ann.", joined.chat.TextToDisplay);
         Assert.Equal("Knight joins your adventure!", TreasureTextManager.instance.text.text);
         Assert.Equal(SkinSourceType.Subscribed, Available(skin => skin.ID == id).source);
+    }
+
+    /// <summary>K6: Workshop queries sent before the earlier ones answer each get their answer: a jail's new skin and a rescue's.</summary>
+    [Fact]
+    public void WorkshopQueriesSentTogetherEachAnswer()
+    {
+        TestGame.Boot();
+        var id = Published("Knight", Color.red);
+        var mods = Atto.Core.Get<IModService>();
+        var answers = new List<string>();
+        mods.QueryModsFromDatabase(1u).Then(items => answers.Add(items.Single().title));
+        mods.QueryModsFromDatabase(id).Then(item => answers.Add(item.title));
+        Engine.Step();
+        Assert.Equal(new[] { "Knight", "Knight" }, answers);
     }
 
     static T Load<T>(string key, T defaultValue)
