@@ -55,7 +55,6 @@ public static class SteamUGCUtils
     static readonly Callback<DownloadItemResult_t> m_onDownloadItemResult = Callback<DownloadItemResult_t>.Create(OnDownloadItemResult);
     static readonly Callback<PersonaStateChange_t> userInfoRequestedCallback = Callback<PersonaStateChange_t>.Create(OnUserInfoResquestedResult);
     static readonly CallResult<SteamUGCQueryCompleted_t> querySubscribedItemsResult = CallResult<SteamUGCQueryCompleted_t>.Create();
-    static readonly CallResult<SteamUGCQueryCompleted_t> queryUserUGCResult = CallResult<SteamUGCQueryCompleted_t>.Create();
     static readonly CallResult<RemoteStorageSubscribePublishedFileResult_t> subscribeItemCallResult = CallResult<RemoteStorageSubscribePublishedFileResult_t>.Create();
     static readonly CallResult<RemoteStorageUnsubscribePublishedFileResult_t> unsubscribeItemCallResult = CallResult<RemoteStorageUnsubscribePublishedFileResult_t>.Create();
     public static event Action OnCreateItem, OnUpdateitem;
@@ -241,10 +240,7 @@ public static class SteamUGCUtils
         AccountID_t accountID = SteamUser.GetSteamID().GetAccountID();
         UGCQueryHandle_t query = SteamUGC.CreateQueryUserUGCRequest(accountID, EUserUGCList.k_EUserUGCList_Published, EUGCMatchingUGCType.k_EUGCMatchingUGCType_UsableInGame, EUserUGCListSortOrder.k_EUserUGCListSortOrder_CreationOrderAsc, SteamUtils.GetAppID(), SteamUtils.GetAppID(), pagination);
         SteamAPICall_t hAPICall = SteamUGC.SendQueryUGCRequest(query);
-        queryUserUGCResult.Set(hAPICall, delegate (SteamUGCQueryCompleted_t param, bool ioFailure)
-        {
-            ProcessResponse(query, param, ioFailure, rsgPromise);
-        });
+        SetQueryCallResult(hAPICall, query, rsgPromise);
 
         return rsgPromise;
     }

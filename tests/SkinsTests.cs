@@ -206,7 +206,7 @@ public class SkinsTests
         Assert.Equal(SkinSourceType.Subscribed, Available(skin => skin.ID == id).source);
     }
 
-    /// <summary>K6: Workshop queries sent before the earlier ones answer each get their answer: a jail's new skin and a rescue's.</summary>
+    /// <summary>K5 and K6: Workshop queries sent before the earlier ones answer each get their answer: a jail's new skin and a rescue's, the player's items for the list and for the skins.</summary>
     [Fact]
     public void WorkshopQueriesSentTogetherEachAnswer()
     {
@@ -216,8 +216,10 @@ public class SkinsTests
         var answers = new List<string>();
         mods.QueryModsFromDatabase(1u).Then(items => answers.Add(items.Single().title));
         mods.QueryModsFromDatabase(id).Then(item => answers.Add(item.title));
+        mods.QueryAllPublishedMods().Then(items => answers.Add("mine: " + items.Count));
+        Atto.Core.Get<IHeroSkinsService>().Refresh().Then(() => answers.Add("skins"));
         Engine.Step();
-        Assert.Equal(new[] { "Knight", "Knight" }, answers);
+        Assert.Equal(new[] { "Knight", "Knight", "mine: 0", "skins" }, answers);
     }
 
     static T Load<T>(string key, T defaultValue)
