@@ -108,7 +108,7 @@ public class HeroSkinsModProvider : IHeroSkinsService
         }).Then((data) =>
         {
             promise.Resolve(data);
-        });
+        }, promise.Reject);
 
         return promise;
     }

@@ -78,7 +78,7 @@ public class SteamModProvider : IModService
         SteamUGCUtils.Subscribe(ID).Then(() =>
         {
             promise.Resolve();
-        });
+        }).Catch(promise.Reject);
 
         return promise;
     }

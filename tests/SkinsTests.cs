@@ -204,6 +204,12 @@ public class SkinsTests
         Assert.Equal("Thanks for freeing me! I am Knight, drawn by Ann.", joined.chat.TextToDisplay);
         Assert.Equal("Knight joins your adventure!", TreasureTextManager.instance.text.text);
         Assert.Equal(SkinSourceType.Subscribed, Available(skin => skin.ID == id).source);
+
+        // A skin that is not on the Workshop: the subscription fails, and says so.
+        Exception failure = null;
+        Atto.Core.Get<IHeroSkinsService>().Subscribe(id + 1).Then(skin => { }, ex => failure = ex);
+        Engine.Step();
+        Assert.NotNull(failure);
     }
 
     /// <summary>K5 and K6: Workshop queries sent before the earlier ones answer each get their answer: a jail's new skin and a rescue's, the player's items for the list and for the skins.</summary>
