@@ -138,11 +138,11 @@ public class SteamWorkshopUploader : MonoBehaviour
             {
                 try
                 {
-                    // A watcher is only rebuilt when the folder changes. Picking a second file in
-                    // the same folder keeps the old Filter, so edits to the new file are not
-                    // reported.
+                    // A watcher is rebuilt when the folder or the file changes, so it always
+                    // watches the file last picked.
                     if( m_fileSystemWatcher == null	|| 
-                        !m_fileSystemWatcher.Path.Equals( Path.GetDirectoryName( path )))
+                        !m_fileSystemWatcher.Path.Equals( Path.GetDirectoryName( path )) ||
+                        !m_fileSystemWatcher.Filter.Equals( Path.GetFileName( path )))
                     {
                         if( m_fileSystemWatcher != null )
                         {

@@ -248,7 +248,8 @@ public class SkinsTests
         Engine.Step();
         Assert.False(uploader.uploadButton.interactable);
 
-        Upload(uploader, Sheet(Color.blue), "Blue", "A blue hero");
+        var sheet = Sheet(Color.blue);
+        Upload(uploader, sheet, "Blue", "A blue hero");
         var id = uploader.currentItem.fileId;
         Assert.NotEqual(PublishedFileId_t.Invalid, id);
         Assert.Equal("https://steamcommunity.com/sharedfiles/filedetails/?id=" + id, Application.OpenedURLs.Last());
@@ -269,6 +270,19 @@ public class SkinsTests
         Assert.Equal((120, 120), (preview.width, preview.height));
         Assert.Equal(Color.blue, preview.GetPixel(25, 5));
         Assert.Equal(Color.clear, preview.GetPixel(5, 5));
+
+        // Another sheet picked from the same folder is the one watched: saving it reloads it.
+        string other = Path.Combine(Path.GetDirectoryName(sheet), "other.png");
+        File.Copy(Sheet(Color.red), other);
+        Crosstales.FB.FileBrowser.SelectedPath = other;
+        Click(uploader.openButton);
+        File.Copy(Sheet(Color.green), other, true);
+        for (int i = 0; i < 100 && !uploader.currentItem.spritesheetTex.Value.GetPixel(5, 50).Equals(Color.green); i++)
+        {
+            System.Threading.Thread.Sleep(20);
+            Engine.Step();
+        }
+        Assert.Equal(Color.green, uploader.currentItem.spritesheetTex.Value.GetPixel(5, 50));
     }
 
     /// <summary>K5: the player's items are listed five a page with their previews; a slot loads its item into the uploader.</summary>
