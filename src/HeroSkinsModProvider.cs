@@ -68,11 +68,12 @@ public class HeroSkinsModProvider : IHeroSkinsService
     public IPromise Set(SkinDataInfo skin)
     {
         var promise = new Promise();
-        // If the skin cannot be retrieved, the default skin is applied instead.
+        // If the skin cannot be retrieved, the default skin is applied instead; either way the
+        // returned promise resolves once a skin is applied.
         availableCollections[skin.source][skin.ID].Then(OnSkinRetrieved, ex =>
         {
             Set(Default);
-        });
+        }).Then(promise.Resolve);
 
         return promise;
     }

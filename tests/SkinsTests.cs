@@ -98,8 +98,10 @@ public class SkinsTests
         hero.SetActive(true);
         Engine.Step();
 
-        skins.Set(Available(skin => skin.ID == id));
+        bool set = false;
+        skins.Set(Available(skin => skin.ID == id)).Then(() => set = true);
         Engine.Run(2);
+        Assert.True(set);
         Assert.Equal("Lonk_Stand", body.sprite.name);
         Assert.Equal(Color.red, body.sprite.texture.GetPixel(5, 50));
         Assert.Equal(new Rect(0, 48, 12, 12), body.sprite.rect);
