@@ -35,7 +35,7 @@ public class SteamWorkshopUploader : MonoBehaviour
     public CharacterModItem currentItem = new CharacterModItem();
 
     bool    m_waitingForSteamResponse;
-    string  m_lastFileExplorerPath      = Application.streamingAssetsPath;
+    string  m_lastFileExplorerPath;
 
     System.IO.FileSystemWatcher m_fileSystemWatcher;
     string      m_lastPath;
@@ -63,6 +63,8 @@ public class SteamWorkshopUploader : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // Set here, as Unity allows no path call in a field initializer.
+        m_lastFileExplorerPath = Application.streamingAssetsPath;
         
         openButton.onClick.AddListener( () =>
         {
