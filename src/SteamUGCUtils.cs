@@ -296,14 +296,14 @@ public static class SteamUGCUtils
         {
 
             Debug.Log($"Waiting for download item {item.fileId}");
-            // The handler is added each time and never removed, so it stays subscribed and acts
-            // again on every later download result for this file id.
+            // The handler is added for this download and removes itself at its file id's result.
             OnDownloadItem += OnDownloading;
             
             void OnDownloading(DownloadItemResult_t result)
             {           
                 if (item.fileId == result.m_nPublishedFileId)
                 {
+                    OnDownloadItem -= OnDownloading;
                     if (result.m_eResult == EResult.k_EResultOK)
                     {
                         ulong sizeOnDisk = 0;
