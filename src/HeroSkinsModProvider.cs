@@ -146,6 +146,9 @@ public class HeroSkinsModProvider : IHeroSkinsService
 
     private void LoadCurrentSkin()
     {
+        // The previous slot's skin stops raising onSpritesChange.
+        if (Current.ObservableSprites != null)
+            Current.ObservableSprites.onValueChanged -= TriggerEvent;
         // Set synchronously so Current always holds a value while the saved skin loads. The saved
         // skin is applied only if the slot has data.
         Current = Default;
