@@ -94,4 +94,12 @@ public class UGCSlot : MonoBehaviour
     {
         Refresh();
     }
+
+    void    OnDestroy()
+    {
+        if( currentModItem != null )
+        {
+            currentModItem.previewTex.onValueChanged -= OnPreviewChanged;
+        }
+    }
 }
