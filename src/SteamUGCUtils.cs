@@ -214,8 +214,7 @@ public static class SteamUGCUtils
         CSteamID owner = new CSteamID(details.m_ulSteamIDOwner);
         string name = SteamFriends.GetFriendPersonaName(owner);
         // A lookup starts only when the name is still the placeholder and no lookup for that owner
-        // is pending. A second item by the same owner in a pending lookup keeps the placeholder
-        // and does not wait.
+        // is pending. A second item by the same owner waits for the pending lookup.
         if (name == UNKNOWN_OWNER && !ownersIDRequested.ContainsKey(owner.m_SteamID))
         {
             var ownerRequestPromise = new Promise<string>();
@@ -226,6 +225,11 @@ public static class SteamUGCUtils
             // promise.
             ownerRequestPromise.Then((ownerName) => item.owner = ownerName);
 
+        }
+        else if (ownersIDRequested.ContainsKey(owner.m_SteamID))
+        {
+            owersPromises.Add(ownersIDRequested[owner.m_SteamID]);
+            ownersIDRequested[owner.m_SteamID].Then((ownerName) => item.owner = ownerName);
         }
         else
         {
