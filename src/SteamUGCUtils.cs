@@ -54,7 +54,6 @@ public static class SteamUGCUtils
     static readonly Dictionary<ulong, Promise<string>> ownersIDRequested = new Dictionary<ulong, Promise<string>>();
     static readonly Callback<DownloadItemResult_t> m_onDownloadItemResult = Callback<DownloadItemResult_t>.Create(OnDownloadItemResult);
     static readonly Callback<PersonaStateChange_t> userInfoRequestedCallback = Callback<PersonaStateChange_t>.Create(OnUserInfoResquestedResult);
-    static readonly CallResult<SteamUGCQueryCompleted_t> querySubscribedItemsResult = CallResult<SteamUGCQueryCompleted_t>.Create();
     static readonly CallResult<RemoteStorageSubscribePublishedFileResult_t> subscribeItemCallResult = CallResult<RemoteStorageSubscribePublishedFileResult_t>.Create();
     static readonly CallResult<RemoteStorageUnsubscribePublishedFileResult_t> unsubscribeItemCallResult = CallResult<RemoteStorageUnsubscribePublishedFileResult_t>.Create();
     public static event Action OnCreateItem, OnUpdateitem;
@@ -104,12 +103,7 @@ public static class SteamUGCUtils
         UGCQueryHandle_t query = SteamUGC.CreateQueryUGCDetailsRequest(array, (uint)array.Length);
         SteamUGC.SetReturnMetadata(query, bReturnMetadata: true);
         SteamAPICall_t hAPICall = SteamUGC.SendQueryUGCRequest(query);
-        // One shared CallResult serves this query, so a new call replaces any pending one and the
-        // earlier promise is never resolved.
-        querySubscribedItemsResult.Set(hAPICall, delegate (SteamUGCQueryCompleted_t param, bool ioFailure)
-        {
-            ProcessResponse(query, param, ioFailure, rsgPromise);
-        });
+        SetQueryCallResult(hAPICall, query, rsgPromise);
 
         return rsgPromise;
     }
