@@ -180,7 +180,7 @@ public class SteamWorkshopUploader : MonoBehaviour
             }
             else
             {
-                Debug.LogWarning( "Invalid texture!" + tex.width + " - " + tex.height );
+                Debug.LogWarning( "Invalid texture!" + ( tex != null ? tex.width + " - " + tex.height : "" ) );
             }
         });
     }
