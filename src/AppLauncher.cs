@@ -67,6 +67,8 @@ public class AppLauncher : MonoBehaviour {
         // OnAppClosed fires.
         if (state != AppState.Open)
         {
+            // The previous app has exited; its process is released before the next one starts.
+            currentProcess?.Dispose();
             currentProcess = GetExeProcess();
             // Required for Exited to be raised.
             currentProcess.EnableRaisingEvents = true;
