@@ -105,7 +105,7 @@ namespace Steamworks
 
         public static CallResult<T> Create(APIDispatchDelegate func = null) => new CallResult<T> { func = func };
 
-        /// <summary>Waits for the call's stored result (an unknown call: an IO failure), which SteamAPI.RunCallbacks hands over. As in Steamworks.NET, a CallResult waits for one call at a time, so Set drops the call it was waiting for, and only the CallResult's holders keep it: one collected before the answer never hears it.</summary>
+        /// <summary>Waits for the call's stored result (an unknown call: an IO failure), which SteamAPI.RunCallbacks hands over. As in Steamworks.NET, a CallResult waits for one call at a time, so Set drops the call it was waiting for; and the client holds no reference to it, so one that nothing holds is collected (its finalizer unregisters it) and never hears its answer.</summary>
         public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
         {
             if (func != null)
