@@ -68,11 +68,12 @@ public class HeroSkinsModProvider : IHeroSkinsService
     public IPromise Set(SkinDataInfo skin)
     {
         var promise = new Promise();
-        // If the skin cannot be retrieved, the default skin is applied instead.
+        // If the skin cannot be retrieved, the default skin is applied instead; either way the
+        // returned promise resolves once a skin is applied.
         availableCollections[skin.source][skin.ID].Then(OnSkinRetrieved, ex =>
         {
             Set(Default);
-        });
+        }).Then(promise.Resolve);
 
         return promise;
     }
@@ -108,7 +109,7 @@ public class HeroSkinsModProvider : IHeroSkinsService
         }).Then((data) =>
         {
             promise.Resolve(data);
-        });
+        }, promise.Reject);
 
         return promise;
     }
@@ -145,6 +146,9 @@ public class HeroSkinsModProvider : IHeroSkinsService
 
     private void LoadCurrentSkin()
     {
+        // The previous slot's skin stops raising onSpritesChange.
+        if (Current.ObservableSprites != null)
+            Current.ObservableSprites.onValueChanged -= TriggerEvent;
         // Set synchronously so Current always holds a value while the saved skin loads. The saved
         // skin is applied only if the slot has data.
         Current = Default;

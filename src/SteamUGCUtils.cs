@@ -39,15 +39,21 @@ public static class SteamUGCUtils
     /// </summary>
     static readonly List<CallResult<SubmitItemUpdateResult_t>> submitItemUpdateCallResults = new List<CallResult<SubmitItemUpdateResult_t>>();
     /// <summary>
+    /// Per-create CallResults are kept here for the same reason, until the creation completes.
+    /// </summary>
+    static readonly List<CallResult<CreateItemResult_t>> createItemCallResults = new List<CallResult<CreateItemResult_t>>();
+    /// <summary>
+    /// Per-query CallResults are kept here too, so queries sent before an earlier one completes
+    /// each get their own answer.
+    /// </summary>
+    static readonly List<CallResult<SteamUGCQueryCompleted_t>> queryCallResults = new List<CallResult<SteamUGCQueryCompleted_t>>();
+    /// <summary>
     /// Owner ids whose persona lookup is pending, mapped to the promise that resolves with the
     /// name. An id is added once and removed when its persona-state callback arrives.
     /// </summary>
     static readonly Dictionary<ulong, Promise<string>> ownersIDRequested = new Dictionary<ulong, Promise<string>>();
     static readonly Callback<DownloadItemResult_t> m_onDownloadItemResult = Callback<DownloadItemResult_t>.Create(OnDownloadItemResult);
     static readonly Callback<PersonaStateChange_t> userInfoRequestedCallback = Callback<PersonaStateChange_t>.Create(OnUserInfoResquestedResult);
-    static readonly CallResult<SteamUGCQueryCompleted_t> querySubscribedItemsResult = CallResult<SteamUGCQueryCompleted_t>.Create();
-    static readonly CallResult<SteamUGCQueryCompleted_t> queryAllUGCResult = CallResult<SteamUGCQueryCompleted_t>.Create();
-    static readonly CallResult<SteamUGCQueryCompleted_t> queryUserUGCResult = CallResult<SteamUGCQueryCompleted_t>.Create();
     static readonly CallResult<RemoteStorageSubscribePublishedFileResult_t> subscribeItemCallResult = CallResult<RemoteStorageSubscribePublishedFileResult_t>.Create();
     static readonly CallResult<RemoteStorageUnsubscribePublishedFileResult_t> unsubscribeItemCallResult = CallResult<RemoteStorageUnsubscribePublishedFileResult_t>.Create();
     public static event Action OnCreateItem, OnUpdateitem;
@@ -97,12 +103,7 @@ public static class SteamUGCUtils
         UGCQueryHandle_t query = SteamUGC.CreateQueryUGCDetailsRequest(array, (uint)array.Length);
         SteamUGC.SetReturnMetadata(query, bReturnMetadata: true);
         SteamAPICall_t hAPICall = SteamUGC.SendQueryUGCRequest(query);
-        // One shared CallResult serves this query, so a new call replaces any pending one and the
-        // earlier promise is never resolved.
-        querySubscribedItemsResult.Set(hAPICall, delegate (SteamUGCQueryCompleted_t param, bool ioFailure)
-        {
-            ProcessResponse(query, param, ioFailure, rsgPromise);
-        });
+        SetQueryCallResult(hAPICall, query, rsgPromise);
 
         return rsgPromise;
     }
@@ -127,14 +128,24 @@ public static class SteamUGCUtils
     {
         var rsgPromise = new Promise<SteamUGCQueryCompletedData>();
         SteamAPICall_t hAPICall = SteamUGC.SendQueryUGCRequest(query);
-        // All-items and by-id queries share this CallResult; issuing a second before the first
-        // completes drops the first callback and leaves its promise pending.
-        queryAllUGCResult.Set(hAPICall, delegate (SteamUGCQueryCompleted_t param, bool ioFailure)
-        {
-            ProcessResponse(query, param, ioFailure, rsgPromise);
-        });
+        SetQueryCallResult(hAPICall, query, rsgPromise);
 
         return rsgPromise;
+    }
+
+    /// <summary>
+    /// Hands the query's answer to ProcessResponse through a CallResult of its own, kept in
+    /// queryCallResults until it answers.
+    /// </summary>
+    static void SetQueryCallResult(SteamAPICall_t hAPICall, UGCQueryHandle_t query, Promise<SteamUGCQueryCompletedData> promise)
+    {
+        var callResult = CallResult<SteamUGCQueryCompleted_t>.Create();
+        callResult.Set(hAPICall, delegate (SteamUGCQueryCompleted_t param, bool ioFailure)
+        {
+            queryCallResults.Remove(callResult);
+            ProcessResponse(query, param, ioFailure, promise);
+        });
+        queryCallResults.Add(callResult);
     }
 
     private static void ProcessResponse(UGCQueryHandle_t query, SteamUGCQueryCompleted_t param, bool ioFailure, Promise<SteamUGCQueryCompletedData> promise)
@@ -197,8 +208,7 @@ public static class SteamUGCUtils
         CSteamID owner = new CSteamID(details.m_ulSteamIDOwner);
         string name = SteamFriends.GetFriendPersonaName(owner);
         // A lookup starts only when the name is still the placeholder and no lookup for that owner
-        // is pending. A second item by the same owner in a pending lookup keeps the placeholder
-        // and does not wait.
+        // is pending. A second item by the same owner waits for the pending lookup.
         if (name == UNKNOWN_OWNER && !ownersIDRequested.ContainsKey(owner.m_SteamID))
         {
             var ownerRequestPromise = new Promise<string>();
@@ -209,6 +219,11 @@ public static class SteamUGCUtils
             // promise.
             ownerRequestPromise.Then((ownerName) => item.owner = ownerName);
 
+        }
+        else if (ownersIDRequested.ContainsKey(owner.m_SteamID))
+        {
+            owersPromises.Add(ownersIDRequested[owner.m_SteamID]);
+            ownersIDRequested[owner.m_SteamID].Then((ownerName) => item.owner = ownerName);
         }
         else
         {
@@ -223,10 +238,7 @@ public static class SteamUGCUtils
         AccountID_t accountID = SteamUser.GetSteamID().GetAccountID();
         UGCQueryHandle_t query = SteamUGC.CreateQueryUserUGCRequest(accountID, EUserUGCList.k_EUserUGCList_Published, EUGCMatchingUGCType.k_EUGCMatchingUGCType_UsableInGame, EUserUGCListSortOrder.k_EUserUGCListSortOrder_CreationOrderAsc, SteamUtils.GetAppID(), SteamUtils.GetAppID(), pagination);
         SteamAPICall_t hAPICall = SteamUGC.SendQueryUGCRequest(query);
-        queryUserUGCResult.Set(hAPICall, delegate (SteamUGCQueryCompleted_t param, bool ioFailure)
-        {
-            ProcessResponse(query, param, ioFailure, rsgPromise);
-        });
+        SetQueryCallResult(hAPICall, query, rsgPromise);
 
         return rsgPromise;
     }
@@ -282,14 +294,14 @@ public static class SteamUGCUtils
         {
 
             Debug.Log($"Waiting for download item {item.fileId}");
-            // The handler is added each time and never removed, so it stays subscribed and acts
-            // again on every later download result for this file id.
+            // The handler is added for this download and removes itself at its file id's result.
             OnDownloadItem += OnDownloading;
             
             void OnDownloading(DownloadItemResult_t result)
             {           
                 if (item.fileId == result.m_nPublishedFileId)
                 {
+                    OnDownloadItem -= OnDownloading;
                     if (result.m_eResult == EResult.k_EResultOK)
                     {
                         ulong sizeOnDisk = 0;
@@ -350,11 +362,11 @@ public static class SteamUGCUtils
     {
 
         SteamAPICall_t hAPICall = SteamUGC.CreateItem(SteamUtils.GetAppID(), EWorkshopFileType.k_EWorkshopFileTypeCommunity);
-        // This CallResult is held only by this local, unlike the submit CallResults that are kept
-        // in a static list.
+        // Kept in a static list until it answers, as the submit CallResults are.
         CallResult<CreateItemResult_t> createItemCallResult = CallResult<CreateItemResult_t>.Create();
         createItemCallResult.Set(hAPICall, (CreateItemResult_t param, bool ioFailure) =>
         {
+            createItemCallResults.Remove(createItemCallResult);
             // The file id is stored even on failure, so the item may carry an id from an
             // unsuccessful creation.
             item.fileId = param.m_nPublishedFileId;
@@ -371,6 +383,7 @@ public static class SteamUGCUtils
                 promise.Resolve(new UploadModResult(item, false));
             }
         });
+        createItemCallResults.Add(createItemCallResult);
     }
 
     private static void UpdateItem(Promise<UploadModResult> promise, CharacterModItem item)

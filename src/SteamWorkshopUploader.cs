@@ -35,7 +35,7 @@ public class SteamWorkshopUploader : MonoBehaviour
     public CharacterModItem currentItem = new CharacterModItem();
 
     bool    m_waitingForSteamResponse;
-    string  m_lastFileExplorerPath      = Application.streamingAssetsPath;
+    string  m_lastFileExplorerPath;
 
     System.IO.FileSystemWatcher m_fileSystemWatcher;
     string      m_lastPath;
@@ -63,6 +63,8 @@ public class SteamWorkshopUploader : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // Set here, as Unity allows no path call in a field initializer.
+        m_lastFileExplorerPath = Application.streamingAssetsPath;
         
         openButton.onClick.AddListener( () =>
         {
@@ -138,11 +140,11 @@ public class SteamWorkshopUploader : MonoBehaviour
             {
                 try
                 {
-                    // A watcher is only rebuilt when the folder changes. Picking a second file in
-                    // the same folder keeps the old Filter, so edits to the new file are not
-                    // reported.
+                    // A watcher is rebuilt when the folder or the file changes, so it always
+                    // watches the file last picked.
                     if( m_fileSystemWatcher == null	|| 
-                        !m_fileSystemWatcher.Path.Equals( Path.GetDirectoryName( path )))
+                        !m_fileSystemWatcher.Path.Equals( Path.GetDirectoryName( path )) ||
+                        !m_fileSystemWatcher.Filter.Equals( Path.GetFileName( path )))
                     {
                         if( m_fileSystemWatcher != null )
                         {
@@ -178,7 +180,7 @@ public class SteamWorkshopUploader : MonoBehaviour
             }
             else
             {
-                Debug.LogWarning( "Invalid texture!" + tex.width + " - " + tex.height );
+                Debug.LogWarning( "Invalid texture!" + ( tex != null ? tex.width + " - " + tex.height : "" ) );
             }
         });
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using I2.Loc;
@@ -77,7 +78,10 @@ public class SkinsTests
         uploader.descriptionInput.text = description;
         Engine.Step();
         Click(uploader.uploadButton);
-        Engine.Step();
+        // A garbage collection may run before Steam answers.
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Engine.Run(2);
     }
 
     /// <summary>K1: the chosen skin is saved in the slot and its sprites replace the hero's, by name.</summary>
@@ -94,8 +98,10 @@ public class SkinsTests
         hero.SetActive(true);
         Engine.Step();
 
-        skins.Set(Available(skin => skin.ID == id));
+        bool set = false;
+        skins.Set(Available(skin => skin.ID == id)).Then(() => set = true);
         Engine.Run(2);
+        Assert.True(set);
         Assert.Equal("Lonk_Stand", body.sprite.name);
         Assert.Equal(Color.red, body.sprite.texture.GetPixel(5, 50));
         Assert.Equal(new Rect(0, 48, 12, 12), body.sprite.rect);
@@ -177,7 +183,7 @@ public class SkinsTests
             return jail;
         }).ToArray();
         spawner.SetActive(true);
-        Engine.Step();
+        Engine.Run(2);
 
         var progression = Progression;
         var hung = jails[progression.CurrentJail];
@@ -203,6 +209,28 @@ public class SkinsTests
         Assert.Equal("Thanks for freeing me! I am Knight, drawn by Ann.", joined.chat.TextToDisplay);
         Assert.Equal("Knight joins your adventure!", TreasureTextManager.instance.text.text);
         Assert.Equal(SkinSourceType.Subscribed, Available(skin => skin.ID == id).source);
+
+        // A skin that is not on the Workshop: the subscription fails, and says so.
+        Exception failure = null;
+        Atto.Core.Get<IHeroSkinsService>().Subscribe(id + 1).Then(skin => { }, ex => failure = ex);
+        Engine.Step();
+        Assert.NotNull(failure);
+    }
+
+    /// <summary>K5 and K6: Workshop queries sent before the earlier ones answer each get their answer: a jail's new skin and a rescue's, the player's items for the list and for the skins.</summary>
+    [Fact]
+    public void WorkshopQueriesSentTogetherEachAnswer()
+    {
+        TestGame.Boot();
+        var id = Published("Knight", Color.red);
+        var mods = Atto.Core.Get<IModService>();
+        var answers = new List<string>();
+        mods.QueryModsFromDatabase(1u).Then(items => answers.Add(items.Single().title));
+        mods.QueryModsFromDatabase(id).Then(item => answers.Add(item.title));
+        mods.QueryAllPublishedMods().Then(items => answers.Add("mine: " + items.Count));
+        Atto.Core.Get<IHeroSkinsService>().Refresh().Then(() => answers.Add("skins"));
+        Engine.Step();
+        Assert.Equal(new[] { "Knight", "Knight", "mine: 0", "skins" }, answers);
     }
 
     static T Load<T>(string key, T defaultValue)
@@ -225,7 +253,8 @@ public class SkinsTests
         Engine.Step();
         Assert.False(uploader.uploadButton.interactable);
 
-        Upload(uploader, Sheet(Color.blue), "Blue", "A blue hero");
+        var sheet = Sheet(Color.blue);
+        Upload(uploader, sheet, "Blue", "A blue hero");
         var id = uploader.currentItem.fileId;
         Assert.NotEqual(PublishedFileId_t.Invalid, id);
         Assert.Equal("https://steamcommunity.com/sharedfiles/filedetails/?id=" + id, Application.OpenedURLs.Last());
@@ -234,9 +263,11 @@ public class SkinsTests
         uploader.titleInput.text = "Deep blue";
         Engine.Step();
         Click(uploader.uploadButton);
+        Engine.Step();
         var mods = Atto.Core.Get<IModService>();
         CharacterModItem item = null;
         mods.QueryAllPublishedMods().Then(items => item = items.Single());
+        Engine.Step();
         Assert.Equal((id, "Deep blue", "A blue hero"), (item.fileId, item.title, item.description));
         Assert.Equal(new[] { "Character" }, item.tags);
         var preview = new Texture2D(2, 2);
@@ -244,6 +275,19 @@ public class SkinsTests
         Assert.Equal((120, 120), (preview.width, preview.height));
         Assert.Equal(Color.blue, preview.GetPixel(25, 5));
         Assert.Equal(Color.clear, preview.GetPixel(5, 5));
+
+        // Another sheet picked from the same folder is the one watched: saving it reloads it.
+        string other = Path.Combine(Path.GetDirectoryName(sheet), "other.png");
+        File.Copy(Sheet(Color.red), other);
+        Crosstales.FB.FileBrowser.SelectedPath = other;
+        Click(uploader.openButton);
+        File.Copy(Sheet(Color.green), other, true);
+        for (int i = 0; i < 100 && !uploader.currentItem.spritesheetTex.Value.GetPixel(5, 50).Equals(Color.green); i++)
+        {
+            System.Threading.Thread.Sleep(20);
+            Engine.Step();
+        }
+        Assert.Equal(Color.green, uploader.currentItem.spritesheetTex.Value.GetPixel(5, 50));
     }
 
     /// <summary>K5: the player's items are listed five a page with their previews; a slot loads its item into the uploader.</summary>
