@@ -30,8 +30,8 @@ public class SkinComponent : MonoBehaviour
         skinService = Atto.Core.Get<IHeroSkinsService>();
 
         // The list is filled when the service resolves, so it may still be empty when SetSkinIndex
-        // runs.
-        skinService.AllAvailable.Then(skins => availableSkins = skins);
+        // runs below; the index is set again once the list arrives.
+        skinService.AllAvailable.Then(skins => { availableSkins = skins; SetSkinIndex(); });
 
         heroSkinDicctionary = skinService.Current.Sprites;
         skinService.onSpritesChange += OnHeroSpritesChange;

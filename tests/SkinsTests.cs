@@ -48,6 +48,8 @@ public class SkinsTests
     {
         SkinDataInfo found = default;
         Atto.Core.Get<IHeroSkinsService>().AllAvailable.Then(all => found = all.First(match));
+        // Steam answers the Workshop queries on a later frame.
+        Engine.Run(2);
         return found;
     }
 
@@ -123,6 +125,9 @@ public class SkinsTests
         Atto.Core.Get<IHeroSkinsService>().Subscribe(knight);
         // The hero already wears the second skin when the wardrobe's skin component starts.
         Atto.Core.Get<IHeroSkinsService>().Set(Available(skin => skin.ID == knight));
+        Engine.Run(2);
+        // The skins are reloaded, as after the Hero Creator, so the list arrives after the component starts.
+        Atto.Core.Get<IHeroSkinsService>().Refresh();
         new GameObject("Input").AddComponent<MultiInput>();
         var body = hero.GetComponentsInChildren<SpriteRenderer>().First(r => r.name == "Body");
         body.sprite = HeroSpriteSheetUtils.PlaceholderSpriteSheet["Lonk_Stand"];
