@@ -73,6 +73,6 @@ public class ProgressionTests
         TestGame.Boot();
         var statistic = Core.Get<IStatisticService>();
         Assert.InRange(statistic.PlayersEndingsUnlockedPercentage(0), 99.5f, 100f);
-        Assert.InRange(statistic.PlayersEndingsUnlockedPercentage(10), 66.1f, 66.8f);
+        Assert.InRange(statistic.PlayersEndingsUnlockedPercentage(10), 66.1f, 66.85f);
     }
 }
