@@ -18,7 +18,7 @@ public static partial class Bootstrap
         Core.Register<IDataBase>(dataBase);
         var saveSlots = new SaveSlotProvider(dataBase);
         Core.Register<ISaveSlotService>(saveSlots);
-        Core.Register<IAchievementService>(SteamManager.Initialized ? new SteamAchievementsProvider() : (IAchievementService)new DummyAchievementsProvider());
+        Core.Register<IAchievementService>(SteamManager.Initialized ? new SteamAchievementsProvider() : new DummyAchievementsProvider());
         Core.Register<IProgressionService>(new ProgressionProvider(saveSlots));
         Core.Register<ISessionService>(new SessionProvider());
         Core.Register<ISceneService>(new SceneProvider());
@@ -32,7 +32,7 @@ public static partial class Bootstrap
         Core.Register<IAnalyticsService>(new UnityAnalyticsService());
         Core.Register<IEventService>(new EventService());
         Core.Register<IEndingService>(new EndingProvider(slotOptions));
-        Core.Register<IModService>(SteamManager.Initialized ? new SteamModProvider() : (IModService)new DummyModProvider());
+        Core.Register<IModService>(SteamManager.Initialized ? new SteamModProvider() : new DummyModProvider());
         Core.Register<IHeroSkinsService>(new HeroSkinsModProvider());
         Core.Register<IResourceService>(new ResourceProvider());
         Core.Register<IStatisticService>(new SimulatedStatisticProvider());
