@@ -104,7 +104,7 @@ public class SteamAchievementsProvider : IAchievementService
 
     private void OnAchievementStored(UserAchievementStored_t callback)
     {
-        if (SteamManager.Initialized && GAME_ID == (ulong)callback.m_nGameID)
+        if (SteamManager.Initialized && GAME_ID == callback.m_nGameID)
         {
             log.Debug("Achievement '{0}' unlocked!", callback.m_rgchAchievementName);
         }
@@ -112,7 +112,7 @@ public class SteamAchievementsProvider : IAchievementService
 
     private void OnStatsReceived(UserStatsReceived_t callback)
     {
-        if (SteamManager.Initialized && GAME_ID == (ulong)callback.m_nGameID)
+        if (SteamManager.Initialized && GAME_ID == callback.m_nGameID)
         {
             if (callback.m_eResult == EResult.k_EResultOK)
             {
