@@ -102,8 +102,7 @@ public class LocalizationI2Provider : ILocalizationService
 
     public string GetLanguageName(string languageCode)
     {
-        var textInfo = LocalizationManager.GetLanguageFromCode(languageCode);
-        return textInfo;
+        return LocalizationManager.GetLanguageFromCode(languageCode);
     }
 
     private void Save(string langCode)
