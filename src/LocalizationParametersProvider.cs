@@ -84,7 +84,7 @@ public class LocalizationParametersProvider : ILocalizationParametersService
             var key = (LocalizationParameterKeys)enumKey;
             // The zero key gets fixed placeholder text and is not read from the slot while
             // Undefined is not yet registered.
-            if (key == 0 && !parameters.ContainsKey(LocalizationParameterKeys.Undefined))
+            if (key == LocalizationParameterKeys.Undefined && !parameters.ContainsKey(LocalizationParameterKeys.Undefined))
             {
                 InsertParameter(key, "PARAM ERROR");
                 continue;
