@@ -36,7 +36,7 @@ public class MainDatabaseOptionsProvider : IMainDatabaseOptionsService
         if (!dirty)
             return;
 
-        mainDatabase.Save("screamersAllowed", ScreamersAllowed);
+        mainDatabase.Save(MainDatabaseOptionsKeys.SCREAMERS_ALLOWED, ScreamersAllowed);
         dirty = false;
     }
 
@@ -50,7 +50,7 @@ public class MainDatabaseOptionsProvider : IMainDatabaseOptionsService
     {
         // Uses false when no entry exists. Whether the promise settles before the event below
         // fires depends on the database implementation.
-        mainDatabase.Load("screamersAllowed", false)
+        mainDatabase.Load(MainDatabaseOptionsKeys.SCREAMERS_ALLOWED, false)
             .Done(screamersAllowed => { ScreamersAllowed = screamersAllowed; });
 
         //Force to trigger this event just the first thime, when the game is launched
