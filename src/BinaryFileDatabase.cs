@@ -79,11 +79,11 @@ public class BinaryFileDatabase : IDataBase
     }
 
     /// <summary>
-    /// The ids that start with v.
+    /// The ids that start with prefix.
     /// </summary>
-    public List<string> GetKeysWith(string v)
+    public List<string> GetKeysWith(string prefix)
     {
-        return entries.Keys.Where(key => key.StartsWith(v, StringComparison.Ordinal)).ToList();
+        return entries.Keys.Where(key => key.StartsWith(prefix, StringComparison.Ordinal)).ToList();
     }
 
     public void RemoveKeys(List<string> keys)

@@ -10,6 +10,6 @@ public interface IDataBase
     IPromise<T> Load<T>(string id, T defaultValue = default);
     IPromise<bool> HasEntry(string id);
 
-    List<string> GetKeysWith(string v);
+    List<string> GetKeysWith(string prefix);
     void RemoveKeys(List<string> keys);
 }

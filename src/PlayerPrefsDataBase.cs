@@ -98,7 +98,7 @@ public class PlayerPrefsDataBase : IDataBase
     /// <summary>
     /// Slot removal in SaveSlotProvider calls these, so it throws with this backend.
     /// </summary>
-    public List<string> GetKeysWith(string v)
+    public List<string> GetKeysWith(string prefix)
     {
         throw new NotSupportedException("PlayerPrefs cannot enumerate its keys.");
     }
