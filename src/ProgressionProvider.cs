@@ -173,13 +173,13 @@ public class ProgressionProvider : IProgressionService
 
     public List<int> GetAvailableHints(int maxHints)
     {
-        var v = new List<int>();
+        var availableHints = new List<int>();
         for (var i = 0; i < maxHints; i++)
         {
             if (!hintsCollected.Contains(i))
-                v.Add(i);
+                availableHints.Add(i);
         }
-        return v;
+        return availableHints;
     }
 
     public void CollectHint(int hintId)
