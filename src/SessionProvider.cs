@@ -103,9 +103,9 @@ public class SessionProvider : ISessionService
     /// </summary>
     public string GetCinematicText()
     {
-        EndingTypes endingTypes = progression.EndingUnlockedInLastRun.endingType;
+        EndingTypes lastRunEnding = progression.EndingUnlockedInLastRun.endingType;
 
-        if (IsInitialTextReaded(endingTypes) && lastEndingViewedIsUnlocked && scenes.PreviousScene == "6.Ending")
+        if (IsInitialTextReaded(lastRunEnding) && lastEndingViewedIsUnlocked && scenes.PreviousScene == "6.Ending")
         {
             return InitialTextDefaults.GetRandomText();
         }
