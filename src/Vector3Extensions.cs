@@ -8,12 +8,11 @@ public static class Vector3Extensions
     /// </summary>
     public static Vector3 Set(this Vector3 vector3, float? x = null, float? y = null, float? z = null)
     {
-        var result = new Vector3
+        return new Vector3
         {
             x = x == null ? vector3.x : (float) x,
             y = y == null ? vector3.y : (float) y,
             z = z == null ? vector3.z : (float) z,
         };
-        return result;
     }
 }
