@@ -20,7 +20,6 @@ public static class StringExtensions
         if (input == null) return "";
         if (input.Length == 0) return "";
   
-        var first = input.First();
-        return first.ToString().ToUpper() + input.Substring(1);
+        return input.First().ToString().ToUpper() + input.Substring(1);
     }
 }
