@@ -70,34 +70,34 @@ namespace RSG
 
     public class Promise : IPromise
     {
-        internal readonly Settlement s = new Settlement();
+        internal readonly Settlement settlement = new Settlement();
 
-        public void Resolve() => s.Settle(true, null);
+        public void Resolve() => settlement.Settle(true, null);
 
-        public void Reject(Exception ex) => s.Settle(false, ex);
+        public void Reject(Exception ex) => settlement.Settle(false, ex);
 
         public IPromise Then(Action onResolved)
         {
             var next = new Promise();
-            s.Pipe(next.s, next.Reject, () => { onResolved(); next.Resolve(); }, next.Reject);
+            settlement.Pipe(next.settlement, next.Reject, () => { onResolved(); next.Resolve(); }, next.Reject);
             return next;
         }
 
         public IPromise<R> Then<R>(Func<IPromise<R>> onResolved)
         {
             var next = new Promise<R>();
-            s.Pipe(next.s, next.Reject, () => onResolved().Then(next.Resolve, next.Reject), next.Reject);
+            settlement.Pipe(next.settlement, next.Reject, () => onResolved().Then(next.Resolve, next.Reject), next.Reject);
             return next;
         }
 
         public IPromise Catch(Action<Exception> onRejected)
         {
             var next = new Promise();
-            s.Pipe(next.s, next.Reject, next.Resolve, ex => { onRejected(ex); next.Resolve(); });
+            settlement.Pipe(next.settlement, next.Reject, next.Resolve, ex => { onRejected(ex); next.Resolve(); });
             return next;
         }
 
-        public void Done(Action onResolved) => s.Pipe(null, null, onResolved, Settlement.Report);
+        public void Done(Action onResolved) => settlement.Pipe(null, null, onResolved, Settlement.Report);
 
         /// <summary>Resolves when every promise has resolved; rejects with the first rejection.</summary>
         public static IPromise All(params IPromise[] promises)
@@ -107,27 +107,27 @@ namespace RSG
             if (left == 0)
                 all.Resolve();
             foreach (var promise in promises)
-                promise.Then(() => { if (--left == 0 && all.s.Pending) all.Resolve(); })
-                    .Catch(ex => { if (all.s.Pending) all.Reject(ex); });
+                promise.Then(() => { if (--left == 0 && all.settlement.Pending) all.Resolve(); })
+                    .Catch(ex => { if (all.settlement.Pending) all.Reject(ex); });
             return all;
         }
     }
 
     public class Promise<T> : IPromise<T>
     {
-        internal readonly Settlement s = new Settlement();
+        internal readonly Settlement settlement = new Settlement();
         T value;
 
-        public void Resolve(T result) => s.Settle(true, null, () => value = result);
+        public void Resolve(T result) => settlement.Settle(true, null, () => value = result);
 
-        public void Reject(Exception ex) => s.Settle(false, ex);
+        public void Reject(Exception ex) => settlement.Settle(false, ex);
 
         public IPromise Then(Action<T> onResolved) => Then(onResolved, null);
 
         public IPromise Then(Action<T> onResolved, Action<Exception> onRejected)
         {
             var next = new Promise();
-            s.Pipe(next.s, next.Reject, () => { onResolved(value); next.Resolve(); }, ex =>
+            settlement.Pipe(next.settlement, next.Reject, () => { onResolved(value); next.Resolve(); }, ex =>
             {
                 if (onRejected == null)
                 {
@@ -143,18 +143,18 @@ namespace RSG
         public IPromise<R> Then<R>(Func<T, R> transform)
         {
             var next = new Promise<R>();
-            s.Pipe(next.s, next.Reject, () => { var result = transform(value); next.Resolve(result); }, next.Reject);
+            settlement.Pipe(next.settlement, next.Reject, () => { var result = transform(value); next.Resolve(result); }, next.Reject);
             return next;
         }
 
         public IPromise<R> Then<R>(Func<T, IPromise<R>> onResolved, Action<Exception> onRejected)
         {
             var next = new Promise<R>();
-            s.Pipe(next.s, next.Reject, () => onResolved(value).Then(next.Resolve, next.Reject), ex => { onRejected?.Invoke(ex); next.Reject(ex); });
+            settlement.Pipe(next.settlement, next.Reject, () => onResolved(value).Then(next.Resolve, next.Reject), ex => { onRejected?.Invoke(ex); next.Reject(ex); });
             return next;
         }
 
-        public void Done(Action<T> onResolved) => s.Pipe(null, null, () => onResolved(value), Settlement.Report);
+        public void Done(Action<T> onResolved) => settlement.Pipe(null, null, () => onResolved(value), Settlement.Report);
 
         /// <summary>Resolves with every value, in order, when all have resolved; rejects with the first rejection.</summary>
         public static IPromise<IEnumerable<T>> All(params IPromise<T>[] promises)
@@ -167,8 +167,8 @@ namespace RSG
             for (int i = 0; i < promises.Length; i++)
             {
                 int index = i;
-                promises[i].Then(v => { values[index] = v; if (--left == 0 && all.s.Pending) all.Resolve(values); },
-                    ex => { if (all.s.Pending) all.Reject(ex); });
+                promises[i].Then(v => { values[index] = v; if (--left == 0 && all.settlement.Pending) all.Resolve(values); },
+                    ex => { if (all.settlement.Pending) all.Reject(ex); });
             }
             return all;
         }
