@@ -143,7 +143,7 @@ namespace RSG
         public IPromise<R> Then<R>(Func<T, R> transform)
         {
             var next = new Promise<R>();
-            settlement.Pipe(next.settlement, next.Reject, () => { var result = transform(value); next.Resolve(result); }, next.Reject);
+            settlement.Pipe(next.settlement, next.Reject, () => next.Resolve(transform(value)), next.Reject);
             return next;
         }
 
