@@ -86,7 +86,7 @@ namespace PlatformerPro
             get
             {
                 if (Find(ref swim) != null && swim.enabled) return swim;
-                return Grounded ? (Movement)Find(ref ground) : Find(ref air);
+                return Grounded ? Find(ref ground) : Find(ref air);
             }
         }
 
