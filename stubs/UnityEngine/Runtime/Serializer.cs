@@ -128,7 +128,7 @@ namespace UnityEngine
                 {
                     var at = ((string)r.Value).Length > 2 ? prefabRoot?.Find(((string)r.Value).Substring(2)) : prefabRoot;
                     if (at == null) return null;
-                    return t == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(t);
+                    return t == typeof(GameObject) ? at.gameObject : at.GetComponent(t);
                 }
                 if (r.TokenType == JsonToken.String) return Resources.Load((string)r.Value, t);
                 if (r.TokenType != JsonToken.StartObject || !typeof(ScriptableObject).IsAssignableFrom(t)) { r.Skip(); return null; }
