@@ -169,9 +169,9 @@ public class NPC : MonoBehaviour, IHuggable
             item.transform.position += direction;
             item.ActiveGameObject.GetComponent<SpriteRenderer>().sortingOrder = spriteRenderer.sortingOrder - 5;
 
-            var ppf = item.ActiveGameObject.GetComponent<PixelPositionFixer>();
-            if (ppf != null)
-                ppf.FixPosition();
+            var positionFixer = item.ActiveGameObject.GetComponent<PixelPositionFixer>();
+            if (positionFixer != null)
+                positionFixer.FixPosition();
         }
     }
 
