@@ -158,9 +158,9 @@ public class DarkestMinion : SerializedMonoBehaviour
             RegisterState(basicStates[i]);
         }
     }
-    private void RegisterState(IDarkestMinionState relaxState)
+    private void RegisterState(IDarkestMinionState state)
     {
-        relaxState.RegisterState(stateMachine, this);
+        state.RegisterState(stateMachine, this);
     }
     private void SetState(DarkestMinionStates state)
     {
