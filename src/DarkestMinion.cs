@@ -91,7 +91,7 @@ public class DarkestMinion : SerializedMonoBehaviour
     /// Each hit removes exactly one point; hits while already Damaged are ignored, giving a window
     /// of invulnerability for the Damaged state.
     /// </summary>
-    private void OnDamage(Damage sender)
+    private void OnDamage(Damage damage)
     {
         if (ppEnemyBehaviour.health > 0 && stateMachine.CurrentState != DarkestMinionStates.Damaged)
         {
