@@ -108,8 +108,8 @@ public class DragonRide : MonoBehaviour
         // A positive x change since the last call gives scale x = 1, otherwise -1;
         // previousPosition is then refreshed for the next call.
         var dragonX = transform.position.x - previousPosition.x;
-        var westwards = dragonX > 0 ? true : false;
-        transform.localScale = new Vector3(westwards ? 1 : -1, 1, 1);
+        var eastwards = dragonX > 0 ? true : false;
+        transform.localScale = new Vector3(eastwards ? 1 : -1, 1, 1);
         previousPosition = transform.position;
     }
 
