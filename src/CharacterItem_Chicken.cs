@@ -23,10 +23,10 @@ public class CharacterItem_Chicken : CharacterItem
     {
         // Flapping means airborne and moving downward. Rising or standing on ground counts as not
         // flapping.
-        var growingWithWings = this.hero.character.Grounded == false && this.hero.character.Velocity.y < 0;
-        animator.SetBool("IsFlapping", growingWithWings);
+        var flapping = this.hero.character.Grounded == false && this.hero.character.Velocity.y < 0;
+        animator.SetBool("IsFlapping", flapping);
 
-        if (growingWithWings)
+        if (flapping)
         {
             // The cap is scaled only while falling, so a base of 10 with a factor of 0.5 gives 5.
             // Otherwise it is restored every frame.
