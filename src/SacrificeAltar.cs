@@ -190,7 +190,7 @@ public class SacrificeAltar : MonoBehaviour
                     if (item.ItemType != ItemTypes.TetraGem)
                     {
                         // Degrees to radians.
-                        var angleRad = 0.017453292f * (baseAngle + angle * i);
+                        var angleRad = Mathf.Deg2Rad * (baseAngle + angle * i);
                         var posX = Mathf.Cos(angleRad) * radius;
                         var posY = Mathf.Sin(angleRad) * radius;
                     
