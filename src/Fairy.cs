@@ -109,7 +109,7 @@ public class Fairy : MonoBehaviour, IHuggable
         if (bloodParticles != null && Time.time - lastParticlesTime > 0.1f)
         {
             lastParticlesTime = Time.time;
-            var particles = Instantiate(bloodParticles, transform.position, transform.rotation);
+            Instantiate(bloodParticles, transform.position, transform.rotation);
         }
 
         // Launch corpse
