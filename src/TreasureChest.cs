@@ -149,8 +149,7 @@ public class TreasureChest : MonoBehaviour, IInteractable
                                     openSound.Play();
                                     // The item spawns half a unit above the chest's pivot.
                                     var initialPosition = transform.position + Vector3.up * 0.5f;
-                                    var clone = Instantiate(content, initialPosition, Quaternion.identity);
-                                    var item  = clone.GetComponent<TreasureItem>();
+                                    Instantiate(content, initialPosition, Quaternion.identity);
                                     hero.InputState = HeroInputState.Enabled;
                                     onChestOpen.Invoke();
                                     GameplayDirector.instance.PauseDisabled = false;
