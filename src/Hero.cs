@@ -790,14 +790,12 @@ public class Hero : MonoBehaviour
 
     public bool HasItem(ItemTypes skillType)
     {
-        var skill = GetItem(skillType);
-        return skill != null;
+        return GetItem(skillType) != null;
     }
 
     public CharacterItem GetItem(ItemTypes skillType)
     {
-        CharacterItem skill = currentItems.Find(x => x.ItemType == skillType);
-        return skill;
+        return currentItems.Find(x => x.ItemType == skillType);
     }
 
     public void Block()
