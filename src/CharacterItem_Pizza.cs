@@ -53,7 +53,7 @@ public class CharacterItem_Pizza : CharacterItem
 		RemoveItem();
 
 		Rigidbody2D spoiledPizza =
-			Instantiate(rottenPizzaPrefab, Hero.instance.transform.transform.position,
+			Instantiate(rottenPizzaPrefab, Hero.instance.transform.position,
 				Quaternion.identity)
 				.GetComponent<Rigidbody2D>();
 
