@@ -88,7 +88,7 @@ public class CharacterItem_MrHugs : CharacterItem
             Debug.Log($"Found hug target: {target.ToString()}");
             // Stops 0.25 short of the target. A target 4 units away gives 3.75, so actionDuration
             // is 2 + 3.75 = 5.75 s with defaults.
-            float offsetDist = Mathf.Abs(target.hugTarget.transform.position.x - hero.transform.position.x) - 0.25f;
+            float offsetDist = Mathf.Abs(target.hugTarget.transform.position.x - hero.position.x) - 0.25f;
             actionDuration = validHugDuration + offsetDist;
             Hero.instance.character.ForceAnimation(AnimationState.Hook, actionDuration);
             GameplayDirector.instance.PauseDisabled = true;
