@@ -148,10 +148,9 @@ public class CharacterItem_MrHugs : CharacterItem
             });
             seq.InsertCallback(actionDuration, () =>
             {
-                var col = targetCollider;
-                if (col != null)
+                if (targetCollider != null)
                 {
-                    col.enabled = true;
+                    targetCollider.enabled = true;
                 }
 
                 target.hugTarget.SendMessage("OnHugEnd", SendMessageOptions.DontRequireReceiver);
