@@ -34,9 +34,7 @@ public class CharacterItem_MrHugs : CharacterItem
     {
         Vector2 hugCenter;
 
-        // Get box collider dimentions
         Transform hero = Hero.instance.transform;
-        BoxCollider2D heroBox = Hero.instance.GetComponent<BoxCollider2D>();
         float heroSide = Mathf.Sign(Hero.instance.transform.localScale.x);
         // heroSide is +1 facing right and -1 facing left, so the search box is centred hugOffset
         // units ahead.
