@@ -55,8 +55,7 @@ public class HealthDisplay : MonoBehaviour
         // the health, so a health of 3 shows pips 0 to 2.
         foreach (Transform h in transform.GetChild(0))
         {
-            bool b = h.GetSiblingIndex() < value;
-            h.gameObject.SetActive(b);
+            h.gameObject.SetActive(h.GetSiblingIndex() < value);
         }
     
         if (tweener != null)
