@@ -65,8 +65,7 @@ public class TreasureItem : MonoBehaviour, IPickable
         {
             Core.Get<IEventService>().Trigger<E_CancelAction>(new E_CancelAction());
             BeforePick.Invoke();
-            Sequence s = PickTreasure(hero);
-            s.OnComplete(onItemPicked.Invoke);
+            PickTreasure(hero).OnComplete(onItemPicked.Invoke);
         }
 
     }
