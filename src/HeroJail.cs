@@ -99,9 +99,9 @@ public class HeroJail : MonoBehaviour
             jailSpriteRenderer.sprite = openJailSprite;
             GameObject npc = Instantiate(rescuedHeroNPC, capturedHero.position, Quaternion.identity);
             capturedHero.gameObject.SetActive(false);
-            RescuedNPC nPC = npc.GetComponent<RescuedNPC>();
-            nPC.onSubscribeSkin = onSubscribePromise;
-            nPC.OnRecruit();
+            RescuedNPC rescuedNpc = npc.GetComponent<RescuedNPC>();
+            rescuedNpc.onSubscribeSkin = onSubscribePromise;
+            rescuedNpc.OnRecruit();
             MinimapController.Data.jailVisible = false;
         }
     }
