@@ -97,7 +97,7 @@ public abstract class Launchable : MonoBehaviour {
         // Runs at once, before the sequence plays, so the real object is hidden immediately.
         PutDummy();
 
-        var target1 = cannon.position + Vector3.up * 0.5f;
+        var entryPoint = cannon.position + Vector3.up * 0.5f;
 
         sequence.AppendCallback(() => {
             dummy.transform.localScale = Vector3.one;
@@ -113,7 +113,7 @@ public abstract class Launchable : MonoBehaviour {
 
         // Rises above and to the cannon's right while drawn in front, then sorts behind the barrel
         // before dropping in.
-        sequence.Append(dummy.transform.DOMove(target1 + (Vector3.up + cannon.transform.right) * 0.75f, 0.5f).SetEase(Ease.OutQuad));
+        sequence.Append(dummy.transform.DOMove(entryPoint + (Vector3.up + cannon.transform.right) * 0.75f, 0.5f).SetEase(Ease.OutQuad));
         sequence.AppendCallback(() => {
             dummy.GetComponent<SpriteRenderer>().sortingOrder = -3;
         });
@@ -122,7 +122,7 @@ public abstract class Launchable : MonoBehaviour {
                 dummy.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder = -4;
             });
         }
-        sequence.Append(dummy.transform.DOMove(target1, 0.5f).SetEase(Ease.InQuad));
+        sequence.Append(dummy.transform.DOMove(entryPoint, 0.5f).SetEase(Ease.InQuad));
         sequence.Join(dummy.transform.DOScale(0.5f, 0.5f));
         sequence.AppendCallback(() => {
             // Scale zero hides the dummy without deactivating it; ResetScale undoes this.
