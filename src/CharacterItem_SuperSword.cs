@@ -13,7 +13,7 @@ public class CharacterItem_SuperSword : CharacterItem
     private BoxCollider2D swordCollider;
     private Damage damage;
 
-    protected void Start () {
+    protected override void Start () {
         base.Start();
         swordCollider = GetComponent<BoxCollider2D>();
 	}
