@@ -39,7 +39,7 @@ public class Jump_Attack_DarkestMinionState : Attack_DarkestMinionState
     {
         sequence = DOTween.Sequence();
 
-        var maxHeightFloat = jumpTime * maxHeightPoint;
+        var riseTime = jumpTime * maxHeightPoint;
         // Picks the first path that does not end at the nearest waypoint, so the boss always
         // leaves its current spot. First throws if no path qualifies, so the else branch below is
         // reached only through a null path array entry.
@@ -55,15 +55,15 @@ public class Jump_Attack_DarkestMinionState : Attack_DarkestMinionState
                     darkestMinionInstance.ActivateHurtBox(false);
                 })
                 .Append(transform.DOMoveX(path[i].position.x, jumpTime).SetEase(Ease.Linear))
-                .Join(transform.DOMoveY(path[i].position.y + height, maxHeightFloat).SetEase(Ease.OutQuad))
-                .Join(transform.DOMoveY(path[i].position.y, jumpTime - maxHeightFloat).OnStart(() => darkestMinionInstance.ActivateHazard(DarkestMinion.Hazards.Jump, true))
+                .Join(transform.DOMoveY(path[i].position.y + height, riseTime).SetEase(Ease.OutQuad))
+                .Join(transform.DOMoveY(path[i].position.y, jumpTime - riseTime).OnStart(() => darkestMinionInstance.ActivateHazard(DarkestMinion.Hazards.Jump, true))
                 .OnComplete(()=>
                 { 
                     darkestMinionInstance.ActivateHazard(DarkestMinion.Hazards.Jump, false);
 
                     landingParticles.Play();
                     landingSound.Play();
-                }).SetEase(Ease.InQuad).SetDelay(maxHeightFloat))
+                }).SetEase(Ease.InQuad).SetDelay(riseTime))
                 .AppendCallback(() => Core.Get<IEventService>().Trigger(new E_CameraShake() { shakePreset = shakePreset }))
                 .AppendInterval(delayBetweenJumps);
             }
