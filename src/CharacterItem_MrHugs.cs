@@ -34,9 +34,7 @@ public class CharacterItem_MrHugs : CharacterItem
     {
         Vector2 hugCenter;
 
-        // Get box collider dimentions
         Transform hero = Hero.instance.transform;
-        BoxCollider2D heroBox = Hero.instance.GetComponent<BoxCollider2D>();
         float heroSide = Mathf.Sign(Hero.instance.transform.localScale.x);
         // heroSide is +1 facing right and -1 facing left, so the search box is centred hugOffset
         // units ahead.
@@ -88,7 +86,7 @@ public class CharacterItem_MrHugs : CharacterItem
             Debug.Log($"Found hug target: {target.ToString()}");
             // Stops 0.25 short of the target. A target 4 units away gives 3.75, so actionDuration
             // is 2 + 3.75 = 5.75 s with defaults.
-            float offsetDist = Mathf.Abs(target.hugTarget.transform.position.x - hero.transform.position.x) - 0.25f;
+            float offsetDist = Mathf.Abs(target.hugTarget.transform.position.x - hero.position.x) - 0.25f;
             actionDuration = validHugDuration + offsetDist;
             Hero.instance.character.ForceAnimation(AnimationState.Hook, actionDuration);
             GameplayDirector.instance.PauseDisabled = true;
@@ -148,10 +146,9 @@ public class CharacterItem_MrHugs : CharacterItem
             });
             seq.InsertCallback(actionDuration, () =>
             {
-                var col = targetCollider;
-                if (col != null)
+                if (targetCollider != null)
                 {
-                    col.enabled = true;
+                    targetCollider.enabled = true;
                 }
 
                 target.hugTarget.SendMessage("OnHugEnd", SendMessageOptions.DontRequireReceiver);

@@ -91,7 +91,7 @@ public class DarkestMinion : SerializedMonoBehaviour
     /// Each hit removes exactly one point; hits while already Damaged are ignored, giving a window
     /// of invulnerability for the Damaged state.
     /// </summary>
-    private void OnDamage(Damage sender)
+    private void OnDamage(Damage damage)
     {
         if (ppEnemyBehaviour.health > 0 && stateMachine.CurrentState != DarkestMinionStates.Damaged)
         {
@@ -158,9 +158,9 @@ public class DarkestMinion : SerializedMonoBehaviour
             RegisterState(basicStates[i]);
         }
     }
-    private void RegisterState(IDarkestMinionState relaxState)
+    private void RegisterState(IDarkestMinionState state)
     {
-        relaxState.RegisterState(stateMachine, this);
+        state.RegisterState(stateMachine, this);
     }
     private void SetState(DarkestMinionStates state)
     {
