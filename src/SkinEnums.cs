@@ -1,6 +1,3 @@
-using System;
-using any = System.Object;
-
 public enum SkinSourceType
 {
     Unlockable,
