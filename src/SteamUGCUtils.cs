@@ -203,7 +203,7 @@ public static class SteamUGCUtils
 
 
 
-    static void SetOwnerData(CharacterModItem item, SteamUGCDetails_t details, List<Promise<string>> owersPromises)
+    static void SetOwnerData(CharacterModItem item, SteamUGCDetails_t details, List<Promise<string>> ownerPromises)
     {
         CSteamID owner = new CSteamID(details.m_ulSteamIDOwner);
         string name = SteamFriends.GetFriendPersonaName(owner);
@@ -212,7 +212,7 @@ public static class SteamUGCUtils
         if (name == UNKNOWN_OWNER && !ownersIDRequested.ContainsKey(owner.m_SteamID))
         {
             var ownerRequestPromise = new Promise<string>();
-            owersPromises.Add(ownerRequestPromise);
+            ownerPromises.Add(ownerRequestPromise);
             ownersIDRequested[owner.m_SteamID] = ownerRequestPromise;
             SteamFriends.RequestUserInformation(owner, true);
             // The name is set on the item only when the persona-state callback resolves this
@@ -222,7 +222,7 @@ public static class SteamUGCUtils
         }
         else if (ownersIDRequested.ContainsKey(owner.m_SteamID))
         {
-            owersPromises.Add(ownersIDRequested[owner.m_SteamID]);
+            ownerPromises.Add(ownersIDRequested[owner.m_SteamID]);
             ownersIDRequested[owner.m_SteamID].Then((ownerName) => item.owner = ownerName);
         }
         else
