@@ -83,15 +83,15 @@ public class WhistleOfTimeCinematicDirector : MonoBehaviour
 
     private void ApplyPreviousEndSettings()
     {
-        IHeroSkinsService hss = Atto.Core.Get<IHeroSkinsService>();
+        IHeroSkinsService heroSkinsService = Atto.Core.Get<IHeroSkinsService>();
         ISessionService session = Atto.Core.Get<ISessionService>();
-        EndingData ed = Atto.Core.Get<IProgressionService>().EndingUnlockedInLastRun;
+        EndingData lastEnding = Atto.Core.Get<IProgressionService>().EndingUnlockedInLastRun;
 
         // The skin change applies only if this ending's intro text was not read yet and the ending
         // wants the change on the load screen.
-        if(session.IsInitialTextReaded(ed.endingType) == false && ed.changeSkinMode == ChangeSkinModes.OnLoadScreen)
+        if(session.IsInitialTextReaded(lastEnding.endingType) == false && lastEnding.changeSkinMode == ChangeSkinModes.OnLoadScreen)
         {
-            hss.Set(ed.skinToChange);
+            heroSkinsService.Set(lastEnding.skinToChange);
         }
 
         tornado.SetActive(tornadoInvoked);
