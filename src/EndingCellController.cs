@@ -107,14 +107,14 @@ public class EndingCellController : Selectable
         }
     }
     
-    public void Setup(EndingTypes ending, GalleryController gridController, CellStatus cellStatus)
+    public void Setup(EndingTypes ending, GalleryController galleryController, CellStatus cellStatus)
     {
         Ending = ending;
         // An ending already discovered this session counts as having fallen, so it will not
         // animate again.
         fallComplete = session.IsDiscovered(ending);
         this.EndingData = progression.GetEndingData(ending);
-        this.galleryController = gridController;
+        this.galleryController = galleryController;
         this.cellStatus = cellStatus;
         preview.sprite = this.EndingData.endingPic;
         var hintUnlocked = session.IsHintDiscovered(ending);
@@ -123,7 +123,7 @@ public class EndingCellController : Selectable
         // drop-in animation.
         if (!fallComplete && cellStatus == CellStatus.Unlocked)
         {
-            gridController.AddCellToSequence(this);
+            galleryController.AddCellToSequence(this);
         }
         
         if (shouldDisplayCell)

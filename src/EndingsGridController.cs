@@ -11,7 +11,7 @@ public class EndingsGridController : MonoBehaviour, IBeginDragHandler
     [SerializeField] private GridLayoutGroup gridLayout;
     [SerializeField] private VerticalScrollTweener automaticScroll;
     
-    private GalleryController gridController;
+    private GalleryController galleryController;
 
     private readonly Dictionary<EndingTypes, EndingCellController> cells = new Dictionary<EndingTypes, EndingCellController>();
     private bool initialized;
@@ -33,9 +33,9 @@ public class EndingsGridController : MonoBehaviour, IBeginDragHandler
         }
     }
 
-    public void Setup(GalleryController gridController)
+    public void Setup(GalleryController galleryController)
     {
-        this.gridController = gridController;
+        this.galleryController = galleryController;
     }
     
     public void FillEndingsGrid(List<EndingData> endings)
@@ -57,18 +57,18 @@ public class EndingsGridController : MonoBehaviour, IBeginDragHandler
                 // unlocked or has a hint.
                 if (!endingData.enabled)
                 {
-                    endCell.Setup(type, gridController,CellStatus.ComingSoon);
+                    endCell.Setup(type, galleryController,CellStatus.ComingSoon);
                 } else if (unlocked)
                 {
-                    endCell.Setup(type, gridController, CellStatus.Unlocked);
+                    endCell.Setup(type, galleryController, CellStatus.Unlocked);
                 }
                 else if (progression.HasHint(type))
                 {
-                    endCell.Setup(type, gridController, CellStatus.Hint);
+                    endCell.Setup(type, galleryController, CellStatus.Hint);
                 }
                 else
                 {
-                    endCell.Setup(type, gridController, CellStatus.Locked);
+                    endCell.Setup(type, galleryController, CellStatus.Locked);
                 }
                 // A duplicate ending type overwrites the earlier entry, though both cells stay in
                 // the grid.
