@@ -174,7 +174,7 @@ public class DisplayChat : SerializedMonoBehaviour
     /// </summary>
     private void HideMessage()
     {
-        if (chatData != null && (int)chatData.importance <= (int)ChatImportances.High)
+        if (chatData != null && chatData.importance <= ChatImportances.High)
         {
             ChatManager.HideMessage(GetChatData());
         }
