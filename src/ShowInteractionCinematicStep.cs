@@ -9,7 +9,6 @@ public class ShowInteractionCinematicStep : CinematicStepBase
 
     public override void RunStep(CinematicManager manager)
     {
-        var events = Core.Get<IEventService>();
-        events.Trigger<E_ShowInteraction>();
+        Core.Get<IEventService>().Trigger<E_ShowInteraction>();
     }
 }
