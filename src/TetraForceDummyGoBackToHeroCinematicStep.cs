@@ -23,7 +23,6 @@ public class TetraForceDummyGoBackToHeroCinematicStep : CinematicStepBase {
     public static DG.Tweening.Tweener TriggerGoBack(Transform transform, float animationTime) {
         // Only the Y axis is tweened. The target height is read once when the tween starts, so
         // later hero movement is ignored.
-        var tween = transform.DOMoveY(Hero.instance.transform.position.y, animationTime).SetEase(DG.Tweening.Ease.InBack);
-        return tween;
+        return transform.DOMoveY(Hero.instance.transform.position.y, animationTime).SetEase(DG.Tweening.Ease.InBack);
     }
 }
