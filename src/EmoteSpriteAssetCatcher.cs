@@ -8,9 +8,8 @@ public class EmoteSpriteAssetCatcher : MonoBehaviour
 
     private void Awake()
     {
-        TwitchService twitch = Core.Get<TwitchService>();
         // Hands the base sprite asset to the service on Awake so it is set before other Start
         // calls use it.
-        twitch.SpriteAsset = emoteSpriteAssetBase;
+        Core.Get<TwitchService>().SpriteAsset = emoteSpriteAssetBase;
     }
 }
