@@ -46,8 +46,7 @@ public class CinematicManager : SerializedMonoBehaviour
 
     void Awake()
     {
-        Camera mainCamera = Camera.main;
-        letterBox = mainCamera.GetComponent<LetterboxController>();
+        letterBox = Camera.main.GetComponent<LetterboxController>();
         eventService = Atto.Core.Get<IEventService>();
     }
 
