@@ -11,7 +11,6 @@ public class EndingPositionMarker : MonoBehaviour {
     public void UpdateEndingType()
     {
         // The first child maps to enum value 1, so the ending type is sibling index + 1.
-        var siblingIndex = transform.GetSiblingIndex() + 1;
-        endingType = (EndingTypes)siblingIndex;
+        endingType = (EndingTypes)(transform.GetSiblingIndex() + 1);
     }
 }
