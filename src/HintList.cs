@@ -109,11 +109,11 @@ public partial class HintList : MonoBehaviour
             hints = new List<HintElement>();
             HintElement e = null;
 
-            foreach (var i in progression.GetAllEndings())
+            foreach (var ending in progression.GetAllEndings())
             {
-                if (progression.HasHint(i.endingType) && !progression.IsEndingUnlocked(i.endingType))
+                if (progression.HasHint(ending.endingType) && !progression.IsEndingUnlocked(ending.endingType))
                 {
-                    HadHint(ref e, i);
+                    HadHint(ref e, ending);
                 }
             }
 
@@ -173,10 +173,10 @@ public partial class HintList : MonoBehaviour
             // onward.
             for (int i = GetLastHint(); i < endings.Count; i++)
             {
-                var auxEnding = endings[i];
-                if (progression.HasHint(auxEnding.endingType) && !progression.IsEndingUnlocked(auxEnding.endingType))
+                var ending = endings[i];
+                if (progression.HasHint(ending.endingType) && !progression.IsEndingUnlocked(ending.endingType))
                 {
-                    HadHint(ref e, auxEnding);
+                    HadHint(ref e, ending);
                     break;
                 }
             }
