@@ -113,7 +113,7 @@ public partial class HintList : MonoBehaviour
             {
                 if (progression.HasHint(ending.endingType) && !progression.IsEndingUnlocked(ending.endingType))
                 {
-                    HadHint(ref e, ending);
+                    AddHint(ref e, ending);
                 }
             }
 
@@ -148,7 +148,7 @@ public partial class HintList : MonoBehaviour
         }
     }    
 
-    void HadHint(ref HintElement element, EndingData ending)
+    void AddHint(ref HintElement element, EndingData ending)
     {
         element = Instantiate(hintElementBase, hintsParent);
         element.Setup(ending, this);
@@ -176,7 +176,7 @@ public partial class HintList : MonoBehaviour
                 var ending = endings[i];
                 if (progression.HasHint(ending.endingType) && !progression.IsEndingUnlocked(ending.endingType))
                 {
-                    HadHint(ref e, ending);
+                    AddHint(ref e, ending);
                     break;
                 }
             }
