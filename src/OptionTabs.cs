@@ -66,12 +66,12 @@ public class OptionTabs : Selectable
 
 	void GetTabs()
 	{
-		OptionTabElement auxtab;
+		OptionTabElement tab;
 		// Children are kept in sibling order, so a list index equals the TabNumber.
 		foreach (Transform child in transform)
 		{
-			auxtab = child.GetComponent<OptionTabElement>();
-			tabs.Add(auxtab);
+			tab = child.GetComponent<OptionTabElement>();
+			tabs.Add(tab);
 		}
 	}
 
