@@ -102,12 +102,12 @@ public class OptionTabElement : CustomSelectable, IPointerClickHandler
 	protected virtual void DisableIfContainsScene(object sender, string sceneName)
 	{
 		bool prevState = gameObject.activeSelf;
-		// newState is true when the current scene hides this tab.
-		bool newState = disableInScenes.Contains(sceneName);
-		gameObject.SetActive(!newState);
+		// hidden is true when the current scene hides this tab.
+		bool hidden = disableInScenes.Contains(sceneName);
+		gameObject.SetActive(!hidden);
 
 		// Navigation is rebuilt only when visibility actually flips.
-		if (!newState != prevState)
+		if (!hidden != prevState)
 			controller.RefreshNavigation();
 	}
 }
