@@ -87,19 +87,19 @@ public class InitialScreenDirector : SerializedMonoBehaviour
 
     void ProcessState()
     {
-        foreach(var langSelect in stateOrder)
+        foreach(var screenState in stateOrder)
         {
-            if (ContainsState(langSelect))
+            if (ContainsState(screenState))
             {
-                var panel = panels[langSelect];
+                var panel = panels[screenState];
                 panelQueue.Enqueue(panel);
             }
         }
     }
 
-    bool ContainsState(InitialScreenState langSelect)
+    bool ContainsState(InitialScreenState screenState)
     {
-        return (state & langSelect) != 0;
+        return (state & screenState) != 0;
     }
 
     [Flags]
