@@ -216,9 +216,9 @@ public class GalleryController : MonoBehaviour
         endingToPlay = EndingTypes.None;
     }
 
-    private void SetSelectedState(EndingData endingType, CellStatus status)
+    private void SetSelectedState(EndingData ending, CellStatus status)
     {
-        endingSelected = endingType;
+        endingSelected = ending;
         statusSelected = status;
     }
 
