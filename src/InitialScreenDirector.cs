@@ -56,8 +56,7 @@ public class InitialScreenDirector : SerializedMonoBehaviour
     {
         if (panelQueue.Count > 0)
         {
-            var panelDequed = panelQueue.Dequeue();
-            panelDequed.Activate();
+            panelQueue.Dequeue().Activate();
         }
         else
             transition.TransitionExit();
@@ -81,8 +80,7 @@ public class InitialScreenDirector : SerializedMonoBehaviour
 
     void TryGetLanguageSelectedState()
     {
-        var isLanguageSelected = Atto.Core.Get<ILocalizationService>().IsLanguageSelected;
-        state |= isLanguageSelected ? 0 : InitialScreenState.LangSelect;
+        state |= Atto.Core.Get<ILocalizationService>().IsLanguageSelected ? 0 : InitialScreenState.LangSelect;
     }
 
     void ProcessState()
@@ -91,8 +89,7 @@ public class InitialScreenDirector : SerializedMonoBehaviour
         {
             if (ContainsState(screenState))
             {
-                var panel = panels[screenState];
-                panelQueue.Enqueue(panel);
+                panelQueue.Enqueue(panels[screenState]);
             }
         }
     }
