@@ -17,8 +17,7 @@ public class DiscordJoiner : Pilotable
     /// </summary>
     protected override void AfterGetControl()
     {
-        Sequence seq = DOTween.Sequence();
-        seq.InsertCallback(10, delegate ()
+        DOTween.Sequence().InsertCallback(10, delegate ()
         {
             available = true;
         });
