@@ -97,9 +97,8 @@ public class GalleryController : MonoBehaviour
         localizeHandler = () => { RefreshEndingPanel(true); };
         localization.onLocalizeEvent += localizeHandler;
 
-        var scene = Atto.Core.Get<ISceneService>();
         // In gallery-only view the screen takes no input and only plays the reveal.
-        if(scene.GalleryOnlyView)
+        if(Atto.Core.Get<ISceneService>().GalleryOnlyView)
         {
             CanvasGroup group = GetComponent<CanvasGroup>();
             group.interactable = false;
@@ -126,8 +125,7 @@ public class GalleryController : MonoBehaviour
         // reveal step has finished.
         endingsUnlockedSequence.OnComplete(() =>
         {
-            var sceneService = Atto.Core.Get<ISceneService>();
-            if(sceneService.GalleryOnlyView)
+            if(Atto.Core.Get<ISceneService>().GalleryOnlyView)
             {
                 DOTween.Sequence()
                     .InsertCallback(delayPlayWhenNoInteractable, ()=>
