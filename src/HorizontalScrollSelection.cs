@@ -17,8 +17,8 @@ public class HorizontalScrollSelection
     /// <summary>
     /// Positions are linear: with origin 10 and offset 50, index 2 sits at 110.
     /// </summary>
-    public float GetPosition(int position)
+    public float GetPosition(int index)
     {
-        return origin + position * SlotOffset;
+        return origin + index * SlotOffset;
     }
 }
