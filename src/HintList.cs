@@ -109,11 +109,11 @@ public partial class HintList : MonoBehaviour
             hints = new List<HintElement>();
             HintElement e = null;
 
-            foreach (var i in progression.GetAllEndings())
+            foreach (var ending in progression.GetAllEndings())
             {
-                if (progression.HasHint(i.endingType) && !progression.IsEndingUnlocked(i.endingType))
+                if (progression.HasHint(ending.endingType) && !progression.IsEndingUnlocked(ending.endingType))
                 {
-                    HadHint(ref e, i);
+                    AddHint(ref e, ending);
                 }
             }
 
@@ -148,7 +148,7 @@ public partial class HintList : MonoBehaviour
         }
     }    
 
-    void HadHint(ref HintElement element, EndingData ending)
+    void AddHint(ref HintElement element, EndingData ending)
     {
         element = Instantiate(hintElementBase, hintsParent);
         element.Setup(ending, this);
@@ -173,10 +173,10 @@ public partial class HintList : MonoBehaviour
             // onward.
             for (int i = GetLastHint(); i < endings.Count; i++)
             {
-                var auxEnding = endings[i];
-                if (progression.HasHint(auxEnding.endingType) && !progression.IsEndingUnlocked(auxEnding.endingType))
+                var ending = endings[i];
+                if (progression.HasHint(ending.endingType) && !progression.IsEndingUnlocked(ending.endingType))
                 {
-                    HadHint(ref e, auxEnding);
+                    AddHint(ref e, ending);
                     break;
                 }
             }

@@ -56,8 +56,7 @@ public class InitialScreenDirector : SerializedMonoBehaviour
     {
         if (panelQueue.Count > 0)
         {
-            var panelDequed = panelQueue.Dequeue();
-            panelDequed.Activate();
+            panelQueue.Dequeue().Activate();
         }
         else
             transition.TransitionExit();
@@ -81,25 +80,23 @@ public class InitialScreenDirector : SerializedMonoBehaviour
 
     void TryGetLanguageSelectedState()
     {
-        var isLanguageSelected = Atto.Core.Get<ILocalizationService>().IsLanguageSelected;
-        state |= isLanguageSelected ? 0 : InitialScreenState.LangSelect;
+        state |= Atto.Core.Get<ILocalizationService>().IsLanguageSelected ? 0 : InitialScreenState.LangSelect;
     }
 
     void ProcessState()
     {
-        foreach(var langSelect in stateOrder)
+        foreach(var screenState in stateOrder)
         {
-            if (ContainsState(langSelect))
+            if (ContainsState(screenState))
             {
-                var panel = panels[langSelect];
-                panelQueue.Enqueue(panel);
+                panelQueue.Enqueue(panels[screenState]);
             }
         }
     }
 
-    bool ContainsState(InitialScreenState langSelect)
+    bool ContainsState(InitialScreenState screenState)
     {
-        return (state & langSelect) != 0;
+        return (state & screenState) != 0;
     }
 
     [Flags]
