@@ -40,9 +40,9 @@ public class SpikesManager : MonoBehaviour
         ActivateBody(rightSpike);
     }
 
-    void ActivateBody(GameObject rightSpikes)
+    void ActivateBody(GameObject spikes)
     {
-        foreach (Transform child in rightSpikes.transform)
+        foreach (Transform child in spikes.transform)
         {
             child.gameObject.SetActive(true);
         }
