@@ -13,8 +13,8 @@ public class TransparentCoversActivationArea : TriggerArea
 	{
 		// Exit reacts only to a collider carrying a Hero, so other bodies leaving do not hide the
 		// covers.
-		var heroFixture = collider.GetComponent<Hero>();
-		if(heroFixture)
+		var hero = collider.GetComponent<Hero>();
+		if(hero)
 			TilemapManager.EnableCovers(false, true);
 	}
 }
