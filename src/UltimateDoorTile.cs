@@ -11,8 +11,8 @@ public class UltimateDoorTile : MonoBehaviour
     {
         // Sibling order maps to ending values, so the first child checks ending 1, the second
         // checks ending 2, and so on.
-        var index           = (EndingTypes)(transform.GetSiblingIndex() + 1);
-        var ending_unlocked = Core.Get<IProgressionService>().IsEndingUnlocked(index);
+        var ending          = (EndingTypes)(transform.GetSiblingIndex() + 1);
+        var ending_unlocked = Core.Get<IProgressionService>().IsEndingUnlocked(ending);
         unlockedMarker.SetActive(ending_unlocked);
     }
 
