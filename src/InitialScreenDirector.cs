@@ -72,7 +72,7 @@ public class InitialScreenDirector : SerializedMonoBehaviour
     {
         // State is updated in a callback, so it is set before ProcessState in Start only if the
         // lookup completes by then.
-        Atto.Core.Get<IDataBase>().HasEntry("screamersAllowed").Done(hasEntry=> {
+        Atto.Core.Get<IDataBase>().HasEntry(MainDatabaseOptionsKeys.SCREAMERS_ALLOWED).Done(hasEntry=> {
             // Missing entry means the screamers choice was never made, so its panel is queued.
             state |= hasEntry ? 0 : InitialScreenState.ScreamersPreventSelection;
         });        
