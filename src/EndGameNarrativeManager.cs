@@ -54,7 +54,7 @@ public class EndGameNarrativeManager : SerializedMonoBehaviour {
 
     void Start()
     {
-        TMComponent.gameObject.SetActive(false);;
+        TMComponent.gameObject.SetActive(false);
     }
 
     public static void Narrate(string text)
