@@ -167,7 +167,7 @@ public static class SteamUGCUtils
                 SetOwnerData(item, pDetails, promises);
                 // Tags come back as one comma-separated string; an empty string yields a single
                 // empty tag.
-                item.tags.AddRange(pDetails.m_rgchTags.Split(',')); ;
+                item.tags.AddRange(pDetails.m_rgchTags.Split(','));
 
                 item.ugcDetails = pDetails;
                 
